@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Binds EndOfLeagueWindow to the generic window controller.
+/// </summary>
+public class EndOfLeagueWindowController : AbstractControllerWindow<EndOfLeagueWindow>
+{
+}

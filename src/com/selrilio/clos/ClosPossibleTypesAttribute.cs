@@ -1,0 +1,21 @@
+using System;
+
+namespace com.selrilio.clos
+{
+	
+	[System.AttributeUsage(System.AttributeTargets.Field)]
+	public class ClosPossibleTypesAttribute : System.Attribute
+	{
+		public readonly System.Type[] possibleTypes;
+
+		public ClosPossibleTypesAttribute()
+		{
+		}
+		public ClosPossibleTypesAttribute(System.Type[] possibleTypes)
+		{
+			this.possibleTypes = possibleTypes;
+		}
+
+	}
+
+}

@@ -1,0 +1,13 @@
+using com.velvolio.puffin.serial;
+using UnityEngine;
+
+namespace wordox.model
+{
+    /// <summary>
+    /// Marker element for the centre tile; adds no data.
+    /// </summary>
+    public class CenterTileElement : TileSpecialElement
+    {
+        public CenterTileElement() : base(){}
+    }
+}

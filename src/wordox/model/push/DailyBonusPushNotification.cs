@@ -1,0 +1,11 @@
+using unity.uCommons.notifications;
+
+namespace wordox.model.push {
+    /// <summary>
+    /// Carries no payload of its own; only the base fields matter.
+    /// </summary>
+    public class DailyBonusPushNotification : WordoxPushNotification {
+        public DailyBonusPushNotification(Notification notification) {
+        }
+    }
+}

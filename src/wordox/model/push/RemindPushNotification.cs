@@ -1,0 +1,11 @@
+using unity.uCommons.notifications;
+
+namespace wordox.model.push {
+    /// <summary>
+    /// Carries no payload of its own; only the base fields matter.
+    /// </summary>
+    public class RemindPushNotification : WordoxPushNotification {
+        public RemindPushNotification(Notification notification) {
+        }
+    }
+}
