@@ -2,7 +2,6 @@ using UnityEngine;
 using wordox.model.dto;
 using UnityEngine.Events;
 using wordox.model;
-using com.selrilio.core.renderers;
 
 /// <summary>
 /// Board layout source: gives the row objects and the cell at a column w and row h within width by

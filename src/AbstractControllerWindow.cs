@@ -8,7 +8,6 @@ using com.selrilio.core.preferences;
 using UnityEngine.Events;
 using wordox.utils;
 using wordox.game.util;
-using Wordox.Mapping;
 using wordox.model.dto;
 using wordox.model;
 using network;

@@ -54,17 +54,13 @@ public class CtrlerGiftsPanelRight : MonoBehaviour, ISidePanel
 
 	private ProductContentType _typeVideo;
 
-	/// <summary>
-	/// Reads "isGiftActive" while Show and Hide write "isGiftRightActive", so this reports a
-	/// different animator flag than the one this panel toggles.
-	/// </summary>
 	public bool IsShowed
 	{
 		get
 		{
 			if (animatorOpenGifts != null)
 			{
-				return animatorOpenGifts.GetBool("isGiftActive");
+				return animatorOpenGifts.GetBool("isGiftRightActive");
 			}
 			return false;
 		}

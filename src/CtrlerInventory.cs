@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using wordox.globals;
-using wordox.ui.animations;
 
 using System.Globalization;
 

@@ -59,7 +59,7 @@ public class CtrlerListEntryDailyBonus : MonoBehaviour
 		_textAmount.text = $"+{coins}";
 	}
 
-	public void SetBtnAcceptHandle(UnityAction cb)
+	public void SetBtnAcceptHandle(UnityEngine.Events.UnityAction cb)
 	{
 		_btnAccept.onClick.AddListener(cb);
 	}

@@ -65,12 +65,8 @@ public class CtrlerPanelMore : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Unlike RequestLeagueHistory, this opens the rankings directly without loading or checking
-	/// history.
-	/// </summary>
 	public void HandleBtnLeagues() {
 		WordoxEvents.MoreLeagueHistory();
-		WordoxAppRoot.root.switchToLevel("Leagues_Rankings", "Nav=" + true);
+		RequestLeagueHistory();
 	}
 }

@@ -7,14 +7,10 @@ using commons.utils;
 using UnityEngine;
 using UnityEngine.UI;
 using wordox.globals;
-using wordox.global.loc2;
 using wordox.model;
 using wordox.model.dto;
-using wordox.model.dto.identity;
-using wordox.globals.log;
 using wordox.game.util;
 using wordox.utils;
-using commons.ui.anim;
 using network;
 using com.selrilio.core.services;
 
@@ -587,11 +583,11 @@ public class CtrlerPartyPanel : MonoBehaviour {
             if (!userLanguage.Equals(opponentLanguage, StringComparison.CurrentCultureIgnoreCase))
             {
                 additionalMessage = "(" + LocaleUtils.Get("Txt.Popup.Message.ReminderOtherLanguage", LocaleUtils.GetLocaleNameByKey(entry.DtoListGameItem.locale)) + ")";
-                // Confirming resigns the challenge; cancelling starts the game anyway. The return
+                // Confirming starts the game anyway; cancelling resigns the challenge. The return
                 // below keeps the launch from running twice.
                 WordoxAppRoot.root.showConfirmationCanvasPopup(LocaleUtils.Get("Txt.Popup.Message.ChallengeOtherLanguageConfirm", entry.DtoListGameItem.opponentName, additionalMessage), () =>
                 {
-                    Svc<SvcPlayerGames>.Instance.ResignGame(entry.DtoListGameItem.id);
+                    Svc<SvcPlayerGames>.Instance.ResignGame(entry.DtoListGameItem.id, null);
                 },
                     () =>
                     {
@@ -609,7 +605,7 @@ public class CtrlerPartyPanel : MonoBehaviour {
 
         // The nudge button is blocked right away, before the server answers, so it cannot be sent
         // twice.
-        Svc<SvcInsistButton>.Instance.BlockInsistForGame(itemCtr.DtoListGameItem.id);
+        Svc<SvcInsistButton>.Instance.BlockInsistForGame(itemCtr.DtoListGameItem.id, false);
         Svc<SvcNetworkServices>.Instance.AlertGame(wordox.model.AppContext.instance.localPlayer.playerId,
                                                     itemCtr.DtoListGameItem.id,
                                                     new OnSuccess<NudgeResponseDto>(OnAlertGameSuccess),

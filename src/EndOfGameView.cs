@@ -176,7 +176,7 @@ public class EndOfGameView : WordoxViewManager
         WordoxEvents.EndOfGame();
 
         GameDataWithReplayResponseDto gameDto = AppContext.instance.gameContext.gameDto;
-        if (gameDto != null) fdto = gameDto.delta.events.Find(ev => ev is GameFinishedDto) as GameFinishedDto;
+        if (gameDto != null && gameDto.delta != null && gameDto.delta.events != null) fdto = gameDto.delta.events.Find(ev => ev is GameFinishedDto) as GameFinishedDto;
 
         if( fdto == null )
         {

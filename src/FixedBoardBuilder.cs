@@ -2,7 +2,6 @@ using UnityEngine;
 using wordox.model.dto;
 using UnityEngine.Events;
 using wordox.model;
-using com.selrilio.core.renderers;
 
 public class FixedBoardBuilder : ABoardBuilder
 {

@@ -11,7 +11,6 @@ using wordox.globals;
 using wordox.game.util;
 using wordox.utils;
 using wordox.utils.extensions;
-using wordox.ui.view;
 using wordox.model;
 using wordox.model.dto;
 using com.selrilio.core.utils;
@@ -931,7 +930,7 @@ public class GameboardController : AbstractGameboardController
 	/// </summary>
 	void ShowBoardMessage(UnityAction messageReaded, GameDataWithReplayResponseDto gameDataDto)
 	{
-		Tuple<bool, StringBuilder, bool, string> result = gameDataDto.isFinished() ? ShowBoardMessageGameFinished(messageReaded, gameDataDto) : ShowBoardMessageGameNotFinished(messageReaded, gameDataDto);
+		commons.system.Tuple<bool, StringBuilder, bool, string> result = gameDataDto.isFinished() ? ShowBoardMessageGameFinished(messageReaded, gameDataDto) : ShowBoardMessageGameNotFinished(messageReaded, gameDataDto);
 		var messageShown = result.Item1;
 		var message = result.Item2;
 		var mustAppendMe = result.Item3;
@@ -956,7 +955,7 @@ public class GameboardController : AbstractGameboardController
 		}
 	}
 
-	Tuple<bool, StringBuilder, bool, string> ShowBoardMessageGameNotFinished(UnityAction messageReaded, GameDataWithReplayResponseDto gameDataDto)
+	commons.system.Tuple<bool, StringBuilder, bool, string> ShowBoardMessageGameNotFinished(UnityAction messageReaded, GameDataWithReplayResponseDto gameDataDto)
 	{
 		bool messageShown = false;
 		StringBuilder message = null;
@@ -1001,11 +1000,11 @@ public class GameboardController : AbstractGameboardController
 					LocaleUtils.Get("Txt.PopupGameboard.Title.Message"),
 					LocaleUtils.Get("Txt.Popup.Message.AskCancelGameDelayed", gameDataDto.info.bet.price),
 					true,
-					new Tuple<string, PopupMultipleController.ButtonType, UnityAction>(
+					new commons.system.Tuple<string, PopupMultipleController.ButtonType, UnityAction>(
 						LocaleUtils.Get("Txt.Popup.Button.WaitCancelGameDelayed"),
 						PopupMultipleController.ButtonType.FRONTWARD,
 						() => { Svc<SvcPopup>.Instance.ClosePopup(POPUP_KEY, true); if (messageReaded != null) { messageReaded(); } }),
-					new Tuple<string, PopupMultipleController.ButtonType, UnityAction>(
+					new commons.system.Tuple<string, PopupMultipleController.ButtonType, UnityAction>(
 						LocaleUtils.Get("Txt.Popup.Button.ValidCancelGameDelayed"),
 						PopupMultipleController.ButtonType.BACKWARD,
 						() => { Svc<SvcPlayerGames>.Instance.ResignGame(gameDataDto.info.id, RemoveGameAndQuit, true); Svc<SvcPopup>.Instance.ClosePopup(POPUP_KEY, false); if (messageReaded != null) { messageReaded(); } })
@@ -1120,7 +1119,7 @@ public class GameboardController : AbstractGameboardController
 			}
 		}
 
-		return new Tuple<bool, StringBuilder, bool, string>(messageShown, message, mustAppendMe, playerName);
+		return new commons.system.Tuple<bool, StringBuilder, bool, string>(messageShown, message, mustAppendMe, playerName);
 	}
 
 	void ShowRejectedPopup(UnityAction messageReaded, GameDataWithReplayResponseDto gameDataDto)
@@ -1159,7 +1158,7 @@ public class GameboardController : AbstractGameboardController
 	/// Only rejected, cancelled or resigned end states get a popup. Any other finished state
 	/// returns false, so the caller continues without a message.
 	/// </summary>
-	Tuple<bool, StringBuilder, bool, string> ShowBoardMessageGameFinished(UnityAction messageReaded, GameDataWithReplayResponseDto gameDataDto)
+	commons.system.Tuple<bool, StringBuilder, bool, string> ShowBoardMessageGameFinished(UnityAction messageReaded, GameDataWithReplayResponseDto gameDataDto)
 	{
 		bool messageShown = false;
 		if (gameDataDto.newState != null
@@ -1176,7 +1175,7 @@ public class GameboardController : AbstractGameboardController
 			ShowResignedOrCancelPopup(messageReaded, gameDataDto);
 		}
 
-		return new Tuple<bool, StringBuilder, bool, string>(messageShown, null, false, null);
+		return new commons.system.Tuple<bool, StringBuilder, bool, string>(messageShown, null, false, null);
 	}
 
 	protected void RemoveGameAndQuit()

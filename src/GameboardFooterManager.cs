@@ -7,8 +7,6 @@ using wordox.game.util;
 using wordox.globals;
 using wordox.model;
 using wordox.model.dto;
-using wordox.view;
-using wordox.view.controller;
 
 /// <summary>
 /// Footer of the game board: turn panels, opponent label, chat counter, skip/cancel and

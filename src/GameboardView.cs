@@ -5,14 +5,12 @@ using network;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using wordox.game.fsm;
 using wordox.game.util;
 using wordox.globals;
 using wordox.managers;
 using wordox.model;
 using wordox.model.dto;
 using wordox.model.push;
-using wordox.services.commerce;
 using wordox.utils;
 
 /// <summary>
@@ -171,7 +169,7 @@ public class GameboardView : WordoxViewManager
     }
 
     public void LoadOldGameboard() {
-        WordoxAppRoot.root.switchToLevel("InGame", ViewConstants.ForceReload);
+        WordoxAppRoot.root.switchToLevel("Gameboard", ViewConstants.ForceReload);
     }
 
     // ------------------ popup
@@ -180,7 +178,7 @@ public class GameboardView : WordoxViewManager
         Svc<SvcPopup>.Instance.ShowConfirmationMessagePopup(popupKey, LocaleUtils.Get("Txt.PopupGameboard.Title.Message"), message, () => {
             // The popup is closed before the callback, so the callback may open another popup
             // under the same key.
-            Svc<SvcPopup>.Instance.ClosePopup(popupKey);
+            Svc<SvcPopup>.Instance.ClosePopup(popupKey, true);
             validAction();
         });
     }
@@ -191,14 +189,14 @@ public class GameboardView : WordoxViewManager
 
     public void ShowPopupConfirmation(string title, string message, UnityAction validAction, UnityAction cancelAction) {
         Svc<SvcPopup>.Instance.ShowAskConfirmationPopup("Gameboard_Confirmation", title, message, () => {
-            Svc<SvcPopup>.Instance.ClosePopup("Gameboard_Confirmation");
+            Svc<SvcPopup>.Instance.ClosePopup("Gameboard_Confirmation", true);
             validAction();
         }, null, () => {
             // The second argument differs from the confirm path; the close is requested with false
             // on cancel.
             Svc<SvcPopup>.Instance.ClosePopup("Gameboard_Confirmation", false);
             cancelAction();
-        });
+        }, null);
     }
 
     public void ShowPopupInitialPlay() {

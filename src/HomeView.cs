@@ -6,8 +6,6 @@ using wordox.utils;
 using wordox.model;
 using wordox.game.util;
 using UniRx;
-using wordox.engine.cursors;
-using wordox.client;
 using com.selrilio.core.services;
 using unity.uCommons.notifications;
 using wordox.managers;

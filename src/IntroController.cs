@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using SimpleJSON;
 using wordox.model.dto;
 using com.selrilio.core.services;
-using wordox.game.fsm;
 
 /// <summary>
 /// Animates the player intro and outro; the player colour and the winner are set as animator

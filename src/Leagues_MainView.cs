@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using wordox.globals;
 using wordox.model;
 using wordox.model.dto;
-using wordox.ui.animations;
 
 /// <summary>
 /// League screen: builds the list, animates the league logo with scroll and pins a copy of the

@@ -73,9 +73,9 @@ public class Leagues_MainView_PlayerInstance : CullTesterBehavior
     //Initialisation of a Player Class View
     public void Init(int rank, string playerPublicId, string name, string pictureUrl, int level, int score, Color topGradient, Color bottomGradient, Color leftDivider, bool diplayLeftDivider = true)
     {
-        _lbl_Rank.text = LocaleUtils.GetNumberFormatted(rank);
+        _lbl_Rank.text = LocaleUtils.GetNumberFormatted(rank, 0);
         _lbl_Name.text = truncateName(name);
-        _lbl_Score.text = LocaleUtils.GetNumberFormatted(score);
+        _lbl_Score.text = LocaleUtils.GetNumberFormatted(score, 0);
         if (_gradient != null)
         {
             _gradient.color = bottomGradient;
@@ -207,7 +207,7 @@ public class Leagues_MainView_PlayerInstance : CullTesterBehavior
         }
         else
         {
-            Svc<SvcProfile>.Instance.ShowProfile(_playerPublicId, _playerName);
+            Svc<SvcProfile>.Instance.ShowProfile(_playerPublicId, _playerName, true);
         }
     }
 }

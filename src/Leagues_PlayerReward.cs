@@ -79,7 +79,7 @@ public class Leagues_PlayerReward : MonoBehaviour {
         }
         if(coins>0)
         {
-            _lbl_CoinsCount.text = LocaleUtils.GetNumberFormatted(coins);
+            _lbl_CoinsCount.text = LocaleUtils.GetNumberFormatted(coins, 0);
         }
         else
         {
@@ -91,7 +91,7 @@ public class Leagues_PlayerReward : MonoBehaviour {
         }
         if(jokers>0)
         {
-            _lbl_JokerCount.text = LocaleUtils.GetNumberFormatted(jokers);
+            _lbl_JokerCount.text = LocaleUtils.GetNumberFormatted(jokers, 0);
         }
         else
         {

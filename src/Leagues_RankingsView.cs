@@ -174,7 +174,7 @@ public class Leagues_RankingsView : Leagues_ListView
             _reward = Instantiate(_playerRewardPrefab).GetComponent<Leagues_PlayerReward>();
             _reward.transform.SetParent(_scrolledTransform, false);
             // Only called with a reward; otherwise the player's row has no reward line below it.
-            _reward.Init(reward.nbCoins, reward.nbJoker, _listme, _listmetexts, LeftDivider, GetShowLeftDivider);
+            _reward.Init(reward.nbCoins, reward.nbJoker, _listmetexts, _listme, LeftDivider, GetShowLeftDivider);
         }
     }
 

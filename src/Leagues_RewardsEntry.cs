@@ -37,9 +37,9 @@ public class Leagues_RewardsEntry : MonoBehaviour
         }
         _goPlus.SetActive(coins > 0 && jokers > 0);
         // A null text together with a hidden icon leaves no trace of a reward that is zero.
-        _lblCoins.text = coins > 0 ? LocaleUtils.GetNumberFormatted(coins) : null;
+        _lblCoins.text = coins > 0 ? LocaleUtils.GetNumberFormatted(coins, 0) : null;
         _iconeCoins.SetActive(coins > 0);
-        _lblJokers.text = jokers > 0 ? LocaleUtils.GetNumberFormatted(jokers) : null;
+        _lblJokers.text = jokers > 0 ? LocaleUtils.GetNumberFormatted(jokers, 0) : null;
         _iconeJokers.SetActive(jokers > 0);
         _goSeparator.SetActive(!isLast);
     }

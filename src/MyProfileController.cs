@@ -408,6 +408,7 @@ public class MyProfileController : CommonProfileController
                     SetName(name);
 
                     AppContext.instance.localPlayer.name = name;
+                    Svc<SvcProfile>.Instance.profileNameChanged.Invoke(name);
 
                     //Parse
                     Svc<SvcParse>.Instance.ChangeName();

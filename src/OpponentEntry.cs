@@ -165,6 +165,6 @@ public class OpponentEntry : ItemInScrollableList
 
 	public void OnPicturePressed(){
 		WordoxEvents.OpponentsProfile();
-		Svc<SvcProfile>.Instance.ShowProfile(_publicId, _name);
+		Svc<SvcProfile>.Instance.ShowProfile(_publicId, _name, true);
 	}
 }

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using wordox.model.dto;
 using System.Collections.Generic;
 using com.selrilio.core.services;
-using wordox.game.fsm;
 
 /// <summary>
 /// Fills the end-of-game score panels and cups from a game replay.

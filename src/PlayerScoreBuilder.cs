@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using wordox.game.util;
 using wordox.globals;
-using com.selrilio.p31.utils;
 using wordox.model.dto;
 
 public class PlayerScoreBuilder : MonoBehaviour {

@@ -117,8 +117,7 @@ public abstract class PopupGiftServiceController : MonoBehaviour
             return;
         }
 
-        // Both popups report errors under the GIFT_ASK code.
-        WordoxAppRoot.root.showErrorCanvasPopup(LocaleUtils.GetError(errRespDto, ErrorLog.ECodeRunning.GIFT_ASK));
+        WordoxAppRoot.root.showErrorCanvasPopup(LocaleUtils.GetError(errRespDto, 200, string.Empty));
     }
     #endregion
 }

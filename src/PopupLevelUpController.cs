@@ -75,7 +75,7 @@ public class PopupLevelUpController : CanvasPopupController {
 		data.Add("subtitle", string.Format(Localization.instance.Get(_text.key), Localization.Localize("Txt.Profile.Level.Short." + _lvl)));
 		data.Add("picture", AppContext.instance.localPlayer.pictureLargeUrl);
 		data.Add("level", _lvl.ToString());
-		_luc.Launch(data);
+		_luc.Launch(data, null);
 	}
 
 	private void SetProfilePicture(){

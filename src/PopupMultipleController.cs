@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using WordoxUtils;
 
 public class PopupMultipleController : CanvasPopupController {
 	/// <summary>

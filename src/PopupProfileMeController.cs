@@ -21,6 +21,7 @@ public class PopupProfileMeController : MonoBehaviour
                 if (result)
                 {
                     profileController.gameObject.SetActive(true);
+                    Svc<SvcProfile>.Instance.ReadyProfil.Invoke();
                 }
                 else
                 {

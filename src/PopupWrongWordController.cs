@@ -1,5 +1,4 @@
 using UnityEngine;
-using WordoxUtils;
 using UnityEngine.UI;
 using wordox.model;
 using wordox.globals;

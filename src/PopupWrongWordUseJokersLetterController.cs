@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using wordox.model;
-using wordox.ui;
-using smiley.ui.U3DPlaying;
-using wordox.mvc.view;
-using wordox.mvc.ctrl;
 using wordox.globals;
 
 public class PopupWrongWordUseJokersLetterController : MonoBehaviour {

@@ -1,12 +1,10 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using wordox.game.view;
 using wordox.globals;
 using wordox.model;
 using wordox.model.dto;
 using network;
-using p31.util;
 using wordox.game.util;
 
 using UnityEngine.Events;

@@ -5,11 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using wordox.globals;
-using wordox.Events;
 
-using P31.Localization;
 using wordox.game.util;
-using BuildInformation;
 
 /// <summary>
 /// Screen that loads a chosen photo, lets the player pan and pinch-zoom it under a circular frame,
@@ -467,8 +464,9 @@ public class ProfilePictureEdit : WordoxViewManager
 		if ( _openProfileOnQuit )
 		{
 			Svc<SvcProfile>.Instance.IgnoreNextViewChange();
-			Svc<SvcProfile>.Instance.ShowMyProfile();
+			// Listening first, since a profile whose data is already loaded is ready at once.
 			Svc<SvcProfile>.Instance.ReadyProfil.AddListener( destroyTuto );
+			Svc<SvcProfile>.Instance.ShowMyProfile();
 		}
 		else
 		{

@@ -180,7 +180,7 @@ public class RackLettersBuilder : AbstractLetterBuilder
 
         foreach (CellContainer container in _lettersContainer) {
             if (container.hasLetter) {
-                bool changed = ChangeLetterOwner(container.containedLetterBuilder, container.containedLetterState, player);
+                bool changed = ChangeLetterOwner(container.containedLetterBuilder, container.containedLetterState, player, false);
                 if(animManager != null && changed)
                 {
                     AnimBehavior anim = container.letter.GetComponent<AnimBehavior>();

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using wordox.model.dto;
-using wordox.utils.extension;
+using wordox.utils.extensions;
 
 /// <summary>
 /// Replays a recorded match one step per Update cycle, queuing each step's animations on the anim

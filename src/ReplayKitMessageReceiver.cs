@@ -1,7 +1,6 @@
 using UnityEngine;
 using com.selrilio.core.services;
 using com.selrilio.core.preferences;
-using wordox.game.view.widget;
 using wordox.utils;
 using wordox.model.dto;
 using network;

@@ -20,9 +20,6 @@ using wordox.services.notifications;
 using wordox.globals;
 using wordox.utils;
 using wordox.services.analytics;
-using wordox.services.leagues;
-using wordox.ui.dialogs;
-using wordox.ui.popup;
 using ErrorResponseDto = wordox.model.dto.ErrorResponseDto;
 
 /*

@@ -4,18 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using unity.uCommons.notifications;
 using unity.uCommons.store;
-using wordox.coremodel.service;
 using wordox.game.util;
-using wordox.game.utils;
 using wordox.globals;
-using wordox.game.popup;
 using wordox.model;
 using wordox.model.dto;
-using wordox.model.service;
-using wordox.online.protocol.response;
-using wordox.multiannotation.service;
 using wordox.services;
-using wordox.spinner;
 using wordox.utils;
 
 /// <summary>

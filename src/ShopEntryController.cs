@@ -2,7 +2,6 @@ using System.Globalization;
 using unity.uCommons.store;
 using UnityEngine;
 using UnityEngine.UI;
-using wordox.game.model.user;
 using wordox.game.util;
 using wordox.utils;
 

@@ -3,7 +3,6 @@ using unity.uCommons.store;
 using UnityEngine;
 using UnityEngine.UI;
 using wordox.model;
-using wordox.sfx;
 using System.Collections.Generic;
 using wordox.utils;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.selrilio.core.renderers;
 using UnityEngine.UI;
 
 /// <summary>

@@ -58,7 +58,7 @@ public class Startup : MonoBehaviour, IWordoxAppDelegate {
     public void onResponseError(ErrorResponseDto errRespDto) {
         Debug.LogWarningFormat("login onResponseError ({0})", errRespDto);        
 
-        String message = LocaleUtils.GetError(errRespDto);
+        String message = LocaleUtils.GetError(errRespDto, 200, string.Empty);
         _app.showErrorCanvasPopup(message);        
         _app.switchToLevel(AppGlobals.LEVEL_LOGIN);
     }

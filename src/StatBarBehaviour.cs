@@ -3,8 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Device = DeviceUtils.Device;
-using wordox.client.sg;
 
 [ExecuteInEditMode]
 public class StatBarBehaviour : ItemInScrollableList {

@@ -4,7 +4,6 @@ using com.selrilio.core.utils;
 using network;
 using System;
 using System.Collections.Generic;
-using wordox.game.view.widget;
 using wordox.model;
 using wordox.model.dto;
 
@@ -36,10 +35,12 @@ public class SvcAskFriendsHelp : SvcPlayerDataDtoBase<SvcAskFriendsHelp, Faceboo
                 {
                     _giftAvailable = false;
                 }
+                OnDataDtoLoaded(dto);
             },
             error =>
             {
                 _giftAvailable = false;
+                OnDefaultRetryError(error);
             },
             true, true, false
         );

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using commons.extensions;
 using UnityEngine;
 
 public class SvcBackButton : Svc<SvcBackButton>

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using com.selrilio.pocketdict.debugging;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = System.Object;
-using StringUtils = commons.utils.StringUtils;
 
 /// <summary>
 /// containerTag must be set before Start runs, or no container is looked up.

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using commons.utils.extensions;
-using commons.utils.MiniJSON;
+using MiniJSON;
 using wordox.model;
 using network;
 using wordox.model.dto;
@@ -332,7 +332,7 @@ public class SvcConfigManager : Svc<SvcConfigManager>
 		_isCachingDisabled = TryGetProperty<bool>("besthttp.isCachingDisabled", _isCachingDisabled);
 		_maxConnectionIdleTime = TryGetProperty<double>("besthttp.maxConnectionIdleTime", _maxConnectionIdleTime);
 		_isCookiesEnabled = TryGetProperty<bool>("besthttp.isCookiesEnabled", _isCookiesEnabled);
-		_cookieJarSize = TryGetProperty<uint>("besthttp.maxConnectionPerServer", _cookieJarSize);
+		_cookieJarSize = TryGetProperty<uint>("besthttp.cookieJarSize", _cookieJarSize);
 		_enablePrivateBrowsing = TryGetProperty<bool>("besthttp.enablePrivateBrowsing", _enablePrivateBrowsing);
 		_connectTimeout = TryGetProperty<double>("besthttp.connectTimeout", _connectTimeout);
         _requestTimeout = TryGetProperty<double>("besthttp.requestTimeout", _requestTimeout);
@@ -412,7 +412,7 @@ public class SvcConfigManager : Svc<SvcConfigManager>
 		}
 
 		//League Pool MAX PLAYERS
-		int maxPlayersPoolServer = TryGetProperty<int>("League.Pool.MaxPlayer", _maxLevel);
+		_leaguesPoolMaxNumber = TryGetProperty<int>("League.Pool.MaxPlayer", _leaguesPoolMaxNumber);
 
 
 		//REWARDS GAME INVITATION

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using wordox.model;
 using wordox.game.util;
-using wordox.game.mono.ui;
 using network;
 
 

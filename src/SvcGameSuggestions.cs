@@ -5,7 +5,6 @@ using com.selrilio.core.services;
 using wordox.services;
 using wordox.model;
 using UnityEngine;
-using UnityEngine.Assertions;
 using com.selrilio.core;
 using System.Text;
 using com.selrilio.core.preferences;
@@ -227,6 +226,11 @@ public class SvcGameSuggestions : Svc<SvcGameSuggestions> {
 		suggestions = suggestions ?? new List<SuggestionPlayer>();
 
 		var suggestionPlayers = refill ? PickSuggestionPlayer(Svc<SvcConfigManager>.Instance.FacebookSuggestionsMaxSuggestionsByDelay, suggestions, pendingInvitations) : RefreshSuggestionPlayer(currentSuggestions, suggestions, pendingInvitations);
+		// New picks are remembered (and saved) so the passes until the next refill show them again.
+		if (refill) {
+			currentSuggestions.AddRange (suggestionPlayers.ConvertAll (s => s.hash));
+			currentSuggestions = _currentSuggestions;
+		}
 
 		return suggestionPlayers;
 	}

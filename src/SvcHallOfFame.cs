@@ -7,7 +7,6 @@ using com.selrilio.core.utils;
 using UnityEngine.Events;
 using wordox.model;
 using wordox.model.dto;
-using wordox.popup;
 using UnityEngine;
 using network;
 
@@ -155,31 +154,34 @@ public class SvcHallOfFame : SvcPlayerDataDtoBase<SvcHallOfFame, HallOfFameRespo
 		// startTime is Unix seconds; converted to local time for the popup and its month key.
 		dtDateTime = dtDateTime.AddSeconds(data.startTime).ToLocalTime();
 		if (me_best) {
-			ShowPopup(MedalTypeDto.BEST_PLAYER, HOF_BEST_KEY, dtDateTime);
+			return ShowPopup(MedalTypeDto.BEST_PLAYER, HOF_BEST_KEY, dtDateTime);
 		}
 		else if (me_active) {
-			ShowPopup(MedalTypeDto.MOST_ACTIVE, HOF_ACTIVE_KEY, dtDateTime);
+			return ShowPopup(MedalTypeDto.MOST_ACTIVE, HOF_ACTIVE_KEY, dtDateTime);
 		}
 		else {
 			return false;
 		}
-		
-		return true;
 	}
 
-	private void ShowPopup (MedalTypeDto medalType, string medalKey, DateTime dtDateTime) {
+	/// <summary>
+	/// Returns whether the popup was shown; it is not shown again for a period already seen.
+	/// </summary>
+	private bool ShowPopup (MedalTypeDto medalType, string medalKey, DateTime dtDateTime) {
 		// Key is year then month with no padding, e.g. 2024 and 3 give "20243"; the popup shows
 		// once per key.
 		var version = $"{dtDateTime.Year}{dtDateTime.Month}";
 
 		UserPreferenceService preferences = ServiceRepository.GetService<UserPreferenceService>();
 		string viewedVersion = preferences.LoadValue(medalKey);
-		if (string.IsNullOrEmpty(viewedVersion) || !viewedVersion.Equals(version)) {
+		bool show = string.IsNullOrEmpty(viewedVersion) || !viewedVersion.Equals(version);
+		if (show) {
 			// Show popup
 			Svc<SvcPopup>.Instance.ShowCongratulationsHOFPopup (() => Svc<SvcPopup>.Instance.CloseCongratulationsHOFPopup(), medalType, dtDateTime);
 		}
 		// Saved whether or not the popup was shown, marking this period as seen.
 		preferences.SaveValue(medalKey, version);
+		return show;
 	}
 
 	private bool DataContainsMe (List<HallOfFamePlayerInfoDto> datas) {

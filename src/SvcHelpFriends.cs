@@ -1,13 +1,11 @@
 using wordox.model.dto;
 using network;
 using UnityEngine;
-using UnityEngine.Assertions;
 using com.selrilio.core.services;
 using wordox.model;
 using System;
 using com.selrilio.core.preferences;
 using com.selrilio.core.utils;
-using com.selrilio.core.utils.extractor;
 using System.Collections.Generic;
 
 public class SvcHelpFriends : SvcPlayerDataDtoBase<SvcHelpFriends, GiftFriendsListResponseDto>
@@ -40,10 +38,12 @@ public class SvcHelpFriends : SvcPlayerDataDtoBase<SvcHelpFriends, GiftFriendsLi
                 {
                     _giftAvailable = false;
                 }
+                OnDataDtoLoaded(dto);
             },
             (error) =>
             {
                 _giftAvailable = false;
+                OnDefaultRetryError(error);
             },
             true, 
             true, 
@@ -137,7 +137,7 @@ public class SvcHelpFriends : SvcPlayerDataDtoBase<SvcHelpFriends, GiftFriendsLi
             {
 				// Showing the popup here is a side effect of the check; SaveLastShow is not
 				// called, so the caller must record the show.
-				Svc<SvcPopup>.Instance.ShowSendGiftPopup();
+				Svc<SvcPopup>.Instance.ShowSendGiftPopup(true);
                 return true;
             }
         }

@@ -1,6 +1,5 @@
 using System;
 using com.selrilio.core.services;
-using commons.injection;
 using Parse;
 using unity.uCommons.notifications;
 using UnityEngine;

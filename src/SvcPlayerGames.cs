@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using network;
-using network.test;
 using UnityEngine;
 using UnityEngine.Events;
-using wordox.connection;
 using wordox.game.util;
 using wordox.globals;
 using wordox.model;

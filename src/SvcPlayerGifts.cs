@@ -44,7 +44,7 @@ public class SvcPlayerGifts : SvcPlayerDataDtoBase<SvcPlayerGifts, FreeGiftingRe
                 // use it before returning.
                 AcceptGifts(_acceptingGiftList);
                 _acceptingGiftList.Clear();
-                _onDataChanged(); // refresh to display accepting gifts
+                _onDataChanged.Invoke(); // refresh to display accepting gifts
             }
         }
         else
@@ -79,7 +79,7 @@ public class SvcPlayerGifts : SvcPlayerDataDtoBase<SvcPlayerGifts, FreeGiftingRe
         foreach(string id in ids)
             RemoveGift(id);
         
-        _onDataChanged(); // refresh to display accepting gifts
+        _onDataChanged.Invoke(); // refresh to display accepting gifts
 
         Svc<SvcNetworkServices>.Instance.AcceptGifts(
             AppContext.instance.localPlayerId, ids,
@@ -120,7 +120,7 @@ public class SvcPlayerGifts : SvcPlayerDataDtoBase<SvcPlayerGifts, FreeGiftingRe
             return;
         _acceptingGiftList.Add(dto.id);
         _acceptingGitDelay = Svc<SvcConfigManager>.Instance.AcceptingGiftBufferTime; // Force network call later
-        _onDataChanged(); // refresh to display accepting state
+        _onDataChanged.Invoke(); // refresh to display accepting state
         // Credited right away for immediate feedback, before the server confirms.
         Svc<SvcPlayerInventory>.Instance.coinsCount += dto.coins;
         Svc<SvcPlayerInventory>.Instance.jokerCount += dto.jokers;

@@ -1,14 +1,10 @@
 using com.selrilio.core.preferences;
 using com.selrilio.core.services;
-using com.ootii.Services;
 using network;
-using network.test;
 using wordox.utils;
 using wordox.model;
-using wordox.browse;
 using UnityEngine;
 using UnityEngine.Events;
-using network.test.mock;
 using wordox.game;
 using wordox.game.util;
 using wordox.model.dto;
@@ -76,7 +72,7 @@ public class SvcPlayerInventory : SvcPlayerDataDtoBase<SvcPlayerInventory, UserI
             {
                 rubyCount = 0;
                 ChangeRuby();
-                WordoxAppRoot.root.showInformationCanvasPopup(LocaleUtils.Get("Txt.Popup.Message.RubyConverter"));
+                WordoxAppRoot.root.showInformationCanvasPopup(LocaleUtils.Get("Txt.Popup.Message.RubyConverter"), null);
 
                 return true;
             }
@@ -93,7 +89,7 @@ public class SvcPlayerInventory : SvcPlayerDataDtoBase<SvcPlayerInventory, UserI
             _activeRequest.Cancel();
         }
 
-        _onDataUpdating();//Set view be updated during request
+        _onDataUpdating.Invoke();//Set view be updated during request
         _activeRequest = Svc<SvcNetworkServices>.Instance.RubyChange(
             new OnSuccess<UserInventoryResponseDto>(OnDataDtoLoaded),
             new OnServiceError<ErrorResponseDto>(OnDefaultRetryError)
@@ -129,7 +125,7 @@ public class SvcPlayerInventory : SvcPlayerDataDtoBase<SvcPlayerInventory, UserI
 
             _dirty = true;
             data.jokerCount = value;
-            _onDataChanged();
+            _onDataChanged.Invoke();
         }
     }
 
@@ -149,7 +145,7 @@ public class SvcPlayerInventory : SvcPlayerDataDtoBase<SvcPlayerInventory, UserI
 
             _dirty = true;
             data.coinsCount = value;
-            _onDataChanged();
+            _onDataChanged.Invoke();
         }
     }
 
@@ -169,7 +165,7 @@ public class SvcPlayerInventory : SvcPlayerDataDtoBase<SvcPlayerInventory, UserI
 
             _dirty = true;
             data.rubyCount = value;
-            _onDataChanged();
+            _onDataChanged.Invoke();
         }
     }
 
@@ -189,7 +185,7 @@ public class SvcPlayerInventory : SvcPlayerDataDtoBase<SvcPlayerInventory, UserI
 
             _dirty = true;
             data.stopAdsUntil = value;
-            _onDataChanged();
+            _onDataChanged.Invoke();
         }
     }
 
@@ -211,7 +207,7 @@ public class SvcPlayerInventory : SvcPlayerDataDtoBase<SvcPlayerInventory, UserI
 
             _dirty = true;
             data.stopAds = value;
-            _onDataChanged();
+            _onDataChanged.Invoke();
         }
     }
 }

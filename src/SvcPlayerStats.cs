@@ -2,7 +2,6 @@ using System;
 using com.selrilio.core.preferences;
 using com.selrilio.core.services;
 using network;
-using network.test;
 using UnityEngine;
 using UnityEngine.Events;
 using wordox.model;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using commons.system;
-using commons.util;
 using com.selrilio.core.preferences;
 using com.selrilio.core.services;
 using System;
@@ -227,7 +226,7 @@ public class SvcPopup : SvcCanvasContainer<SvcPopup>
 		ShowPopup(controller);
 	}
 
-	public void ShowAskConfirmationPopup(string popupKey, string title, string message, UnityAction OnValid, string validText, UnityAction OnCancel, string cancelText, UnityAction OnQuit = null, bool boldable = false)
+	public void ShowAskConfirmationPopup(string popupKey, string title, string message, UnityAction OnValid, string validText, UnityAction OnCancel, string cancelText = null, UnityAction OnQuit = null, bool boldable = false)
 	{
 		if (string.IsNullOrEmpty(validText))
 		{
@@ -242,7 +241,7 @@ public class SvcPopup : SvcCanvasContainer<SvcPopup>
 		ShowPopup(controller);
 	}
 
-	public void ShowMultipleChoicePopup(string popupKey, string title, string message, bool isCloseEnable, params Tuple<string, PopupMultipleController.ButtonType, UnityAction>[] buttonParams)
+	public void ShowMultipleChoicePopup(string popupKey, string title, string message, bool isCloseEnable, params commons.system.Tuple<string, PopupMultipleController.ButtonType, UnityAction>[] buttonParams)
 	{
 		var controller = InstantiatePopupPrefab<PopupMultipleController>("prefabs/Popups/PopupMultiplePrefab", popupKey);
 		controller.title = title;
@@ -551,7 +550,7 @@ public class SvcPopup : SvcCanvasContainer<SvcPopup>
 	/// Unlike the immediate close, this leaves the GameObject in place; the controller is expected
 	/// to call PopupClosed to destroy it and give input back to the view.
 	/// </summary>
-	public void ClosePopup(string key, bool valid)
+	public void ClosePopup(string key, bool valid = false)
 	{
 		CanvasPopupController cpc = GetPopupByKey(key);
 		if (cpc == null)

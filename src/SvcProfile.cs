@@ -22,7 +22,7 @@ public class SvcProfile : Svc<SvcProfile> {
 	private GameObject _profileView;
 	private GameObject _editPicturePopupView;
 	private GameObject _widePicturePopupView;
-	private UnityEvent _readyProfil;
+	private UnityEvent _readyProfil = new UnityEvent();
 	private bool _loadingProfile;
 	/// <summary>
 	/// Set by IgnoreNextViewChange so the next view-init event does not close the profile.
@@ -62,14 +62,11 @@ public class SvcProfile : Svc<SvcProfile> {
 		get { return _profileNameChanged; }
 	}
 
+	/// <summary>
+	/// Raised each time the own profile has loaded its data and is shown.
+	/// </summary>
 	public UnityEvent ReadyProfil {
-		get { 
-			// Null when no profile popup is open, so callers must check before adding listeners.
-			if (_profileView != null) {
-				return _profileView.GetComponent<ProfileController>().Ready;
-			}
-			return null;
-		}
+		get { return _readyProfil; }
 	}
 
 	public void ResetTempPicture() {
@@ -174,7 +171,7 @@ public class SvcProfile : Svc<SvcProfile> {
 		// Unsubscribing here stops later view changes from calling HideProfile again.
 		WordoxAppRoot.root.ViewLoaderManager._onViewInited -= _OnViewChanged;
 		Svc<SvcBackButton>.Instance.RemoveActionFromLayer(Svc<SvcProfile>.Instance.HideProfile, LAYER_PROFILE);
-		Svc<SvcBackButton>.Instance.RemoveLayer("Profile_Popup");
+		Svc<SvcBackButton>.Instance.RemoveLayer(LAYER_PROFILE);
 	}
 
 	public void IgnoreNextViewChange() {

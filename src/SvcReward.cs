@@ -4,7 +4,6 @@ using com.selrilio.core.services;
 using network;
 using UnityEngine;
 using wordox.model.dto;
-using wordox.utils.events;
 
 public class SvcReward : SvcPlayerDataDtoBase<SvcReward, ListRewardDto>
 {
@@ -52,6 +51,7 @@ public class SvcReward : SvcPlayerDataDtoBase<SvcReward, ListRewardDto>
 		return Svc<SvcNetworkServices>.Instance.GetRewardList(
 			OnDataDtoLoaded, errorDto => {
 				LogError("Error when try to get reward list. Code: {0}, msg: {1}", errorDto.code, errorDto.message);
+				OnDefaultRetryError(errorDto);
 			});
 	}
 }

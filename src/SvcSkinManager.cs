@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using com.ootii.Messages;
-using wordox.service;
 using UnityEngine;
-using com.selrilio.mvp;
 
 /// <summary>
 /// Hands out SkinLeague assets by name, either from the bundled Resources entries registered here

@@ -61,8 +61,8 @@ public class SvcSpecialShop : Svc<SvcSpecialShop>, InAppPurchaseServiceListener
         Svc<SvcSpinner>.Instance.hideSpinner("SpecialShopInAppInit", false, true);
         if (_current.running)
         {
-            // Only the rubies list is passed on; each popup builder then filters it by id.
-            _current.specialPopup(rubies);
+            // The list of the flow's kind is passed on; each popup builder then filters it by id.
+            _current.specialPopup(ProductContentType.JOKERS.Equals(_current.productContentType) ? jokers : coins);
         }
     }
 

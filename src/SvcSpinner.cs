@@ -102,7 +102,7 @@ public class SvcSpinner : SvcCanvasContainer<SvcSpinner> {
 	}
 
 	/// --------- Public Methods
-	public bool removeAllSpinners(bool unlock = false) {
+	public bool removeAllSpinners(bool immediate = false) {
 		
 		// Returns false only before Start has created the spinner.
 		if(_activeSpinner == null) {

@@ -251,7 +251,7 @@ public class SvcSupport : Svc<SvcSupport>
 			customMetadata.Add("Current Game type", game.gameDto.info.type.ToString());
 			// Player ids are written for every game type except DAILY; a null publicId is written
 			// as an empty string.
-			if (game.gameDto.info.type != GameType.DAILY)
+			if (game.gameDto.info.type != wordox.model.dto.GameTypeDto.DAILY)
 			{
 				customMetadata.Add("Current Game Player 1", game.gameDto.info.player1.publicId == null ? "" : game.gameDto.info.player1.publicId);
 				customMetadata.Add("Current Game Player 2", game.gameDto.info.player2.publicId == null ? "" : game.gameDto.info.player2.publicId);

@@ -172,7 +172,7 @@ public class TutorialView : WordoxViewManager
 
 	private void PlayLocal()
 	{
-		WordoxAppRoot.root.gameLauncher.createGameAndStart(wordox.model.GameType.PASS_AND_PLAY);
+		WordoxAppRoot.root.gameLauncher.createGameAndStart(wordox.model.GameType.PASS_AND_PLAY, null, null, false);
 	}
 
 	private void LoadGameAndStartNoCheck()

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using wordox.model;
 using wordox.model.dto;
-using wordox.services.user;
 using System.Text;
 
 /// <summary>
@@ -139,7 +138,7 @@ public class WordManager
             int idx = _rackLettersBuilder.GetFreeIndex(true);
             letterState.ReturnRack(idx);
             _rackLettersBuilder.SetLetterIn(letterState.gameObject, idx);
-			letterState.GetComponent<LetterAnim>().ReturnToRack(_rackLettersBuilder.GetContainer(idx));
+			letterState.GetComponent<LetterAnim>().ReturnToRack(_rackLettersBuilder.GetContainer(idx, 0));
 		}
 		
 		CheckCurrentWordIsValid();

@@ -332,7 +332,7 @@ public class WordoxAppRoot : MonoBehaviour
 
     public void HideMaintenancePopup()
     {
-        Svc<SvcPopup>.Instance.ClosePopup(POPUP_MAINTENANCE_KEY, click: true);
+        Svc<SvcPopup>.Instance.ClosePopup(POPUP_MAINTENANCE_KEY, valid: true);
     }
 
     public void ShowNoNetworkPopup(UnityAction OnRetry)
@@ -350,7 +350,7 @@ public class WordoxAppRoot : MonoBehaviour
 
     public void HideNoNetworkPopup()
     {
-        Svc<SvcPopup>.Instance.ClosePopup(POPUP_NETWORK0_KEY, click: true);
+        Svc<SvcPopup>.Instance.ClosePopup(POPUP_NETWORK0_KEY, valid: true);
     }
 
     void OnApplicationPause(bool paused)
@@ -478,13 +478,13 @@ public class WordoxAppRoot : MonoBehaviour
     }
 
     /// <summary>
-    /// Only push-setting changes push player data to the server; other setting kinds are ignored.
+    /// Only locale changes send player data (the locale) to the server; other setting kinds are ignored.
     /// </summary>
     void handleAppContextUserSettingsChanged(UserSettings.SettingKind kind)
     {
         switch (kind)
         {
-            case UserSettings.SettingKind.PUSH:
+            case UserSettings.SettingKind.LOCALE:
                 updatePlayerData();
                 break;
         }
@@ -570,7 +570,7 @@ public class WordoxAppRoot : MonoBehaviour
                 Svc<SvcPlayerGames>.Instance.GetDataNowOrLater( delegate (ListGameResponseDto respDto) {
 					Svc<SvcSpinner>.Instance.hideSpinner("gameList");
                     Svc<SvcPlayerGames>.Instance.data = respDto;
-                    gameLauncher.loadGameAndStart(notif.GameId, isLaunchedFromPush:true);
+                    gameLauncher.loadGameAndStart(notif.GameId);
                 }, delegate() {
                     Debug.LogError("cannot get game list, goto home");
 					Svc<SvcSpinner>.Instance.hideSpinner("gameList");

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Prime31;
 using com.selrilio.core.services;
+using commons.utils.extensions;
 using unity.uCommons.store;
 using wordox.model;
 using wordox.services.analytics;
@@ -415,7 +415,7 @@ public class WordoxEvents
 	/// <param name="eventName">Event name: AdsShow, AdsCancel, AdsError</param>
 	/// <param name="st3">provider ID (supsersonic, gdevelop, admob, fairbid</param>
 	/// <param name="value">error code</param>
-	public static void AdsEvents(string eventName, string st3, string value)
+	public static void AdsEvents(string eventName, string st3, string value = null)
 	{
 		eventWithKontagent(eventName, "Ads", st3, value);
 	}

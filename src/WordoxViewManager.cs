@@ -15,7 +15,7 @@ using com.selrilio.core.services;
 
 /// <summary>
 /// Base for screen controllers: wires shared services and back-button handling, and tracks a
-/// one-way lifecycle from NOT_INITIALIZED through INITIALIZED or INITIALIZATION_FAILED to RUNNING.
+/// one-way lifecycle from NOT_INITIALIZED through INITIALIZED or INIT_FAILED to RUNNING.
 /// </summary>
 [AddComponentMenu("Wordox/Views/WordoxViewManager")]
 public abstract class WordoxViewManager : MonoBehaviour, IWordoxAppDelegate
@@ -216,7 +216,7 @@ public abstract class WordoxViewManager : MonoBehaviour, IWordoxAppDelegate
 		{
 			if(_viewManagerState == ViewManagerState.NOT_INITIALIZED)
 			{
-				_viewManagerState = success ? ViewManagerState.INITIALIZED : ViewManagerState.INITIALIZATION_FAILED;
+				_viewManagerState = success ? ViewManagerState.INITIALIZED : ViewManagerState.INIT_FAILED;
 				OnViewStateChanged(this, _viewManagerState);
 
 				if(success)

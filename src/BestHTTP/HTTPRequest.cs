@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using BestHTTP.Hosts.Connections;
 using BestHTTP.Authentication;
-using BestHTTP.HostSetting;
 using BestHTTP.Logger;
 using BestHTTP.Decompression.Zlib;
-using BestHTTP.Extensions.Streams;
 
 #if NETFX_CORE
 using PlatformSupport.IO;

@@ -1,6 +1,5 @@
 using GoogleMobileAds.Api;
 using pelmedor.services;
-using pelmedor.tools;
 using UnityEngine;
 
 namespace InterstitialService

@@ -4,32 +4,11 @@ using com.selrilio.clos;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using UnityEngine.Assertions;
-using wordox.model.dao;
 using wordox.model.dto;
-using wordox.model.dto.request;
-using wordox.service;
 using commons.utils;
 
 namespace network
 {
-    /// <summary>
-    /// A single call to the game server that can be sent, cancelled and resent.
-    /// </summary>
-    public interface IRequest
-    {
-        string service { get; }
-        string urlRequest { get; }
-        string urlPostRequest { get; }
-        int duration { get; }
-
-        void Send(bool showSpinner = false, bool hideSpinnerImmediatly = false, bool showSpinnerImmediatly = false);
-
-        void Cancel();
-
-        void Retry();
-    }
-
     public abstract class ARequest : IRequest
     {
         public abstract string service { get; }
@@ -195,7 +174,7 @@ namespace network
         /// </summary>
         private void TryToDeserialze<R>(byte[] data, out R result, out E error, bool createErrorOnException = true) where R : ClosObfuscationHelper
         {
-            result = null;
+            result = default(R);
             error = null;
             if (data == null || data.Length == 0)
             {
@@ -231,7 +210,7 @@ namespace network
         {
             _endTime = DateTimeUtils.UnixTimeMillisFromUtcNow();
             E servererror = null;
-            T successDto = null;
+            T successDto = default(T);
             // Reads the body as an error DTO first, passing the same variable for result and
             // error. A body that parses as E is reported as a service error and never as success;
             // a parse failure here only means the body isn't an error.

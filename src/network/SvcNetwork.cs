@@ -2,10 +2,7 @@ using BestHTTP;
 using com.selrilio.clos;
 using System;
 using System.Collections.Generic;
-using wordox.model.dao;
 using wordox.model.dto;
-using wordox.model.dto.request;
-using com.selrilio.mvp;
 
 namespace network
 {

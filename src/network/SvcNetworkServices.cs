@@ -1,25 +1,14 @@
 using System;
 using System.Collections.Generic;
-using uCommons_Logging;
-using uCommons;
 using com.selrilio.core.services;
 using unity.uCommons.utils;
 using unity.uCommons.services;
-using udebug;
 using com.selrilio.core.utils;
 using UnityEngine;
-using com.selrilio.core.networking;
-using Common.Service.Config;
 using wordox.model;
-using wordox.controller;
 using wordox.globals;
 using wordox.model.dto;
 using wordox.utils.adapters;
-using wordox.utils.translation;
-using Common.Service.Network;
-using Common.Service.Util;
-using Common.Service.Location;
-using wordox.view.uikit;
 
 namespace network
 {
@@ -887,7 +876,7 @@ namespace network
 			parameters.Add("playerId", AppContext.instance.localPlayerId);
 			// This is the only call here that uses SendPost, because the image travels as a file
 			// part rather than as a plain parameter.
-			Svc<SvcNetwork>.Instance.SendPost<PlayerPictureDto, ErrorResponseDto>("/player/update/picture", parameters, onSuccess, onError,true,true, "picture", texture, "profile.jpg", "image/jpg");
+			Svc<SvcNetwork>.Instance.SendPost<PlayerPictureDto, ErrorResponseDto>("/player/update/picture", parameters, onSuccess, onError,true,true, "picture", texture, "image/jpg", "profile.jpg");
 		}
 		
 		public IRequest GetHallOfFame(OnSuccess<HallOfFameResponseDto> onSuccess, OnServiceError<ErrorResponseDto> onError)

@@ -5,8 +5,6 @@ using BestHTTP.Extensions;
 using BestHTTP.WebSocket.Extensions;
 using BestHTTP.WebSocket.Frames;
 using BestHTTP.Logger;
-using BestHTTP.WebSocket.Extensions.Compression;
-using BestHTTP.Connections;
 using BestHTTP.Statistics;
 
 #if NETFX_CORE

@@ -1,7 +1,6 @@
 using commons.events;
 using commons.services;
 using com.selrilio.core.services;
-using primitives;
 
 using UnityEngine;
 using Stopwatch = System.Diagnostics.Stopwatch;

@@ -1,6 +1,6 @@
 using com.selrilio.core.services;
 using com.selrilio.core.utils;
-using game.util;
+using wordox.game.util;
 using network;
 using wordox.common;
 using wordox.globals;

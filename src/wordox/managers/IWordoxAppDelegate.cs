@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using wordox.managers.viewmanaging;
-using wordox.services.AuthService;
+using static wordox.services.AuthService;
 using wordox.model.dto;
 using wordox.model.push;
 

@@ -146,7 +146,7 @@ namespace wordox.managers {
           return (T)opt;
         }
       }
-      return null;
+      return default(T);
     }
 
     public void switchToLevel(string name, Dictionary<string, string> initParams = null, params ViewConstants.LoadOption[] opts) {
@@ -159,8 +159,7 @@ namespace wordox.managers {
       string oldLevelName = this.CurrentLevel != null ? this.CurrentLevel.name : null;
 
       var forceReloadOpt = getOpt<ViewConstants.ForceReloadOption>(opts);
-      // The values are read without null checks, so every call must carry a ForceReload,
-      // TransitionDirection and DontPushToHistory option.
+      // A missing option reads as its default value (false, ViewTransitionDirection.None).
       bool forceRecreate = forceReloadOpt.value;
 
       var transitionDirOpt = getOpt<ViewConstants.TransitionDirectionOption>(opts);
@@ -242,7 +241,7 @@ namespace wordox.managers {
           rectTransform.position = new Vector3(5000, 0, -5);
 				} else {
           _viewRootObject.SetActive(true);
-          _viewRootObject.SetChild(viewGO, new Vector3(5000, 0, -5));	
+          UnityHelper.SetChild(_viewRootObject, viewGO, new Vector3(5000, 0, -5));	
         }
 
         var viewReady = new Action(() => { 

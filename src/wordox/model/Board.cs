@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using commons.utils;
-using com.selrilio.core.logging;
 using UnityEngine;
 
 namespace wordox.model

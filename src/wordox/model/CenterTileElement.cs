@@ -1,4 +1,3 @@
-using com.velvolio.puffin.serial;
 using UnityEngine;
 
 namespace wordox.model

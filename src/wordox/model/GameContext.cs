@@ -1,8 +1,5 @@
 using System;
-using com.selrilio.core.logging;
-using com.velvolio.puffin.serial;
 using UnityEngine;
-using wordox.game.core;
 using wordox.game.util;
 using wordox.globals;
 using wordox.model.dto;

@@ -1,16 +1,7 @@
 using System;
-using com.velvolio.puffin;
-using com.velvolio.puffin.framework;
-using com.velvolio.puffin.framework.popup;
-using com.velvolio.puffin.serial;
 using commons.utils;
 using UnityEngine;
-using wordox.dev.addons;
 using wordox.model.dto;
-using wordox.popup;
-using wordox.scene.gameplay;
-using wordox.service;
-using wordox.service.level;
 using wordox.utils;
 
 namespace wordox.model

@@ -1,15 +1,7 @@
 using System;
 
-using com.velvolio.puffin;
-using com.velvolio.puffin.framework;
-using com.velvolio.puffin.service;
-using com.velvolio.puffin.serial;
 
-using wordox.popup;
-using wordox.service;
-using wordox.service.level;
 using wordox.utils;
-using wordox.scene;
 using commons.utils;
 using wordox.model.dto;
 

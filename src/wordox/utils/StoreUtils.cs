@@ -3,11 +3,8 @@ using com.selrilio.core.services;
 using UnityEngine;
 using unity.uCommons.store.android;
 using unity.uCommons.store.iOS;
-using unity.uCommons.store.unity;
 using unity.uCommons.store;
 using unity.uCommons.systemCommunication;
-using unity.uCommons.store.storekit;
-using unity.uCommons.store.google;
 using wordox.model;
 
 

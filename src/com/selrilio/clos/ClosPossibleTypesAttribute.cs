@@ -11,7 +11,7 @@ namespace com.selrilio.clos
 		public ClosPossibleTypesAttribute()
 		{
 		}
-		public ClosPossibleTypesAttribute(System.Type[] possibleTypes)
+		public ClosPossibleTypesAttribute(params System.Type[] possibleTypes)
 		{
 			this.possibleTypes = possibleTypes;
 		}

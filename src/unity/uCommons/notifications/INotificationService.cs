@@ -1,5 +1,4 @@
 using wordox.services.inAppPurchase;
-using com.selrilio.core.json;
 using com.selrilio.core.services;
 using wordox.model;
 using System;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using commons.utils;
 using commons.utils.extensions;
-using com.selrilio.core.notifications;
-using commons.utils.json;
 using UnityEngine;
 
 namespace unity.uCommons.notifications

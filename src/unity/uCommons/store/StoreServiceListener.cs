@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using com.selrilio.core.json;
 
 namespace unity.uCommons.store 
 {

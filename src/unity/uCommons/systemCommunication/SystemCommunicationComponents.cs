@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using com.selrilio.core.json;
 
 namespace unity.uCommons.systemCommunication
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using System;
-using com.selrilio.core.json;
-using com.selrilio.core.log;
 using com.selrilio.core.services;
 using unity.uCommons.systemCommunication.dto;
 

@@ -1,4 +1,3 @@
-using commons.tools;
 using UnityEngine;
 
 namespace unity.uCommons.utils

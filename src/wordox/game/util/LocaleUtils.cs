@@ -1,7 +1,6 @@
 using UnityEngine;
 using wordox.model.dto;
 using wordox.globals;
-using wordox.misc;
 using wordox.model;
 using System;
 using System.Globalization;

@@ -1,5 +1,3 @@
-using wordox.util;
-
 namespace wordox.model.dto 
 {
 	/// <summary>

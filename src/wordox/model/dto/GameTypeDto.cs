@@ -1,5 +1,3 @@
-using wordox.util;
-
 namespace wordox.model.dto 
 {
 	public enum GameTypeDto
@@ -13,6 +11,10 @@ namespace wordox.model.dto
 		FRIEND_CODE,
 		BET_AND_WIN,
 		PLAYER_CODE,
-		REMOTE_AI
+		REMOTE_AI,
+		QUICK_REMATCH,
+		WATCH,
+		LOCAL_VS_AI_PLAY,
+		DAILY
 	}
 }

@@ -1,5 +1,3 @@
-using wordox.util;
-
 namespace wordox.model.dto
 {
 	public enum LeagueClientStatusDto
@@ -12,6 +10,7 @@ namespace wordox.model.dto
 		NOT_FINISHED,
 		NOT_STARTED,
 		DOESNT_EXIST,
-		UNKNOWN
+		UNKNOWN,
+		WAIT_REWARDS
 	}
 }

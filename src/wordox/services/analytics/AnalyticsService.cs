@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using com.selrilio.core.services;
 using UnityEngine;
-using hg.ApiWebKit.blocks;
-using wordox.core.services.analytics;
 
 namespace wordox.services.analytics {
     public class AnalyticsService : Service {

@@ -108,14 +108,14 @@ namespace wordox.services.gameLauncher
 
 		private static bool IsRemoteAiPayToPlayFirstMessage {
 			get {
-				IUserPreferenceService preferenceService = ServiceRepository.GetService<com.selrilio.core.preferences.UserPreferenceService>(true);
+				UserPreferenceService preferenceService = ServiceRepository.GetService<com.selrilio.core.preferences.UserPreferenceService>(true);
 				string result = preferenceService.LoadValue(IsRemoteAiPayToPlayFirstMessageKey);
 				// An unset preference counts as true, so the first remote-AI payment shows the
 				// special wording until the player accepts it.
 				return result == null || result.Equals("1");
 			}
 			set {
-				IUserPreferenceService preferenceService = ServiceRepository.GetService<com.selrilio.core.preferences.UserPreferenceService>(true);
+				UserPreferenceService preferenceService = ServiceRepository.GetService<com.selrilio.core.preferences.UserPreferenceService>(true);
 				preferenceService.SaveValue(IsRemoteAiPayToPlayFirstMessageKey, (value == true) ? "1" : "0");
 				return;
 			}
@@ -179,7 +179,7 @@ namespace wordox.services.gameLauncher
 					string levelName = app.getCurrentLevelName();
 					if (!string.IsNullOrEmpty(levelName) && !levelName.Equals("Home"))
 					{
-						app.switchToLevel("Home", ViewConstants.LoadOption.ForceReload);
+						app.switchToLevel("Home", ViewConstants.ForceReload);
 					}
 				}, null, delegate
 				{
@@ -188,7 +188,7 @@ namespace wordox.services.gameLauncher
 					string levelName = app.getCurrentLevelName();
 					if (!string.IsNullOrEmpty(levelName) && !levelName.Equals("Home"))
 					{
-						app.switchToLevel("Home", ViewConstants.LoadOption.ForceReload);
+						app.switchToLevel("Home", ViewConstants.ForceReload);
 					}
 				}, true);
 				return;
@@ -248,7 +248,7 @@ namespace wordox.services.gameLauncher
 
 		private void onGameLoaded()
 		{
-			app.switchToLevel("Gameboard", ViewConstants.LoadOption.ForceReload);
+			app.switchToLevel("Gameboard", ViewConstants.ForceReload);
 		}
 
 		private void onLoadGameSuccess(GameDataWithReplayResponseDto gameDto)

@@ -1,4 +1,3 @@
-using com.selrilio.core.json;
 using com.selrilio.core.services;
 using unity.uCommons.store;
 

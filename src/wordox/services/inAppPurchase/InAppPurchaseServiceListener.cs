@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using com.selrilio.core.json;
 
 namespace wordox.services.inAppPurchase 
 {

@@ -1,5 +1,4 @@
 using System;
-using com.selrilio.clos.utils;
 using System.Collections;
 using System.Collections.Generic;
 using com.selrilio.clos.serializers.primitives;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using com.selrilio.core.io;
-using com.selrilio.core.io.factories;
 using com.selrilio.core.utils;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using commons.services;
 using commons.utils.extensions;
 using com.selrilio.core.services;
 using com.selrilio.core.preferences;
-using com.selrilio.core.notifications;
 using Firebase;
 using UnityEngine;
 using wordox.services.notifications;

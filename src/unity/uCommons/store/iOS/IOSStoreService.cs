@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Runtime.InteropServices;
 using com.selrilio.core.services;
 using unity.uCommons.systemCommunication;
-using Prime31;
 using unity.uCommons.systemCommunication.dto;
 
 namespace unity.uCommons.store.iOS

@@ -1,6 +1,5 @@
 using System;
 using com.selrilio.clos;
-using commons.tools;
 namespace unity.uCommons.systemCommunication.dto
 {
     /// <summary>

@@ -1,0 +1,9 @@
+namespace unity.uCommons.systemCommunication.dto
+{
+	/// <summary>
+	/// A command sent from Unity to the native side inside a UnityToSystemMessage.
+	/// </summary>
+	public interface SystemCommand
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using com.selrilio.clos;
+
+namespace wordox.model.dto
+{
+    /// <summary>
+    /// The concrete state held by GameStateDto.value.
+    /// </summary>
+    public interface GameStateValueDto : ClosObfuscationHelper
+    {
+    }
+}

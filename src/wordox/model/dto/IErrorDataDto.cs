@@ -1,0 +1,11 @@
+using com.selrilio.clos;
+
+namespace wordox.model.dto
+{
+    /// <summary>
+    /// Extra data of an ErrorResponseDto.
+    /// </summary>
+    public interface IErrorDataDto : ClosObfuscationHelper
+    {
+    }
+}

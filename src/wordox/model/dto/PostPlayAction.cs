@@ -1,0 +1,11 @@
+using com.selrilio.clos;
+
+namespace wordox.model.dto
+{
+    /// <summary>
+    /// An action to run after a play.
+    /// </summary>
+    public interface PostPlayAction : ClosObfuscationHelper
+    {
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for the Firebase messaging plugin (not rebuilt): no token (registration answers an error); messages arrive only through Receive (the device's part).
+using System;
+using System.Collections;
+
+namespace Firebase
+{
+	public class RemoteMessage
+	{
+		public class Notification
+		{
+			public string body;
+		}
+
+		public string messageId;
+		public IDictionary data;
+		public Notification notification;
+	}
+
+	public class FirebasePlugin
+	{
+		private static FirebasePlugin s_instance;
+		public static FirebasePlugin Instance { get { return s_instance ?? (s_instance = new FirebasePlugin()); } }
+
+		public event Action<string> TokenRefreshEvent;
+		public event Action<string> FcmRegisteredEvent;
+		public event Action<string> FcmRegisterErrorEvent;
+		public event Action FcmUnregisteredEvent;
+		public event Action<string> FcmUnregisterErrorEvent;
+		public event Action<RemoteMessage> MessageReceivedEvent;
+
+		public void FcmRegister()
+		{
+			if (FcmRegisterErrorEvent != null) FcmRegisterErrorEvent("Firebase messaging not available");
+		}
+
+		public void FcmUnregister()
+		{
+			if (FcmUnregisteredEvent != null) FcmUnregisteredEvent();
+		}
+
+		/// The device's part: a message arriving (the example's `push` command).
+		public void Receive(RemoteMessage message)
+		{
+			if (MessageReceivedEvent != null) MessageReceivedEvent(message);
+		}
+	}
+}
