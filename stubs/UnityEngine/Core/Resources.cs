@@ -6,7 +6,8 @@
 //   .png .jpg    -> Texture2D (Sprite when a Sprite is asked for)
 //   .json        -> a prefab (GameObject template) or a ScriptableObject asset:
 //
-// ScriptableObject asset: {"type":"CommonConfigScriptableObject","fields":{"name":value,...}}  (Awake and OnEnable run after the fields are set)
+// ScriptableObject (or other non-GameObject asset, e.g. RuntimeAnimatorController): {"type":"CommonConfigScriptableObject","fields":{"name":value,...}}
+//   (a ScriptableObject's Awake and OnEnable run after the fields are set)
 //
 // Prefab (an inactive template: not in the scene, no Awake; Object.Instantiate makes live copies):
 //   {"name":"Login", "active":true, "tag":"Untagged", "layer":0,
@@ -147,14 +148,14 @@ namespace UnityEngine
 		static Object LoadScriptable(JsonElement j, string name, Action<Object> register)
 		{
 			var type = FindType(Str(j, "type"));
-			if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type)) { Debug.LogError("Resources: unknown ScriptableObject type " + Str(j, "type")); return null; }
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			if (type == null || !typeof(Object).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) { Debug.LogError("Resources: unknown asset type " + Str(j, "type")); return null; }
+			var so = (Object)Activator.CreateInstance(type, true);
 			so.name = name;
 			register(so);
 			EngineSerializer.FillDefaults(so, 0);
 			JsonElement f;
 			if (j.TryGetProperty("fields", out f)) SetMembers(so, f, null);
-			so.Wake();
+			(so as ScriptableObject)?.Wake();
 			return so;
 		}
 

@@ -7,8 +7,8 @@ namespace unity.uCommons.utils
 		private static ISystemInfo sSysInfo ;
 
 		/// <summary>
-		/// Chosen once per process. On any other platform outside the editor, sSysInfo stays null
-		/// and every getter below throws.
+		/// Chosen once per process. Any other platform (the editor, a desktop player) gets the
+		/// editor's info.
 		/// </summary>
 		static SystemUtils() {
 			if(Application.platform == RuntimePlatform.IPhonePlayer) {
@@ -19,7 +19,7 @@ namespace unity.uCommons.utils
 				// failure for SystemUtils.
 				sSysInfo = new AndroidSystemInfo () ;
                 }
-                else if(Application.isEditor) {
+                else {
 				sSysInfo = new UnityEditorSystemInfo () ;
 			}		
 		}

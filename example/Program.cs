@@ -1,0 +1,202 @@
+// The engine's part of starting the game: the start objects, the game server stand-in, the frames, and the device (input lines, screen).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Example
+{
+	/// The objects the start scene holds.
+	public static class StartScene
+	{
+		/// Points the config asset's GAME_SERVER_URL at serverUrl, then instantiates the start objects
+		/// (Resources/prefabs/WordoxAppRoot: WordoxAppRoot with Startup and ConfigManager, the EventSystem,
+		/// the canvas with the view, popup, spinner and profile containers and the splash). The app was
+		/// launched from its icon: the Java side's starting intent carries no notification.
+		public static GameObject Create(string serverUrl)
+		{
+			AndroidJavaObject.StaticAnswers["com.selrilio.unityApp.prime31Proxy.LaunchNotificationActivity.getStartingIntent"] = a => "{}";
+			Resources.Load<AbstractConfigScriptableObject>("Config").SetString("GAME_SERVER_URL", serverUrl);
+			var root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefabs/WordoxAppRoot"));
+			root.name = "WordoxAppRoot";
+			return root;
+		}
+	}
+
+	/// The device's part: the screen as text, taps, typing, the back key.
+	public static class Device
+	{
+		public const string USAGE = "usage: click <object path> | type <object path> <text> | back | wait <seconds> | show | quit";
+
+		/// The current view, then the open popups (the top one last).
+		static List<GameObject> Roots()
+		{
+			var roots = new List<GameObject>();
+			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
+			if (view != null && view.activeInHierarchy) roots.Add(view);
+			var popups = GameObject.FindWithTag(TagConstants.POPUP_CONTAINER);
+			if (popups != null)
+				foreach (Transform t in popups.transform)
+					if (t.gameObject.activeInHierarchy && t.GetComponent<CanvasPopupController>() != null) roots.Add(t.gameObject);
+			return roots;
+		}
+
+		static string Name(GameObject go) { return go.name.Replace("(Clone)", ""); }
+
+		/// One line per active object (path from its view or popup), with its text or toggle state;
+		/// objects holding nothing but their place are left out.
+		public static string Show()
+		{
+			var sb = new StringBuilder();
+			foreach (var root in Roots()) Show(root, Name(root), sb);
+			return sb.ToString();
+		}
+
+		static bool Show(GameObject go, string path, StringBuilder sb)
+		{
+			var line = new StringBuilder(path);
+			var input = go.GetComponent<InputField>();
+			var text = go.GetComponent<Text>();
+			var toggle = go.GetComponent<Toggle>();
+			if (input != null) line.Append(" [input \"").Append(input.text).Append("\"]");
+			else if (text != null) line.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+			if (toggle != null) line.Append(toggle.isOn ? " [on]" : " [off]");
+			int at = sb.Length;
+			bool shown = false;
+			foreach (Transform t in go.transform)
+				if (t.gameObject.activeInHierarchy) shown |= Show(t.gameObject, path + "/" + Name(t.gameObject), sb);
+			if (!shown && go.GetComponents<Component>().Length <= 1) return false;
+			sb.Insert(at, line.Append('\n').ToString());
+			return true;
+		}
+
+		/// The active object at path ("View/Child/…" or "PopupKey/Child/…"); popups are searched first.
+		public static GameObject Find(string path)
+		{
+			var parts = path.Split('/');
+			foreach (var root in Enumerable.Reverse(Roots()))
+			{
+				if (Name(root) != parts[0]) continue;
+				var go = root;
+				for (int i = 1; go != null && i < parts.Length; i++)
+					go = go.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(c => c.activeInHierarchy && Name(c) == parts[i]);
+				if (go != null) return go;
+			}
+			return null;
+		}
+
+		/// A tap reaches an object when the canvas raycaster is on and no canvas group above it blocks it.
+		static bool Reachable(GameObject go)
+		{
+			var canvas = GameObject.FindWithTag(TagConstants.CANVAS);
+			var raycaster = canvas == null ? null : canvas.GetComponent<BaseRaycaster>();
+			if (raycaster != null && !raycaster.enabled) return false;
+			for (var t = go.transform; t != null; t = t.parent)
+			{
+				var g = t.GetComponent<CanvasGroup>();
+				if (g != null && g.enabled && (!g.blocksRaycasts || !g.interactable)) return false;
+			}
+			return true;
+		}
+
+		public static string Click(string path)
+		{
+			var go = Find(path);
+			if (go == null) return "no object " + path;
+			if (!Reachable(go)) return "not reachable: " + path;
+			return ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler) ? null : "nothing to click at " + path;
+		}
+
+		public static string Type(string path, string text)
+		{
+			var go = Find(path);
+			var field = go == null ? null : go.GetComponent<InputField>();
+			if (field == null) return "no input field " + path;
+			if (!Reachable(go)) return "not reachable: " + path;
+			field.TypeText(text);
+			return null;
+		}
+
+		public static void Back() { Input.PressKey(KeyCode.Escape); }
+
+		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing or a spinner is up.
+		public static bool Busy()
+		{
+			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
+			if (view == null || view.transform.parent.Cast<Transform>().Count(t => t.gameObject.activeSelf) > 1) return true;
+			if (GameObject.FindWithTag(TagConstants.SPLASH) != null) return true;
+			var popups = GameObject.FindWithTag(TagConstants.POPUP_CONTAINER);
+			if (popups != null && popups.GetComponentsInChildren<CanvasPopupController>().Any(p => !Svc<SvcPopup>.Instance.ContainsPopup(p.key))) return true;
+			var spinner = Svc<SvcSpinner>.Instance.getActiveSpinner();
+			return spinner != null && spinner.Active;
+		}
+	}
+
+	public static class Program
+	{
+		const float FRAME = 1f / 60f, SETTLE = 0.5f, MAX_WAIT = 30f;
+
+		static int Main(string[] args)
+		{
+			var server = new GameServer.StubGameServer();
+			server.Start();
+			StartScene.Create(server.Url);
+
+			var lines = new ConcurrentQueue<string>();
+			var reader = new Thread(() =>
+			{
+				string l;
+				while ((l = Console.ReadLine()) != null) lines.Enqueue(l);
+				lines.Enqueue("quit");
+			}) { IsBackground = true };
+			reader.Start();
+
+			var clock = Stopwatch.StartNew();
+			string screen = null;
+			float changedAt = 0f, waitFrom = 0f, resumeAt = 0f;
+			while (!FrameLoop.quitRequested)
+			{
+				FrameLoop.RunFrame(FRAME);
+				float now = Time.realtimeSinceStartup;
+				string s = Device.Show();
+				if (s != screen) { screen = s; changedAt = now; }
+
+				string line;
+				bool ready = now >= resumeAt && (now - waitFrom >= MAX_WAIT || (!Device.Busy() && now - changedAt >= SETTLE));
+				if (ready && lines.TryDequeue(out line))
+				{
+					Run(line.Trim(), now, ref resumeAt);
+					waitFrom = now;
+				}
+
+				int sleep = (int)(Time.frameCount * FRAME * 1000 - clock.ElapsedMilliseconds);
+				if (sleep > 0) Thread.Sleep(sleep);
+			}
+			server.Stop();
+			return 0;
+		}
+
+		static void Run(string line, float now, ref float resumeAt)
+		{
+			var p = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			string cmd = p.Length > 0 ? p[0] : "", arg = p.Length > 1 ? p[1].Trim() : "";
+			string error = null;
+			float seconds;
+			if (cmd == "show" && arg == "") Console.Write(Device.Show() + "\n");
+			else if (cmd == "click" && arg != "") error = Device.Click(arg);
+			else if (cmd == "type" && arg.Contains(' ')) error = Device.Type(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1));
+			else if (cmd == "back" && arg == "") Device.Back();
+			else if (cmd == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) resumeAt = now + seconds;
+			else if (cmd == "quit" && arg == "") Application.Quit();
+			else if (cmd != "") error = Device.USAGE;
+			if (error != null) Console.WriteLine(error);
+			Console.Out.Flush();
+		}
+	}
+}
