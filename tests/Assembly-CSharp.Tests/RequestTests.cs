@@ -6,31 +6,17 @@ using System.Reflection;
 using System.Threading.Tasks;
 using com.selrilio.clos;
 using network;
-using UnityEngine;
 using wordox.model.dto;
 using Xunit;
 
 namespace Assembly_CSharp.Tests
 {
+	[Collection("App")]
 	public class RequestTests
 	{
-		/// <summary>Gives ConfigManager a config holding the server URL and the bundle version.</summary>
-		internal static void SetConfig(string serverUrl)
-		{
-			var config = ScriptableObject.CreateInstance<CommonConfigScriptableObject>();
-			var values = new List<CommonConfigScriptableObject.KeyValueValueUnion>();
-			foreach (var kv in new[] { new[] { "GAME_SERVER_URL", serverUrl }, new[] { "BUNDLE_VERSION", "1.0" } })
-				values.Add(new CommonConfigScriptableObject.KeyValueValueUnion { key = kv[0], value = new CommonConfigScriptableObject.ValueUnion { stringValue = kv[1] } });
-			typeof(CommonConfigScriptableObject).GetField("unionParameters", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(config, values);
-			config.OnEnable();
-			var manager = new GameObject("config").AddComponent<ConfigManager>();
-			typeof(ConfigManager).GetField("_config", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, config);
-		}
-
 		[Fact]
 		public void GetUrlHasEncodedValuesAndVersionButNoNulls()
 		{
-			SetConfig("http://srv");
 			var parameters = new Dictionary<string, object> { { "playerId", 42L }, { "name", "a b&c" }, { "locale", null } };
 			var req = new Request<DefaultResponseDto, ErrorResponseDto>("/game/list", parameters, null, null, null);
 
@@ -47,10 +33,11 @@ namespace Assembly_CSharp.Tests
 			var listener = new HttpListener();
 			listener.Prefixes.Add(url);
 			listener.Start();
-			SetConfig(url.TrimEnd('/'));
+			AppFixture.UseServer(url.TrimEnd('/'));
 			var parameters = new Dictionary<string, object> { { "name", "Ann B" }, { "picture", null }, { "version", "7" } };
 
 			new Request<DefaultResponseDto, ErrorResponseDto>("/player/update/data", parameters, null, null, null).SendPost();
+			AppFixture.UseServer();
 			Task<HttpListenerContext> received = listener.GetContextAsync();
 			Assert.True(received.Wait(10000));
 			string body = new StreamReader(received.Result.Request.InputStream).ReadToEnd();
