@@ -40,6 +40,10 @@ namespace Example
 			var roots = new List<GameObject>();
 			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
 			if (view != null && view.activeInHierarchy) roots.Add(view);
+			var profiles = GameObject.FindWithTag(TagConstants.PROFILE_CONTAINER);
+			if (profiles != null)
+				foreach (Transform t in profiles.transform)
+					if (t.gameObject.activeInHierarchy) roots.Add(t.gameObject);
 			var popups = GameObject.FindWithTag(TagConstants.POPUP_CONTAINER);
 			if (popups != null)
 				foreach (Transform t in popups.transform)
@@ -48,6 +52,20 @@ namespace Example
 		}
 
 		static string Name(GameObject go) { return go.name.Replace("(Clone)", ""); }
+
+		/// The active children, each named as its path shows it: a name that an earlier active sibling has too gets "#n".
+		static IEnumerable<KeyValuePair<string, GameObject>> Children(GameObject go)
+		{
+			var seen = new Dictionary<string, int>();
+			foreach (Transform t in go.transform)
+			{
+				if (!t.gameObject.activeInHierarchy) continue;
+				string name = Name(t.gameObject);
+				int n;
+				seen[name] = n = seen.TryGetValue(name, out n) ? n + 1 : 0;
+				yield return new KeyValuePair<string, GameObject>(n == 0 ? name : name + "#" + n, t.gameObject);
+			}
+		}
 
 		/// One line per active object (path from its view or popup), with its text or toggle state;
 		/// objects holding nothing but their place are left out.
@@ -66,11 +84,12 @@ namespace Example
 			var toggle = go.GetComponent<Toggle>();
 			if (input != null) line.Append(" [input \"").Append(input.text).Append("\"]");
 			else if (text != null) line.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+			var slider = go.GetComponent<Slider>();
 			if (toggle != null) line.Append(toggle.isOn ? " [on]" : " [off]");
+			if (slider != null) line.Append(" [value ").Append(slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 			int at = sb.Length;
 			bool shown = false;
-			foreach (Transform t in go.transform)
-				if (t.gameObject.activeInHierarchy) shown |= Show(t.gameObject, path + "/" + Name(t.gameObject), sb);
+			foreach (var c in Children(go)) shown |= Show(c.Value, path + "/" + c.Key, sb);
 			if (!shown && go.GetComponents<Component>().Length <= 1) return false;
 			sb.Insert(at, line.Append('\n').ToString());
 			return true;
@@ -85,7 +104,7 @@ namespace Example
 				if (Name(root) != parts[0]) continue;
 				var go = root;
 				for (int i = 1; go != null && i < parts.Length; i++)
-					go = go.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(c => c.activeInHierarchy && Name(c) == parts[i]);
+					go = Children(go).FirstOrDefault(c => c.Key == parts[i]).Value;
 				if (go != null) return go;
 			}
 			return null;
