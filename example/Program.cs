@@ -1,11 +1,13 @@
 // The engine's part of starting the game: the start objects, the game server stand-in, the frames, and the device (input lines, screen).
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using Firebase;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,22 +19,24 @@ namespace Example
 	{
 		/// Points the config asset's GAME_SERVER_URL at serverUrl, then instantiates the start objects
 		/// (Resources/prefabs/WordoxAppRoot: WordoxAppRoot with Startup and ConfigManager, the EventSystem,
-		/// the canvas with the view, popup, spinner and profile containers and the splash). The app was
-		/// launched from its icon: the Java side's starting intent carries no notification.
+		/// the canvas with the view, popup, spinner and profile containers and the splash) and the
+		/// DeeplinkManager object that the native side sends deep links to. The app was launched from
+		/// its icon: the Java side's starting intent carries no notification.
 		public static GameObject Create(string serverUrl)
 		{
 			AndroidJavaObject.StaticAnswers["com.selrilio.unityApp.prime31Proxy.LaunchNotificationActivity.getStartingIntent"] = a => "{}";
 			Resources.Load<AbstractConfigScriptableObject>("Config").SetString("GAME_SERVER_URL", serverUrl);
 			var root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefabs/WordoxAppRoot"));
 			root.name = "WordoxAppRoot";
+			new GameObject("DeeplinkManager").AddComponent<DeeplinkManager>();
 			return root;
 		}
 	}
 
-	/// The device's part: the screen as text, taps, typing, the back key.
+	/// The device's part: the screen as text, taps, typing, the back key, pushes, deep links, the network.
 	public static class Device
 	{
-		public const string USAGE = "usage: click <object path> | type <object path> <text> | back | wait <seconds> | show | quit";
+		public const string USAGE = "usage: click <object path> | type <object path> <text> | back | wait <seconds> | show | push <json data> | open <url> | offline | online | quit";
 
 		/// The current view, then the open popups (the top one last).
 		static List<GameObject> Roots()
@@ -144,6 +148,20 @@ namespace Example
 
 		public static void Back() { Input.PressKey(KeyCode.Escape); }
 
+		/// A remote notification arriving through the push plugin; its data is the JSON object the server sends (e.g. {"t":"0","u":"1000","g":"1"}).
+		public static string Push(string payload)
+		{
+			var data = MiniJSON.Json.Deserialize(payload) as IDictionary;
+			if (data == null) return "not a JSON object: " + payload;
+			FirebasePlugin.Instance.Receive(new RemoteMessage { data = data, notification = new RemoteMessage.Notification() });
+			return null;
+		}
+
+		/// A deep link opened: the native side's message to the DeeplinkManager object.
+		public static void Open(string url) { GameObject.Find("DeeplinkManager").SendMessage("deeplinkReceived", url); }
+
+		public static void SetOnline(bool online) { Application.SetInternetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
+
 		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing or a spinner is up.
 		public static bool Busy()
 		{
@@ -212,6 +230,9 @@ namespace Example
 			else if (cmd == "type" && arg.Contains(' ')) error = Device.Type(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1));
 			else if (cmd == "back" && arg == "") Device.Back();
 			else if (cmd == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) resumeAt = now + seconds;
+			else if (cmd == "push" && arg != "") error = Device.Push(arg);
+			else if (cmd == "open" && arg != "") Device.Open(arg);
+			else if ((cmd == "offline" || cmd == "online") && arg == "") Device.SetOnline(cmd == "online");
 			else if (cmd == "quit" && arg == "") Application.Quit();
 			else if (cmd != "") error = Device.USAGE;
 			if (error != null) Console.WriteLine(error);

@@ -1,4 +1,4 @@
-// Stand-in for BestHTTP's HTTPRequest: GET or POST (url-encoded or multipart form) over System.Net.Http on a worker task; the callback runs on the engine's frame loop.
+// Stand-in for BestHTTP's HTTPRequest: GET or POST (url-encoded or multipart form) over System.Net.Http on a worker task (failing with a connection error while the device is offline); the callback runs on the engine's frame loop.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -79,6 +79,7 @@ namespace BestHTTP
 			HttpClient client = HTTPManager.Client;
 			TimeSpan timeout = HTTPManager.RequestTimeout;
 			CancellationTokenSource abort = _abort;
+			bool offline = UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable;
 			Task.Run(async () =>
 			{
 				HTTPRequestStates state;
@@ -89,6 +90,7 @@ namespace BestHTTP
 				{
 					try
 					{
+						if (offline) throw new HttpRequestException("Network is unreachable");
 						using (HttpResponseMessage resp = await client.SendAsync(msg, both.Token))
 						{
 							byte[] data = await resp.Content.ReadAsByteArrayAsync(both.Token);
