@@ -155,7 +155,7 @@ public class FixedCellBuilder : AbstractLetterDropHandler, ICellBuilder {
         // The letter records its position first, then the builder places it using those same
         // coordinates.
         letter.DropOnBoard(w, h);
-        _boardLettersBuilder.PositionLetter(letter.gameObject, letter.w, letter.h);
+        _boardLettersBuilder.PositionLetter(letter.gameObject, letter.w, letter.h, true);
         return true;
     }
 

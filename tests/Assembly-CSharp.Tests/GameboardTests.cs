@@ -17,6 +17,7 @@ namespace Assembly_CSharp.Tests
 		{
 			StartGame();
 			string word = Drop(4, 4) + Drop(5, 4);
+			Assert.Equal("+ 2", Device.Find("Gameboard/ScoreIcon/Value").GetComponent<UnityEngine.UI.Text>().text);
 
 			Assert.Null(Device.Click("Gameboard/Footer/YourTurn/Validate"));
 			Assert.True(FrameLoop.RunUntil(() => AppContext.instance.gameContext.gameDto.newState.activePlayer == 1 && Idle(), 10));

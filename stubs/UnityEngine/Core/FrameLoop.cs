@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -24,7 +23,7 @@ namespace UnityEngine
 	/// LateUpdate, end-of-frame coroutines, then the objects destroyed during the frame.
 	public static class FrameLoop
 	{
-		internal sealed class Invocation { public MonoBehaviour owner; public string method; public float due, repeat; }
+		internal sealed class Invocation { public MonoBehaviour owner; public string method; public float due; }
 
 		internal static readonly List<MonoBehaviour> s_starts = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
@@ -97,9 +96,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// The device's pause/resume event: OnApplicationPause(paused) to every live behaviour.
-		public static void SendPause(bool paused) { foreach (var mb in MonoBehaviour.s_all.ToArray()) if (!mb._destroyed && mb._go.activeInHierarchy) Messages.Send1(mb, "OnApplicationPause", paused); }
-		public static void SendFocus(bool focused) { foreach (var mb in MonoBehaviour.s_all.ToArray()) if (!mb._destroyed && mb._go.activeInHierarchy) Messages.Send1(mb, "OnApplicationFocus", focused); }
 		internal static void SendQuit() { foreach (var mb in MonoBehaviour.s_all.ToArray()) if (!mb._destroyed && mb._go.activeInHierarchy) Messages.Send(mb, "OnApplicationQuit"); }
 
 		/// For tests: destroys every live object and clears the queues, Time, the quit flag, the Resources cache and the PlayerPrefs read.
@@ -146,8 +142,8 @@ namespace UnityEngine
 		{
 			foreach (var i in s_invokes.Where(i => i.due <= Time.time).ToArray())
 			{
-				if (i.repeat > 0) i.due += i.repeat; else s_invokes.Remove(i);
-				if (i.owner._destroyed) { s_invokes.Remove(i); continue; }
+				s_invokes.Remove(i);
+				if (i.owner._destroyed) continue;
 				var m = Messages.Find(i.owner.GetType(), i.method, 0);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 				else Messages.Send(i.owner, i.method);

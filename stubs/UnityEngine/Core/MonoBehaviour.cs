@@ -49,7 +49,6 @@ namespace UnityEngine
 		internal void Cleanup()
 		{
 			StopAllCoroutines();
-			CancelInvoke();
 			s_all.Remove(this);
 		}
 
@@ -83,11 +82,6 @@ namespace UnityEngine
 
 		// ---- Invoke (scaled time)
 		public void Invoke(string methodName, float time) { FrameLoop.s_invokes.Add(new FrameLoop.Invocation { owner = this, method = methodName, due = Time.time + time }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { FrameLoop.s_invokes.Add(new FrameLoop.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate }); }
-		public void CancelInvoke() { FrameLoop.s_invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { FrameLoop.s_invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return FrameLoop.s_invokes.Exists(i => i.owner == this); }
-		public bool IsInvoking(string methodName) { return FrameLoop.s_invokes.Exists(i => i.owner == this && i.method == methodName); }
 	}
 
 	/// Engine messages: methods found by name (any visibility) on the object's class or its bases.

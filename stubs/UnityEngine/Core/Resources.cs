@@ -24,10 +24,11 @@
 //     component of its type on that object); other assets: {"asset":"prefabs/Spinner"} (or the path string for
 //     non-GameObject/Component types).
 //   Events: the event field/property `event` of `component` on `object` gets a listener calling the public method `method`
-//     of `targetComponent` on `target` (paths relative to the root) with `arg` (converted to the method's parameter) or,
-//     when arg is null, with the event's own argument (or none).
+//     of `targetComponent` (or of the GameObject itself: "UnityEngine.GameObject") on `target` (paths relative to the root)
+//     with `arg` (converted to the method's parameter) or, when arg is null, with the event's own arguments (or none).
 //   Placeholders: after building, every still-null public/[SerializeField] GameObject or Component field of the game's
-//     own components gets a blank child object named after the field, carrying that component (missing art and layout).
+//     own components gets a blank child object named after the field, carrying that component (missing art and layout);
+//     a field the prefab sets to null ("None" in the inspector) stays null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,6 +132,7 @@ namespace UnityEngine
 	internal static class AssetJson
 	{
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+		static readonly HashSet<(object, string)> s_setNull = new HashSet<(object, string)>();
 
 		internal static Object Load(string file, string name, Action<Object> register)
 		{
@@ -202,7 +204,7 @@ namespace UnityEngine
 
 		static void Wire(JsonElement e, GameObject root)
 		{
-			var src = FindComponent(root, Str(e, "object"), Str(e, "component"));
+			var src = FindComponent(root, Str(e, "object"), Str(e, "component")) as Component;
 			var tgt = FindComponent(root, Str(e, "target"), Str(e, "targetComponent"));
 			if (src == null || tgt == null) { Debug.LogError("Resources: event " + e.GetRawText() + ": component not found"); return; }
 			JsonElement arg;
@@ -212,11 +214,11 @@ namespace UnityEngine
 			(src.gameObject._bindings = src.gameObject._bindings ?? new List<EventBinding>()).Add(b);
 			b.Apply();
 		}
-		static Component FindComponent(GameObject root, string path, string typeName)
+		static Object FindComponent(GameObject root, string path, string typeName)
 		{
 			var t = string.IsNullOrEmpty(path) ? root.transform : root.transform.Find(path);
 			var type = FindType(typeName);
-			return t == null || type == null ? null : t.gameObject.GetComponent(type);
+			return t == null || type == null ? null : type == typeof(GameObject) ? t.gameObject : (Object)t.gameObject.GetComponent(type);
 		}
 
 		static void Placeholders(GameObject go, int depth)
@@ -225,7 +227,7 @@ namespace UnityEngine
 			foreach (var c in go._components.ToArray())
 				foreach (var f in EngineSerializer.PlaceholderFields(c.GetType()))
 				{
-					if (f.GetValue(c) as Object != null) continue;
+					if (f.GetValue(c) as Object != null || s_setNull.Contains((c, f.Name))) continue;
 					var ph = new GameObject(f.Name, typeof(RectTransform));
 					ph.transform._parent = go.transform;
 					go.transform._children.Add(ph.transform);
@@ -242,6 +244,7 @@ namespace UnityEngine
 				Action<object> set; Func<object> get;
 				Type t = EngineSerializer.FindMember(target, p.Name, out set, out get);
 				if (t == null) { Debug.LogWarning("Resources: " + target.GetType().Name + " has no field '" + p.Name + "'"); continue; }
+				if (p.Value.ValueKind == JsonValueKind.Null) s_setNull.Add((target, p.Name));
 				try { set(Convert(p.Value, t, root)); }
 				catch (Exception e) { Debug.LogError("Resources: " + target.GetType().Name + "." + p.Name + ": " + (e.InnerException ?? e).Message); }
 			}

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
@@ -189,10 +190,11 @@ namespace UnityEngine
 		}
 	}
 
-	/// A listener that the inspector wires (a persistent call): an event member of a component calling a public method of another.
+	/// A listener that the inspector wires (a persistent call): an event member of a component calling a public method of another component or a GameObject.
 	internal sealed class EventBinding
 	{
-		Component _source, _target;
+		Component _source;
+		Object _target;
 		string _member;
 		MethodInfo _method;
 		object _arg;
@@ -201,15 +203,13 @@ namespace UnityEngine
 		class Relay
 		{
 			public EventBinding b;
-			public void Call0() { Fire(null); }
-			protected void Fire(object eventArg)
+			public void Fire(object[] eventArgs)
 			{
 				if (b._target == null) return;
-				try { b._method.Invoke(b._target, b._method.GetParameters().Length == 0 ? null : new[] { b._hasArg ? b._arg : eventArg }); }
+				try { b._method.Invoke(b._target, b._method.GetParameters().Length == 0 ? null : b._hasArg ? new[] { b._arg } : eventArgs); }
 				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			}
 		}
-		class Relay<T> : Relay { public void Call(T a) { Fire(a); } }
 
 		/// The event object and its AddListener(UnityAction…) method.
 		static object Event(Component source, string member, out MethodInfo add)
@@ -224,15 +224,15 @@ namespace UnityEngine
 			return add == null ? null : ev;
 		}
 
-		/// Resolves the target method (0 or 1 parameter: the given argument, else the event's own) and converts the argument.
-		internal static EventBinding Create(Component source, string member, Component target, string method, Func<Type, object> readArg)
+		/// Resolves the target method (1 parameter: the given argument; else the event's own arguments, or none) and converts the argument.
+		internal static EventBinding Create(Component source, string member, Object target, string method, Func<Type, object> readArg)
 		{
 			MethodInfo add;
 			if (Event(source, member, out add) == null) { Debug.LogError("Resources: no event '" + member + "' on " + source.GetType().Name); return null; }
 			var evArgs = add.GetParameters()[0].ParameterType.GetMethod("Invoke").GetParameters();
-			var cands = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition).ToList();
+			var cands = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == method && !m.IsGenericMethodDefinition).ToList();
 			MethodInfo mi = readArg != null ? cands.FirstOrDefault(m => m.GetParameters().Length == 1)
-				: cands.FirstOrDefault(m => m.GetParameters().Length == 1 && evArgs.Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(evArgs[0].ParameterType))
+				: cands.FirstOrDefault(m => evArgs.Length > 0 && m.GetParameters().Length == evArgs.Length && m.GetParameters().Zip(evArgs, (p, a) => p.ParameterType.IsAssignableFrom(a.ParameterType)).All(ok => ok))
 					?? cands.FirstOrDefault(m => m.GetParameters().Length == 0);
 			if (mi == null) { Debug.LogError("Resources: no public method " + target.GetType().Name + "." + method + " fitting event '" + member + "'"); return null; }
 			var b = new EventBinding { _source = source, _member = member, _target = target, _method = mi, _hasArg = readArg != null };
@@ -245,7 +245,7 @@ namespace UnityEngine
 			Object s, t, a = _arg as Object;
 			var r = (EventBinding)MemberwiseClone();
 			if (map.TryGetValue(_source, out s)) r._source = (Component)s;
-			if (map.TryGetValue(_target, out t)) r._target = (Component)t;
+			if (map.TryGetValue(_target, out t)) r._target = t;
 			if (!ReferenceEquals(a, null) && map.TryGetValue(a, out a)) r._arg = a;
 			return r;
 		}
@@ -256,11 +256,9 @@ namespace UnityEngine
 			object ev = Event(_source, _member, out add);
 			if (ev == null) return;
 			Type dt = add.GetParameters()[0].ParameterType;
-			var ps = dt.GetMethod("Invoke").GetParameters();
-			if (ps.Length > 1) { Debug.LogError("Resources: events with " + ps.Length + " arguments are not wired ('" + _member + "')"); return; }
-			Relay relay = ps.Length == 0 ? new Relay() : (Relay)Activator.CreateInstance(typeof(Relay<>).MakeGenericType(ps[0].ParameterType));
-			relay.b = this;
-			add.Invoke(ev, new object[] { Delegate.CreateDelegate(dt, relay, ps.Length == 0 ? "Call0" : "Call") });
+			var ps = dt.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+			var fire = Expression.Call(Expression.Constant(new Relay { b = this }), typeof(Relay).GetMethod("Fire"), Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object)))));
+			add.Invoke(ev, new object[] { Expression.Lambda(dt, fire, ps).Compile() });
 		}
 	}
 }

@@ -68,15 +68,12 @@ namespace UnityEngine
 	{
 		internal int _full, _short, _tag;
 		public int fullPathHash { get { return _full; } }
-		public int shortNameHash { get { return _short; } }
 		public int nameHash { get { return _full; } }
 		public int tagHash { get { return _tag; } }
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
 		public float speed { get; internal set; }
 		public bool loop { get; internal set; }
-		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == _full || h == _short; }
-		public bool IsTag(string tag) { return Animator.StringToHash(tag) == _tag; }
 	}
 
 	/// Script attached to a controller state; receives its enter, update and exit.
@@ -161,13 +158,6 @@ namespace UnityEngine
 		public void StartPlayback() { _playback = true; }
 		public void StopPlayback() { _playback = false; }
 		public bool IsInTransition(int layerIndex) { return false; }
-
-		/// Back to the default states with cleared parameters.
-		public void Rebind()
-		{
-			_floats.Clear(); _ints.Clear(); _bools.Clear(); _triggers.Clear();
-			_runs = null;
-		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{

@@ -73,7 +73,6 @@ namespace UnityEngine
 		/// Called by the frame loop at the end of each frame: releases the pressed keys.
 		public static void EndFrame() { _down.Clear(); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return _down.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static int touchCount { get { return 0; } }

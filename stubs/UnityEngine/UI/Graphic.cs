@@ -27,7 +27,6 @@ namespace UnityEngine.UI
 		readonly List<int> m_Indices = new List<int>();
 
 		public int currentVertCount { get { return m_Verts.Count; } }
-		public int currentIndexCount { get { return m_Indices.Count; } }
 
 		public void Clear()
 		{
@@ -53,7 +52,6 @@ namespace UnityEngine.UI
 			m_Indices.Add(idx2);
 		}
 
-		public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
 	}
 
 	[RequireComponent(typeof(CanvasRenderer))]

@@ -127,7 +127,6 @@ namespace UnityEngine.UI
 					t.isOn = false;
 		}
 
-		public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
 
 		internal bool AnyOtherToggleOn(Toggle toggle) { return m_Toggles.Exists(t => t != toggle && t.isOn); }
 	}
