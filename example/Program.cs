@@ -183,6 +183,7 @@ namespace Example
 		{
 			var server = new GameServer.StubGameServer();
 			server.Start();
+			Console.Error.WriteLine("game server stand-in at " + server.Url);
 			StartScene.Create(server.Url);
 
 			var lines = new ConcurrentQueue<string>();
