@@ -257,7 +257,7 @@ namespace GameServer
 		#region settings and shop
 		/// <summary>
 		/// The config properties SvcConfigManager reads where their built-in fallback would not do
-		/// (time sync tries, image downloads, local league skins, no ads).
+		/// (time sync tries, image downloads, local league skins, no ads, chat history clearing).
 		/// </summary>
 		private object Properties(Call call)
 		{
@@ -280,6 +280,7 @@ namespace GameServer
 				{ "Skin.League.Use.RemoteBundle", "False" },
 				{ "Skin.League.Use.LocalBundle", "False" },
 				{ "incentiveAdAvailable", "False" },
+				{ "chathistoric", "True" },
 			};
 			return new PropertiesDto { entries = properties.Select(p => new EntryDto { key = p.Key, value = p.Value }).ToList(), version = "1" };
 		}
