@@ -250,7 +250,7 @@ namespace GameServer
 
 		private string ShareText(Call call)
 		{
-			return "Play Wordox with me! My friend code: " + Me(call).publicId;
+			return "Play the word game with me! My friend code: " + Me(call).publicId;
 		}
 		#endregion
 

@@ -82,8 +82,8 @@ namespace GameServer
 				{ "/halloffame/exclude", c => { Me(c).inHallOfFame = false; return Done(); } },
 				{ "/settings/shop", Shop },
 				{ "/settings/share/sms", c => new ShareSms { locale = c["locale"], body = ShareText(c), version = "1" } },
-				{ "/settings/share/mail", c => new ShareMail { locale = c["locale"], subject = "Wordox", body = ShareText(c), version = "1" } },
-				{ "/settings/share/facebook", c => new ShareFacebook { locale = c["locale"], title = "Wordox", caption = "Wordox", description = ShareText(c), action = "Play", version = "1" } },
+				{ "/settings/share/mail", c => new ShareMail { locale = c["locale"], subject = "Word game", body = ShareText(c), version = "1" } },
+				{ "/settings/share/facebook", c => new ShareFacebook { locale = c["locale"], title = "Word game", caption = "Word game", description = ShareText(c), action = "Play", version = "1" } },
 				{ "/settings/share/twitter", c => new ShareTwitter { locale = c["locale"], body = ShareText(c), version = "1" } },
 				{ "/settings/share/deep_link", c => new DeepLinkResponseDto { message = ShareText(c) + " wordox://invite?" + Me(c).publicId, version = "1" } },
 				// leagues

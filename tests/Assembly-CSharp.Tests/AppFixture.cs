@@ -20,7 +20,7 @@ namespace Assembly_CSharp.Tests
 	public sealed class AppFixture : IDisposable
 	{
 		private static readonly StubGameServer s_server = new StubGameServer();
-		private readonly string _data = Path.Combine(Path.GetTempPath(), "wordox-tests-" + Guid.NewGuid().ToString("N"));
+		private readonly string _data = Path.Combine(Path.GetTempPath(), "app-tests-" + Guid.NewGuid().ToString("N"));
 
 		public AppFixture()
 		{
