@@ -20,11 +20,12 @@ namespace Example
 		/// Points the config asset's GAME_SERVER_URL at serverUrl, then instantiates the start objects
 		/// (Resources/prefabs/WordoxAppRoot: WordoxAppRoot with Startup and ConfigManager, the EventSystem,
 		/// the canvas with the view, popup, spinner and profile containers and the splash) and the
-		/// DeeplinkManager object that the native side sends deep links to. The app was launched from
-		/// its icon: the Java side's starting intent carries no notification.
-		public static GameObject Create(string serverUrl)
+		/// DeeplinkManager object that the native side sends deep links to. The Java side's starting
+		/// intent carries launchData, the data of the notification that launched the app (none: it was
+		/// launched from its icon).
+		public static GameObject Create(string serverUrl, string launchData = null)
 		{
-			AndroidJavaObject.StaticAnswers["com.selrilio.unityApp.prime31Proxy.LaunchNotificationActivity.getStartingIntent"] = a => "{}";
+			AndroidJavaObject.StaticAnswers["com.selrilio.unityApp.prime31Proxy.LaunchNotificationActivity.getStartingIntent"] = a => launchData ?? "{}";
 			Resources.Load<AbstractConfigScriptableObject>("Config").SetString("GAME_SERVER_URL", serverUrl);
 			var root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefabs/WordoxAppRoot"));
 			root.name = "WordoxAppRoot";
@@ -179,12 +180,23 @@ namespace Example
 	{
 		const float FRAME = 1f / 60f, SETTLE = 0.5f, MAX_WAIT = 30f;
 
+		/// [serve [port]] | [<server url>] [--launch <notification json>]
 		static int Main(string[] args)
 		{
-			var server = new GameServer.StubGameServer();
-			server.Start();
-			Console.Error.WriteLine("game server stand-in at " + server.Url);
-			StartScene.Create(server.Url);
+			int at = Array.IndexOf(args, "--launch");
+			string launch = at >= 0 && at + 1 < args.Length ? args[at + 1] : null;
+			args = args.Where((a, i) => at < 0 || (i != at && i != at + 1)).ToArray();
+			if (args.Length > 0 && args[0] == "serve") return Serve(args.Length > 1 ? int.Parse(args[1]) : 0);
+			GameServer.StubGameServer server = null;
+			string url = args.Length > 0 ? args[0] : null;
+			if (url == null)
+			{
+				server = new GameServer.StubGameServer();
+				server.Start();
+				url = server.Url;
+				Console.Error.WriteLine("game server stand-in at " + server.Url);
+			}
+			StartScene.Create(url, launch);
 
 			var lines = new ConcurrentQueue<string>();
 			var reader = new Thread(() =>
@@ -215,6 +227,26 @@ namespace Example
 
 				int sleep = (int)(Time.frameCount * FRAME * 1000 - clock.ElapsedMilliseconds);
 				if (sleep > 0) Thread.Sleep(sleep);
+			}
+			if (server != null) server.Stop();
+			return 0;
+		}
+
+		/// The game server stand-in alone: prints its URL, then takes console lines until its input ends.
+		static int Serve(int port)
+		{
+			var server = new GameServer.StubGameServer(port);
+			server.Start();
+			Console.WriteLine(server.Url);
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				var p = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+				if (p.Length == 2 && p[0] == "maintenance" && (p[1] == "on" || p[1] == "off")) server.Maintenance = p[1] == "on";
+				else if (p.Length == 2 && p[0] == "minversion") server.MinVersion = p[1].Trim();
+				else if (p.Length > 0) { Console.WriteLine("usage: maintenance on|off | minversion <version>"); continue; }
+				else continue;
+				Console.WriteLine("ok");
 			}
 			server.Stop();
 			return 0;

@@ -50,6 +50,8 @@ namespace GameServer
 			public bool finished;
 			public long created;
 			public long lastPlayed;
+			public long deadline;
+			public int nudges;
 			public OldGameState old;
 			public DeltaGameState delta;
 		}
@@ -186,6 +188,7 @@ namespace GameServer
 				player2 = Score(game, 1),
 				state = State(game),
 				lastPlayedTimestamp = game.lastPlayed,
+				playMoveTimeLimitUtcUnixTimestamp = game.deadline,
 			};
 		}
 
@@ -215,6 +218,8 @@ namespace GameServer
 				opponentLevel = 1,
 				opponentPublicId = opponent.publicId,
 				lastPlayedTimestamp = game.lastPlayed,
+				reminder = game.nudges,
+				playMoveTimeLimitUtcUnixTimestamp = game.deadline,
 			};
 		}
 
@@ -292,31 +297,7 @@ namespace GameServer
 			Draw(game);
 			game.firstRack = Characters(game.rack);
 			_games[game.id] = game;
-			return new GameDataResponseDto
-			{
-				id = game.id,
-				configuration = BoardConfiguration(),
-				totalPoints = TOTAL_POINTS,
-				rack = Characters(game.rack),
-				activePlayer = game.active,
-				playerIndex = 0,
-				player1 = Attributes(game, 0),
-				player2 = Attributes(game, 1),
-				board = new List<BoardLetterDto>(game.board),
-				type = game.type,
-				locale = game.locale,
-				playState = new PlayingStateDto(),
-				version = game.version,
-				boardMessage = game.message,
-				owner = true,
-				accepted = Accepted(game),
-				betPrice = bet.bet,
-				betGain = bet.gain,
-				state = State(game),
-				roomId = game.roomId,
-				creationUnixTimestamp = game.created,
-				amountSkipAvailable = SKIPS_AVAILABLE,
-			};
+			return GameData(game, 0);
 		}
 
 		private Game FindGame(Call call, Account me, out int seat)
@@ -469,6 +450,7 @@ namespace GameServer
 		{
 			game.version++;
 			game.lastPlayed = Now();
+			game.deadline = 0L;
 			game.old = old;
 			game.delta = delta;
 			game.steps.Add(new GameReplayStepResponseDto { newState = NewState(game), delta = delta });
@@ -484,7 +466,7 @@ namespace GameServer
 		{
 			int loser = 1 - winner;
 			game.finished = true;
-			if (!(game.state is ResignedState))
+			if (!(game.state is ResignedState || game.state is RejectedState))
 			{
 				game.state = new WonState();
 				game.statePlayer = winner;
@@ -538,7 +520,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The caller's seat loses and the other wins. A game still waiting for its first moves gives
-		/// the bets paid back, as the client counts it, and counts for nobody.
+		/// the bets paid back, as the client counts it, and counts for nobody; so does a challenge that
+		/// the invited player declines before their first move (the game is then rejected).
 		/// </summary>
 		private object Resign(Call call)
 		{
@@ -551,14 +534,15 @@ namespace GameServer
 			}
 			if (!game.finished)
 			{
-				bool waiting = game.state is WaitingForInitialMoveState || game.state is WaitingForOpponentState;
+				bool declined = !IsLocal(game) && seat == 1 && !game.moved[1];
+				bool waiting = declined || game.state is WaitingForInitialMoveState || game.state is WaitingForOpponentState;
 				if (IsLocal(game))
 				{
 					seat = game.active;
 				}
 				OldGameState old = Snapshot(game, seat);
 				DeltaGameState delta = new DeltaGameState();
-				game.state = new ResignedState();
+				game.state = declined ? (GameStateValueDto)new RejectedState() : new ResignedState();
 				game.statePlayer = seat;
 				for (int paying = 0; waiting && paying < 2; paying++)
 				{
@@ -572,13 +556,6 @@ namespace GameServer
 				Moved(game, seat, old, delta);
 			}
 			return new GameResignResponseDto { id = game.id, type = game.type, theirTurn = game.active != seat, version = game.version };
-		}
-
-		private object Nudge(Call call)
-		{
-			int seat;
-			Game game = FindGame(call, Me(call), out seat);
-			return game == null ? (object)Error("GA0404", "unknown game") : new NudgeResponseDto { type = game.type };
 		}
 
 		/// <summary>

@@ -69,13 +69,7 @@ namespace GameServer
 				id = _nextPlayerId;
 			}
 			_nextPlayerId = Math.Max(_nextPlayerId, id + 1);
-			string publicId;
-			do
-			{
-				publicId = new string(Enumerable.Range(0, 6).Select(i => LETTERS_AND_DIGITS[_random.Next(LETTERS_AND_DIGITS.Length)]).ToArray());
-			}
-			while (ByPublicId(publicId) != null);
-			Account account = new Account { id = id, publicId = publicId, name = "Guest" + id, created = Now() };
+			Account account = new Account { id = id, publicId = PublicIdOf(id), name = "Guest" + id, created = Now() };
 			_accounts[id] = account;
 			return account;
 		}
@@ -174,6 +168,7 @@ namespace GameServer
 					dto.opponents.Add(new OpponentDto { name = other.name, picture = other.picture, publicId = other.publicId, level = 1 });
 				}
 			}
+			dto.opponents.AddRange(Suggested(me));
 			return dto;
 		}
 
@@ -281,6 +276,7 @@ namespace GameServer
 				{ "Skin.League.Use.LocalBundle", "False" },
 				{ "incentiveAdAvailable", "False" },
 				{ "chathistoric", "True" },
+				{ "limit.TimeLeft.Draw", "86400" },
 			};
 			return new PropertiesDto { entries = properties.Select(p => new EntryDto { key = p.Key, value = p.Value }).ToList(), version = "1" };
 		}

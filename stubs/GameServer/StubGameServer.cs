@@ -21,7 +21,7 @@ namespace GameServer
 	/// the engine's frames. Url is the base to put in GAME_SERVER_URL: the client appends "/rest"
 	/// and the route. Each answer is built under one lock from the in-memory store and written by
 	/// the project's ClosContext; an error is an ErrorResponseDto with HTTP 200, as the client reads
-	/// it. It judges no words and has no real opponents; nothing is kept between runs.
+	/// it. It judges no words; it matches the players it holds; nothing is kept between runs.
 	/// </summary>
 	public partial class StubGameServer
 	{
@@ -103,7 +103,7 @@ namespace GameServer
 				{ "/game/conf", c => GameConfigs() },
 				{ "/game/list", GameList },
 				{ "/game/new/pass_and_play", c => NewGame(c, GameTypeDto.PASS_AND_PLAY, Me(c), null, null) },
-				{ "/game/new/bet_and_win", c => NewGame(c, GameTypeDto.BET_AND_WIN, null, null, null) },
+				{ "/game/new/bet_and_win", NewRandomGame },
 				{ "/game/new/wordox", NewGameByPublicId },
 				{ "/game/new/facebook", c => NewGame(c, GameTypeDto.FACEBOOK, null, null, null) },
 				{ "/game/new/facebook/invitation", c => NewGame(c, GameTypeDto.FACEBOOK, null, c["opponentName"], c["opponentPicture"]) },
@@ -174,7 +174,12 @@ namespace GameServer
 			try
 			{
 				Call call = Read(context.Request);
-				if (path == "/rest/time/sync")
+				response.StatusCode = Admission(call);
+				if (response.StatusCode != 200)
+				{
+					body = new byte[0];
+				}
+				else if (path == "/rest/time/sync")
 				{
 					long now = NowMillis();
 					long sent = call.Long("t");
