@@ -304,6 +304,7 @@ namespace GameServer
 		{
 			Game game;
 			_games.TryGetValue(call.Long("gameId"), out game);
+			Expire(game);
 			seat = game != null ? SeatOf(game, me.id) : -1;
 			return seat >= 0 ? game : null;
 		}

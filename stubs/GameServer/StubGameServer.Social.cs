@@ -135,7 +135,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Only while the other player is to move: their turn gets a deadline a day away, which their
-		/// game and list show; their next move clears it.
+		/// game and list show; their next move clears it, else the turn passes when it is over.
 		/// </summary>
 		private object Nudge(Call call)
 		{
@@ -152,6 +152,18 @@ namespace GameServer
 			game.deadline = Now() + NUDGE_DELAY_SECONDS;
 			game.nudges++;
 			return new NudgeResponseDto { type = game.type };
+		}
+
+		/// <summary>A nudged turn not played by its deadline passes to the other player.</summary>
+		private void Expire(Game game)
+		{
+			if (game != null && !game.finished && game.deadline > 0L && game.deadline <= Now())
+			{
+				OldGameState old = Snapshot(game, game.active);
+				game.message = BoardMessageDto.TURN_TIMEOVER;
+				game.active = 1 - game.active;
+				Moved(game, game.active, old, new DeltaGameState());
+			}
 		}
 	}
 }
