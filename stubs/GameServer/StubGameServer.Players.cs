@@ -279,7 +279,7 @@ namespace GameServer
 				{ "rating.condition.after.upgrade", "10" },
 				{ "Skin.League.Use.RemoteBundle", "False" },
 				{ "Skin.League.Use.LocalBundle", "False" },
-				{ "incentiveAdAvailable", "False" },
+				{ "incentiveAdAvailable", "True" },
 				{ "chathistoric", "True" },
 			};
 			return new PropertiesDto { entries = properties.Select(p => new EntryDto { key = p.Key, value = p.Value }).ToList(), version = "1" };

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -44,7 +45,8 @@ namespace GameServer
 			{
 				// start and account
 				{ "/settings/global", Properties },
-				{ "/settings/config/options", c => new ConfigOptionsDto { showRecovery = false, isSelectableInHallOfFame = Me(c).inHallOfFame } },
+				// account recovery is offered to a player who has played a game
+				{ "/settings/config/options", c => new ConfigOptionsDto { showRecovery = _games.Values.Any(g => SeatOf(g, Me(c).id) >= 0), isSelectableInHallOfFame = Me(c).inHallOfFame } },
 				{ "/facebook/connect", Connect },
 				{ "/data/update", c => { Me(c).locale = c["locale"] ?? Me(c).locale; return Done(); } },
 				{ "/player/start", c => Done() },
@@ -74,7 +76,8 @@ namespace GameServer
 				{ "/gifts/accept", c => new AcceptGiftResponseDto() },
 				{ "/reward/list", c => new ListRewardDto() },
 				{ "/reward/accept", c => Error("RW0000", "unknown reward") },
-				{ "/unityads/list", c => new UnityAdsListResponseDto() },
+				// rewarded videos are offered (the ads stand-in never has one to show)
+				{ "/unityads/list", c => new UnityAdsListResponseDto { availableAdsCoins = 3, availableAdsJokers = 3, rewardCoins = 20, rewardJokers = 1 } },
 				{ "/unityads/getreward", c => new UnityAdsRewardResponseDto() },
 				{ "/rewardads/give", c => new RewardAdsResponseDto() },
 				{ "/halloffame/players", HallOfFame },
