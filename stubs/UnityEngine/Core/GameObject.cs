@@ -59,6 +59,7 @@ namespace UnityEngine
 		}
 
 		// ---- Components
+		static readonly HashSet<Type> s_adding = new HashSet<Type>();
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
@@ -68,9 +69,12 @@ namespace UnityEngine
 				Debug.LogError("AddComponent: cannot add a " + type.Name + " to '" + name + "'");
 				return null;
 			}
+			// Types that require each other (a popup and its mode components) are each added once.
+			s_adding.Add(type);
 			foreach (RequireComponent rq in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { rq.m_Type0, rq.m_Type1, rq.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+					if (t != null && !s_adding.Contains(t) && GetComponent(t) == null) AddComponent(t);
+			s_adding.Remove(type);
 			for (var b = type; b != null; b = b.BaseType)
 				if (b.FullName == "UnityEngine.EventSystems.UIBehaviour") { EnsureRectTransform(); break; }
 			var c = (Component)Activator.CreateInstance(type, true);
