@@ -274,7 +274,7 @@ namespace GameServer
 				{ "rating.condition.after.upgrade", "10" },
 				{ "Skin.League.Use.RemoteBundle", "False" },
 				{ "Skin.League.Use.LocalBundle", "False" },
-				{ "incentiveAdAvailable", "False" },
+				{ "incentiveAdAvailable", "True" },
 				{ "chathistoric", "True" },
 				{ "limit.TimeLeft.Draw", "86400" },
 			};
