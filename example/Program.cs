@@ -36,7 +36,7 @@ namespace Example
 	/// The device's part: the screen as text, taps, typing, the back key, pushes, deep links, the network.
 	public static class Device
 	{
-		public const string USAGE = "usage: click <object path> | type <object path> <text> | back | wait <seconds> | show | push <json data> | open <url> | offline | online | quit";
+		public const string USAGE = "usage: click <object path> | type <object path> [<text>] | drag <from path> <to path> | back | wait <seconds> | show | push <json data> | open <url> | offline | online | quit";
 
 		/// The current view, then the open popups (the top one last).
 		static List<GameObject> Roots()
@@ -146,6 +146,30 @@ namespace Example
 			return null;
 		}
 
+		/// A finger dragged from one object to another: the first drag handler on from or its children gets begin drag (at from),
+		/// drag and end drag (at to), as the event system sends them; a handler that clears pointerDrag refuses the drag.
+		public static string Drag(string from, string to)
+		{
+			var go = Find(from);
+			if (go == null) return "no object " + from;
+			var target = Find(to);
+			if (target == null) return "no object " + to;
+			var handler = go.GetComponentsInChildren<Component>().FirstOrDefault(c => c is IBeginDragHandler && (!(c is Behaviour) || ((Behaviour)c).enabled));
+			if (handler == null) return "nothing to drag at " + from;
+			if (!Reachable(handler.gameObject)) return "not reachable: " + from;
+			var drag = handler.gameObject;
+			var data = new PointerEventData(EventSystem.current) { pointerDrag = drag, position = drag.transform.position, pressPosition = drag.transform.position, dragging = true };
+			ExecuteEvents.Execute(drag, data, ExecuteEvents.beginDragHandler);
+			if (data.pointerDrag == null) return "not draggable: " + from;
+			Vector2 at = target.transform.position;
+			data.delta = at - data.position;
+			data.position = at;
+			ExecuteEvents.Execute(drag, data, ExecuteEvents.dragHandler);
+			data.dragging = false;
+			ExecuteEvents.Execute(drag, data, ExecuteEvents.endDragHandler);
+			return null;
+		}
+
 		public static void Back() { Input.PressKey(KeyCode.Escape); }
 
 		/// A remote notification arriving through the push plugin; its data is the JSON object the server sends (e.g. {"t":"0","u":"1000","g":"1"}).
@@ -162,11 +186,16 @@ namespace Example
 
 		public static void SetOnline(bool online) { Application.SetInternetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
 
-		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing or a spinner is up.
+		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing, a spinner is up,
+		/// or the view's animation manager plays or waits to launch (the game screen's pending move update too).
 		public static bool Busy()
 		{
 			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
 			if (view == null || view.transform.parent.Cast<Transform>().Count(t => t.gameObject.activeSelf) > 1) return true;
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			if (view.GetComponentsInChildren<AnimManagerBehavior>().Any(a => a.playing || (float)typeof(AnimManagerBehavior).GetField("_timeBeforeLaunch", flags).GetValue(a) > 0)) return true;
+			var board = view.GetComponent<GameboardController>();
+			if (board != null && (bool)typeof(GameboardController).GetField("_dataToUpdate", flags).GetValue(board)) return true;
 			if (GameObject.FindWithTag(TagConstants.SPLASH) != null) return true;
 			var popups = GameObject.FindWithTag(TagConstants.POPUP_CONTAINER);
 			if (popups != null && popups.GetComponentsInChildren<CanvasPopupController>().Any(p => !Svc<SvcPopup>.Instance.ContainsPopup(p.key))) return true;
@@ -220,7 +249,15 @@ namespace Example
 			return 0;
 		}
 
+		/// Runs one input line; an exception thrown in the app's code while it runs is logged, and the program goes on.
 		static void Run(string line, float now, ref float resumeAt)
+		{
+			try { Command(line, now, ref resumeAt); }
+			catch (Exception e) { UnityEngine.Debug.LogException(e); }
+			Console.Out.Flush();
+		}
+
+		static void Command(string line, float now, ref float resumeAt)
 		{
 			var p = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			string cmd = p.Length > 0 ? p[0] : "", arg = p.Length > 1 ? p[1].Trim() : "";
@@ -228,7 +265,8 @@ namespace Example
 			float seconds;
 			if (cmd == "show" && arg == "") Console.Write(Device.Show() + "\n");
 			else if (cmd == "click" && arg != "") error = Device.Click(arg);
-			else if (cmd == "type" && arg.Contains(' ')) error = Device.Type(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1));
+			else if (cmd == "type" && arg != "") error = arg.Contains(' ') ? Device.Type(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1)) : Device.Type(arg, "");
+			else if (cmd == "drag" && arg.Contains(' ')) error = Device.Drag(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1).Trim());
 			else if (cmd == "back" && arg == "") Device.Back();
 			else if (cmd == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) resumeAt = now + seconds;
 			else if (cmd == "push" && arg != "") error = Device.Push(arg);
@@ -237,7 +275,6 @@ namespace Example
 			else if (cmd == "quit" && arg == "") Application.Quit();
 			else if (cmd != "") error = Device.USAGE;
 			if (error != null) Console.WriteLine(error);
-			Console.Out.Flush();
 		}
 	}
 }

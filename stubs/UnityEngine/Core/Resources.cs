@@ -19,7 +19,7 @@
 //   sets fields of it. "active" (default true), "tag", "layer", "children" are optional.
 //   Types: full name, else simple name. Fields (or settable properties, any visibility), values:
 //     numbers, strings, bools, enums by name, vectors/colors/rects as number arrays ([x,y], [r,g,b,a], [x,y,w,h]),
-//     structs and [Serializable] classes as objects of fields, arrays/lists as arrays;
+//     structs and [Serializable] classes as objects of fields, arrays/lists as arrays, string-keyed dictionaries as objects;
 //     GameObject/Component fields: a path relative to the prefab root ("" = the root; a component field takes the
 //     component of its type on that object); other assets: {"asset":"prefabs/Spinner"} (or the path string for
 //     non-GameObject/Component types).
@@ -271,6 +271,12 @@ namespace UnityEngine
 				var l = (IList)Activator.CreateInstance(t);
 				foreach (var x in v.EnumerateArray()) l.Add(Convert(x, t.GetGenericArguments()[0], root));
 				return l;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>) && t.GetGenericArguments()[0] == typeof(string))
+			{
+				var d = (IDictionary)Activator.CreateInstance(t);
+				foreach (var x in v.EnumerateObject()) d[x.Name] = Convert(x.Value, t.GetGenericArguments()[1], root);
+				return d;
 			}
 			if (t.IsValueType && v.ValueKind == JsonValueKind.Array)
 			{

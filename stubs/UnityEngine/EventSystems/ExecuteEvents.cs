@@ -35,8 +35,9 @@ namespace UnityEngine.EventSystems
 				if (c is T && (b == null || b.enabled))
 					handlers.Add((T)(object)c);
 			}
+			// As the engine does: a handler's exception is logged and the next handler goes on.
 			foreach (T h in handlers)
-				functor(h, eventData);
+				try { functor(h, eventData); } catch (System.Exception e) { Debug.LogException(e); }
 			return handlers.Count > 0;
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Animator, its controller state machine, StateMachineBehaviour, AnimationCurve and Gradient (no clips: states only have a length).
+// Stand-in for the Unity engine's Animator, its controller state machine, StateMachineBehaviour, AnimationCurve and Gradient (a state's clip is its length, its events and the objects it turns on or off).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -37,6 +37,18 @@ namespace UnityEngine
 		public List<AnimatorCondition> conditions = new List<AnimatorCondition>();
 	}
 
+	/// A clip event: at time (seconds into the state) functionName is sent to the animator's object, as SendMessage,
+	/// with the parameter the method takes (int, float, string or the event itself; none if it takes none).
+	[Serializable]
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public int intParameter;
+		public float floatParameter;
+		public string stringParameter;
+	}
+
 	[Serializable]
 	public class AnimatorState
 	{
@@ -47,6 +59,9 @@ namespace UnityEngine
 		public bool loop;
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		public List<AnimatorStateTransition> transitions = new List<AnimatorStateTransition>();
+		public List<AnimationEvent> events = new List<AnimationEvent>();
+		/// The clip's active curves: on entering the state, each object (path relative to the animator's object) is turned on or off.
+		public Dictionary<string, bool> activate = new Dictionary<string, bool>();
 	}
 
 	[Serializable]
@@ -101,7 +116,7 @@ namespace UnityEngine
 		{
 			public AnimatorControllerLayer layer;
 			public AnimatorState state;
-			public float time;
+			public float time, firedUpTo;
 			public readonly Dictionary<AnimatorState, List<StateMachineBehaviour>> behaviours = new Dictionary<AnimatorState, List<StateMachineBehaviour>>();
 		}
 
@@ -117,13 +132,14 @@ namespace UnityEngine
 
 		public int layerCount { get { return _controller == null ? 0 : _controller.layers.Count; } }
 
-		/// Runs one step of every active and enabled animator.
+		/// Runs one step of every active and enabled animator; an exception thrown in a behaviour or an event is logged and the next goes on.
 		public static void UpdateAll(float deltaTime)
 		{
 			Animator[] all;
 			lock (_all) { _all.RemoveAll(a => a == null); all = _all.ToArray(); }
 			foreach (Animator a in all)
-				if (a != null && a.enabled && a.gameObject.activeInHierarchy) a.Update(deltaTime);
+				if (a != null && a.enabled && a.gameObject.activeInHierarchy)
+					try { a.Update(deltaTime); } catch (Exception e) { Debug.LogException(e); }
 		}
 
 		// CRC-32 of the UTF-8 bytes.
@@ -197,6 +213,8 @@ namespace UnityEngine
 				Run r = _runs[i];
 				if (r.state == null) continue;
 				if (r.state.length > 0) r.time += deltaTime * speed * r.state.speed / r.state.length;
+				if (deltaTime > 0) Fire(r);
+				if (_runs == null) return;
 				foreach (StateMachineBehaviour b in Behaviours(r, r.state))
 				{
 					b.OnStateUpdate(this, Info(r), i);
@@ -232,7 +250,40 @@ namespace UnityEngine
 				foreach (StateMachineBehaviour b in Behaviours(r, r.state)) b.OnStateExit(this, Info(r), index);
 			r.state = s;
 			r.time = 0f;
+			r.firedUpTo = -1f;
+			foreach (KeyValuePair<string, bool> a in s.activate)
+			{
+				Transform t = transform.Find(a.Key);
+				if (t == null) Debug.LogWarning("Animator: no object '" + a.Key + "' under " + name);
+				else t.gameObject.SetActive(a.Value);
+			}
 			foreach (StateMachineBehaviour b in Behaviours(r, s)) b.OnStateEnter(this, Info(r), index);
+		}
+
+		// Sends the state's events whose time passed since the last step.
+		void Fire(Run r)
+		{
+			AnimatorState s = r.state;
+			float now = r.time * s.length, from = r.firedUpTo;
+			r.firedUpTo = now;
+			foreach (AnimationEvent e in s.events.ToArray())
+				if (e.time > from && e.time <= now && r.state == s) Send(e);
+		}
+
+		void Send(AnimationEvent e)
+		{
+			bool any = false;
+			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+			{
+				System.Reflection.MethodInfo m = Messages.Find(mb.GetType(), e.functionName, 1);
+				if (m != null)
+				{
+					Type p = m.GetParameters()[0].ParameterType;
+					any |= Messages.Send1(mb, e.functionName, p == typeof(int) ? e.intParameter : p == typeof(float) ? e.floatParameter : p == typeof(string) ? e.stringParameter : (object)e);
+				}
+				else any |= Messages.Send(mb, e.functionName);
+			}
+			if (!any) Debug.LogError("AnimationEvent '" + e.functionName + "' on " + name + " has no receiver!");
 		}
 
 		// Each animator gets its own copies of the state's behaviours.
