@@ -146,27 +146,30 @@ namespace Example
 			return null;
 		}
 
-		/// A finger dragged from one object to another: the first drag handler on from or its children gets begin drag (at from),
-		/// drag and end drag (at to), as the event system sends them; a handler that clears pointerDrag refuses the drag.
+		/// A finger dragged from one object to another: the first drag handler on from or its children (else on its parents, as
+		/// the event system looks for one) gets begin drag (at from), then the object it leaves in pointerDrag gets drag and
+		/// end drag (at to); a handler that clears pointerDrag refuses the drag.
 		public static string Drag(string from, string to)
 		{
 			var go = Find(from);
 			if (go == null) return "no object " + from;
 			var target = Find(to);
 			if (target == null) return "no object " + to;
-			var handler = go.GetComponentsInChildren<Component>().FirstOrDefault(c => c is IBeginDragHandler && (!(c is Behaviour) || ((Behaviour)c).enabled));
+			Func<Component, bool> drags = c => c is IBeginDragHandler && (!(c is Behaviour) || ((Behaviour)c).enabled);
+			var handler = go.GetComponentsInChildren<Component>().FirstOrDefault(drags);
+			for (var t = go.transform.parent; handler == null && t != null; t = t.parent) handler = t.GetComponents<Component>().FirstOrDefault(drags);
 			if (handler == null) return "nothing to drag at " + from;
 			if (!Reachable(handler.gameObject)) return "not reachable: " + from;
 			var drag = handler.gameObject;
-			var data = new PointerEventData(EventSystem.current) { pointerDrag = drag, position = drag.transform.position, pressPosition = drag.transform.position, dragging = true };
+			Vector2 start = go.transform.position, at = target.transform.position;
+			// The finger's move towards to is the delta both at the start of the drag and on the way.
+			var data = new PointerEventData(EventSystem.current) { pointerDrag = drag, position = start, pressPosition = start, delta = at - start, dragging = true };
 			ExecuteEvents.Execute(drag, data, ExecuteEvents.beginDragHandler);
 			if (data.pointerDrag == null) return "not draggable: " + from;
-			Vector2 at = target.transform.position;
-			data.delta = at - data.position;
 			data.position = at;
-			ExecuteEvents.Execute(drag, data, ExecuteEvents.dragHandler);
+			ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
 			data.dragging = false;
-			ExecuteEvents.Execute(drag, data, ExecuteEvents.endDragHandler);
+			ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
 			return null;
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's ScrollRect (scroll position kept as normalized values; drags move it; no inertia or layout).
+// Stand-in for the Unity engine's ScrollRect (scroll position kept as normalized values; drags move it; a content pulled past its range springs back; no inertia or layout).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -24,6 +24,9 @@ namespace UnityEngine.UI
 		// (0, 1) is the top left.
 		Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 		bool m_Dragging;
+		// Pulled vertically past its range: the content's position to spring back to.
+		bool m_Pulled;
+		Vector2 m_Rest;
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
@@ -63,8 +66,16 @@ namespace UnityEngine.UI
 			Vector2 p = m_NormalizedPosition;
 			if (m_Horizontal && hidden.x > 0f)
 				p.x = Mathf.Clamp01(p.x - eventData.delta.x / hidden.x);
-			if (m_Vertical && hidden.y > 0f)
-				p.y = Mathf.Clamp01(p.y - eventData.delta.y / hidden.y);
+			float dy = eventData.delta.y;
+			if (m_Vertical && (m_Pulled || (dy < 0f && (hidden.y <= 0f || p.y >= 1f)) || (dy > 0f && (hidden.y <= 0f || p.y <= 0f))))
+			{
+				// Past the range the content follows the finger.
+				if (!m_Pulled) { m_Rest = m_Content.anchoredPosition; m_Pulled = true; }
+				m_Content.anchoredPosition += new Vector2(0f, dy);
+				m_OnValueChanged.Invoke(m_NormalizedPosition);
+			}
+			else if (m_Vertical && hidden.y > 0f)
+				p.y = Mathf.Clamp01(p.y - dy / hidden.y);
 			if (Time.deltaTime > 0f)
 				velocity = eventData.delta / Time.deltaTime;
 			normalizedPosition = p;
@@ -73,6 +84,17 @@ namespace UnityEngine.UI
 		public virtual void OnEndDrag(PointerEventData eventData)
 		{
 			m_Dragging = false;
+		}
+
+		// Released, a pulled content springs back to its rest position (most of the way in a fifth of a second).
+		protected virtual void LateUpdate()
+		{
+			if (!m_Pulled || m_Dragging || m_Content == null)
+				return;
+			Vector2 at = Vector2.Lerp(m_Content.anchoredPosition, m_Rest, Mathf.Clamp01(Time.unscaledDeltaTime * 10f));
+			if ((at - m_Rest).magnitude < 1f) { at = m_Rest; m_Pulled = false; }
+			m_Content.anchoredPosition = at;
+			m_OnValueChanged.Invoke(m_NormalizedPosition);
 		}
 	}
 }
