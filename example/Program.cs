@@ -190,20 +190,23 @@ namespace Example
 		public static void SetOnline(bool online) { Application.SetInternetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
 
 		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing, a spinner is up,
-		/// or the view's animation manager plays or waits to launch (the game screen's pending move update too).
+		/// or the view's animation manager plays or waits to launch (the game screen's pending move update too), unless
+		/// one of the view's message panels is up (the screen waits for the player to read it).
 		public static bool Busy()
 		{
 			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
 			if (view == null || view.transform.parent.Cast<Transform>().Count(t => t.gameObject.activeSelf) > 1) return true;
-			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			if (view.GetComponentsInChildren<AnimManagerBehavior>().Any(a => a.playing || (float)typeof(AnimManagerBehavior).GetField("_timeBeforeLaunch", flags).GetValue(a) > 0)) return true;
-			var board = view.GetComponent<GameboardController>();
-			if (board != null && (bool)typeof(GameboardController).GetField("_dataToUpdate", flags).GetValue(board)) return true;
 			if (GameObject.FindWithTag(TagConstants.SPLASH) != null) return true;
 			var popups = GameObject.FindWithTag(TagConstants.POPUP_CONTAINER);
 			if (popups != null && popups.GetComponentsInChildren<CanvasPopupController>().Any(p => !Svc<SvcPopup>.Instance.ContainsPopup(p.key))) return true;
 			var spinner = Svc<SvcSpinner>.Instance.getActiveSpinner();
-			return spinner != null && spinner.Active;
+			if (spinner != null && spinner.Active) return true;
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var panels = view.GetComponent<AnimableActivationComponent>();
+			if (panels != null && typeof(AnimableActivationComponent).GetField("_current", flags).GetValue(panels) as Animator != null) return false;
+			if (view.GetComponentsInChildren<AnimManagerBehavior>().Any(a => a.playing || (float)typeof(AnimManagerBehavior).GetField("_timeBeforeLaunch", flags).GetValue(a) > 0)) return true;
+			var board = view.GetComponent<GameboardController>();
+			return board != null && (bool)typeof(GameboardController).GetField("_dataToUpdate", flags).GetValue(board);
 		}
 	}
 

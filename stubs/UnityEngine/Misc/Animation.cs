@@ -60,7 +60,7 @@ namespace UnityEngine
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		public List<AnimatorStateTransition> transitions = new List<AnimatorStateTransition>();
 		public List<AnimationEvent> events = new List<AnimationEvent>();
-		/// The clip's active curves: on entering the state, each object (path relative to the animator's object) is turned on or off.
+		/// The clip's active curves: on entering the state, each object (path relative to the animator's object, "" itself) is turned on or off.
 		public Dictionary<string, bool> activate = new Dictionary<string, bool>();
 	}
 
@@ -253,7 +253,7 @@ namespace UnityEngine
 			r.firedUpTo = -1f;
 			foreach (KeyValuePair<string, bool> a in s.activate)
 			{
-				Transform t = transform.Find(a.Key);
+				Transform t = a.Key.Length == 0 ? transform : transform.Find(a.Key);
 				if (t == null) Debug.LogWarning("Animator: no object '" + a.Key + "' under " + name);
 				else t.gameObject.SetActive(a.Value);
 			}
