@@ -198,7 +198,8 @@ namespace UnityEngine
 				AnimatorState s = r.layer.states.Find(x => StringToHash(x.name) == stateNameHash || StringToHash(r.layer.name + "." + x.name) == stateNameHash);
 				if (s == null) continue;
 				if (s != r.state) Enter(i, r, s);
-				if (!float.IsNegativeInfinity(normalizedTime)) r.time = normalizedTime;
+				// Playing from a given time skips the events before it.
+				if (!float.IsNegativeInfinity(normalizedTime)) { r.time = normalizedTime; r.firedUpTo = normalizedTime * s.length - 1e-4f; }
 				return;
 			}
 		}
