@@ -190,9 +190,9 @@ namespace Example
 		public static void SetOnline(bool online) { Application.SetInternetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
 
 		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing, a spinner is up,
-		/// or the view's animation manager plays or waits to launch (the game screen's pending move update too), unless
-		/// one of the view's message panels is up (the screen waits for the player to read it).
-		public static bool Busy()
+		/// or the view's animation manager plays or waits to launch (the game screen's pending move update too); toShow: only
+		/// the screen is to be shown, so a message panel of the view that is up while the board animates is worth showing.
+		public static bool Busy(bool toShow = false)
 		{
 			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
 			if (view == null || view.transform.parent.Cast<Transform>().Count(t => t.gameObject.activeSelf) > 1) return true;
@@ -203,7 +203,7 @@ namespace Example
 			if (spinner != null && spinner.Active) return true;
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 			var panels = view.GetComponent<AnimableActivationComponent>();
-			if (panels != null && typeof(AnimableActivationComponent).GetField("_current", flags).GetValue(panels) as Animator != null) return false;
+			if (toShow && panels != null && typeof(AnimableActivationComponent).GetField("_current", flags).GetValue(panels) as Animator != null) return false;
 			if (view.GetComponentsInChildren<AnimManagerBehavior>().Any(a => a.playing || (float)typeof(AnimManagerBehavior).GetField("_timeBeforeLaunch", flags).GetValue(a) > 0)) return true;
 			var board = view.GetComponent<GameboardController>();
 			return board != null && (bool)typeof(GameboardController).GetField("_dataToUpdate", flags).GetValue(board);
@@ -241,7 +241,7 @@ namespace Example
 				if (s != screen) { screen = s; changedAt = now; }
 
 				string line;
-				bool ready = now >= resumeAt && (now - waitFrom >= MAX_WAIT || (!Device.Busy() && now - changedAt >= SETTLE));
+				bool ready = lines.TryPeek(out line) && now >= resumeAt && (now - waitFrom >= MAX_WAIT || (!Device.Busy(line.Trim() == "show") && now - changedAt >= SETTLE));
 				if (ready && lines.TryDequeue(out line))
 				{
 					Run(line.Trim(), now, ref resumeAt);

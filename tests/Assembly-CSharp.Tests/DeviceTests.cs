@@ -34,7 +34,7 @@ namespace Assembly_CSharp.Tests
 			Assert.Null(Device.Drag("Gameboard/Rack/Slot0", "Gameboard/Board/Row4/Cell_4_4"));
 			Assert.Null(Device.Drag("Gameboard/Rack/Slot1", "Gameboard/Board/Row5/Cell_5_5"));
 			Assert.Null(Device.Click("Gameboard/Footer/YourTurn/Validate"));
-			Assert.True(FrameLoop.RunUntil(() => !Device.Busy(), 5));
+			Assert.True(FrameLoop.RunUntil(() => !Device.Busy(true), 5));
 
 			Assert.Equal("Your letters must be on one line.", Device.Find("Gameboard/PopupBadWord/Message").GetComponent<Text>().text);
 			Assert.True(FrameLoop.RunUntil(() => Device.Find("Gameboard/PopupBadWord") == null && !Device.Busy(), 10));
