@@ -37,7 +37,7 @@ namespace Example
 	/// The device's part: the screen as text, taps, typing, the back key, pushes, deep links, the network.
 	public static class Device
 	{
-		public const string USAGE = "usage: click <object path> | type <object path> <text> | back | wait <seconds> | show | push <json data> | open <url> | offline | online | quit";
+		public const string USAGE = "usage: click <object path> | type <object path> [<text>] | drag <from path> <to path> | back | wait <seconds> | show | push <json data> | open <url> | offline | online | quit";
 
 		/// The current view, then the open popups (the top one last).
 		static List<GameObject> Roots()
@@ -147,6 +147,33 @@ namespace Example
 			return null;
 		}
 
+		/// A finger dragged from one object to another: the first drag handler on from or its children (else on its parents, as
+		/// the event system looks for one) gets begin drag (at from), then the object it leaves in pointerDrag gets drag and
+		/// end drag (at to); a handler that clears pointerDrag refuses the drag.
+		public static string Drag(string from, string to)
+		{
+			var go = Find(from);
+			if (go == null) return "no object " + from;
+			var target = Find(to);
+			if (target == null) return "no object " + to;
+			Func<Component, bool> drags = c => c is IBeginDragHandler && (!(c is Behaviour) || ((Behaviour)c).enabled);
+			var handler = go.GetComponentsInChildren<Component>().FirstOrDefault(drags);
+			for (var t = go.transform.parent; handler == null && t != null; t = t.parent) handler = t.GetComponents<Component>().FirstOrDefault(drags);
+			if (handler == null) return "nothing to drag at " + from;
+			if (!Reachable(handler.gameObject)) return "not reachable: " + from;
+			var drag = handler.gameObject;
+			Vector2 start = go.transform.position, at = target.transform.position;
+			// The finger's move towards to is the delta both at the start of the drag and on the way.
+			var data = new PointerEventData(EventSystem.current) { pointerDrag = drag, position = start, pressPosition = start, delta = at - start, dragging = true };
+			ExecuteEvents.Execute(drag, data, ExecuteEvents.beginDragHandler);
+			if (data.pointerDrag == null) return "not draggable: " + from;
+			data.position = at;
+			ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+			data.dragging = false;
+			ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+			return null;
+		}
+
 		public static void Back() { Input.PressKey(KeyCode.Escape); }
 
 		/// A remote notification arriving through the push plugin; its data is the JSON object the server sends (e.g. {"t":"0","u":"1000","g":"1"}).
@@ -163,8 +190,10 @@ namespace Example
 
 		public static void SetOnline(bool online) { Application.SetInternetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
 
-		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing or a spinner is up.
-		public static bool Busy()
+		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing, a spinner is up,
+		/// or the view's animation manager plays or waits to launch (the game screen's pending move update too); toShow: only
+		/// the screen is to be shown, so a message panel of the view that is up while the board animates is worth showing.
+		public static bool Busy(bool toShow = false)
 		{
 			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
 			if (view == null || view.transform.parent.Cast<Transform>().Count(t => t.gameObject.activeSelf) > 1) return true;
@@ -172,7 +201,13 @@ namespace Example
 			var popups = GameObject.FindWithTag(TagConstants.POPUP_CONTAINER);
 			if (popups != null && popups.GetComponentsInChildren<CanvasPopupController>().Any(p => !Svc<SvcPopup>.Instance.ContainsPopup(p.key))) return true;
 			var spinner = Svc<SvcSpinner>.Instance.getActiveSpinner();
-			return spinner != null && spinner.Active;
+			if (spinner != null && spinner.Active) return true;
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			var panels = view.GetComponent<AnimableActivationComponent>();
+			if (toShow && panels != null && typeof(AnimableActivationComponent).GetField("_current", flags).GetValue(panels) as Animator != null) return false;
+			if (view.GetComponentsInChildren<AnimManagerBehavior>().Any(a => a.playing || (float)typeof(AnimManagerBehavior).GetField("_timeBeforeLaunch", flags).GetValue(a) > 0)) return true;
+			var board = view.GetComponent<GameboardController>();
+			return board != null && (bool)typeof(GameboardController).GetField("_dataToUpdate", flags).GetValue(board);
 		}
 	}
 
@@ -218,7 +253,7 @@ namespace Example
 				if (s != screen) { screen = s; changedAt = now; }
 
 				string line;
-				bool ready = now >= resumeAt && (now - waitFrom >= MAX_WAIT || (!Device.Busy() && now - changedAt >= SETTLE));
+				bool ready = lines.TryPeek(out line) && now >= resumeAt && (now - waitFrom >= MAX_WAIT || (!Device.Busy(line.Trim() == "show") && now - changedAt >= SETTLE));
 				if (ready && lines.TryDequeue(out line))
 				{
 					Run(line.Trim(), now, ref resumeAt);
@@ -252,7 +287,15 @@ namespace Example
 			return 0;
 		}
 
+		/// Runs one input line; an exception thrown in the app's code while it runs is logged, and the program goes on.
 		static void Run(string line, float now, ref float resumeAt)
+		{
+			try { Command(line, now, ref resumeAt); }
+			catch (Exception e) { UnityEngine.Debug.LogException(e); }
+			Console.Out.Flush();
+		}
+
+		static void Command(string line, float now, ref float resumeAt)
 		{
 			var p = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			string cmd = p.Length > 0 ? p[0] : "", arg = p.Length > 1 ? p[1].Trim() : "";
@@ -260,7 +303,8 @@ namespace Example
 			float seconds;
 			if (cmd == "show" && arg == "") Console.Write(Device.Show() + "\n");
 			else if (cmd == "click" && arg != "") error = Device.Click(arg);
-			else if (cmd == "type" && arg.Contains(' ')) error = Device.Type(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1));
+			else if (cmd == "type" && arg != "") error = arg.Contains(' ') ? Device.Type(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1)) : Device.Type(arg, "");
+			else if (cmd == "drag" && arg.Contains(' ')) error = Device.Drag(arg.Substring(0, arg.IndexOf(' ')), arg.Substring(arg.IndexOf(' ') + 1).Trim());
 			else if (cmd == "back" && arg == "") Device.Back();
 			else if (cmd == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) resumeAt = now + seconds;
 			else if (cmd == "push" && arg != "") error = Device.Push(arg);
@@ -269,7 +313,6 @@ namespace Example
 			else if (cmd == "quit" && arg == "") Application.Quit();
 			else if (cmd != "") error = Device.USAGE;
 			if (error != null) Console.WriteLine(error);
-			Console.Out.Flush();
 		}
 	}
 }

@@ -32,6 +32,8 @@ namespace Assembly_CSharp.Tests
 			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("ALERT_GUEST_POPUP_KEY") && !Device.Busy(), 10));
 			Assert.Null(Device.Click("ALERT_GUEST_POPUP_KEY/GuestButton"));
 			Settle("Home");
+			// The name editor that a new guest gets on the first game would cover whichever test opens a game first.
+			wordox.utils.UserPreferenceUtils.setDoneMyFirstGameLaunch();
 		}
 
 		/// <summary>Runs frames until the level is current and the screen is idle.</summary>
