@@ -421,6 +421,7 @@ public class HomeView : WordoxViewManager {
         if (prefab == _prefabPartyPanel) {
             if (_panelParty == null) {
                 _panelParty = _createPanel(prefab);
+                _ctrlerPartyPanel = _panelParty.GetComponent<CtrlerPartyPanel>();
             }
             target = _panelParty;
             // Selecting the party tab always restarts ruby-convert checking, even when the panel

@@ -114,7 +114,7 @@ public class SvcGameSuggestions : Svc<SvcGameSuggestions> {
 			return _dateTimeToRefresh.Value;
 		}
 		set {
-			_dateTimeToRefresh = value;
+			_dateTimeToRefresh = value + Svc<SvcConfigManager>.Instance.GameSuggestionsRefreshDelay;
 			var p = ServiceRepository.GetService<UserPreferenceService> ();
 			var buffer = SerializeDateTime (value);
 			p.SaveValue (AppContext.instance.localPlayer.publicId + "." + DATETIME_TO_REFRESH_USER_PREFS_KEY, buffer);

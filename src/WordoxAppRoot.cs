@@ -637,9 +637,8 @@ public class WordoxAppRoot : MonoBehaviour
         {
             Debug.LogFormat("ChatBlockedPushNotification notification received");
             ChatBlockedPushNotification chatBlock = notif as ChatBlockedPushNotification;
-            // This assumes a game context with a loaded gameDto is present when a chat-block push
-            // arrives.
-            if (AppContext.instance.gameContext.gameDto.info.roomId == chatBlock.RoomId)
+            // Only the loaded game's room, if a game is loaded, takes the blockers.
+            if (AppContext.instance.gameContext?.gameDto?.info.roomId == chatBlock.RoomId)
             {
                 _svcChat.data.SetBlockers(chatBlock.LstBlockerId, null);
             }

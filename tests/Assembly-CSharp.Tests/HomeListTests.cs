@@ -1,0 +1,113 @@
+using System.Linq;
+using System.Net.Http;
+using com.selrilio.clos;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+using wordox.model;
+using wordox.model.dto;
+using Xunit;
+
+namespace Assembly_CSharp.Tests
+{
+	/// <summary>The Home games list: suggestion rows and chat badges; another guest of the server stand-in plays the other side.</summary>
+	[Collection("App")]
+	public class HomeListTests : System.IDisposable
+	{
+		private const string PANEL = "Home/Content/PartyPanel/Content/";
+		private FacebookConnectResponseDto _other;
+
+		[Fact]
+		public void SuggestedFavouriteOpensBetChoice()
+		{
+			string name = SuggestNewFavourite();
+
+			Assert.Null(Device.Click(PANEL + "Suggestions/SuggestionEntry/Play"));
+			AppFixture.Settle("BetChoice");
+			Assert.Equal(name, Device.Find("BetChoice/FbOpponent/Name").GetComponent<Text>().text);
+		}
+
+		[Fact(Skip = "needs issue 9's animators/ListEntryRemove (removal end sends OnAnimRemovingDone)")]
+		public void SkippedSuggestionStaysAway()
+		{
+			string name = SuggestNewFavourite();
+
+			Assert.Null(Device.Click(PANEL + "Suggestions/SuggestionEntry/Skip"));
+			Assert.True(FrameLoop.RunUntil(() => Row() != name && !Svc<SvcPlayerGames>.Instance.HasActiveRequest && !Device.Busy(), 10));
+			SvcPlayerGames.Refresh();
+			FrameLoop.RunUntil(() => false, 1);
+			Assert.True(FrameLoop.RunUntil(() => !Svc<SvcPlayerGames>.Instance.HasActiveRequest && !Device.Busy(), 10));
+			Assert.NotEqual(name, Row());
+		}
+
+		[Fact]
+		public void ChatPushRaisesTheRowsBadge()
+		{
+			_other = Server<FacebookConnectResponseDto>("/facebook/connect?playerId=0");
+			var game = Server<GameDataResponseDto>("/game/new/wordox?playerId=" + _other.id + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId);
+			SvcPlayerGames.Refresh();
+			CtrlerPlayerEntryList row = null;
+			Assert.True(FrameLoop.RunUntil(() => (row = Rows().FirstOrDefault(r => r.DtoListGameItem != null && r.DtoListGameItem.id == game.id)) != null && !Device.Busy(), 10));
+
+			Assert.Null(Device.Push("{\"t\":\"11\",\"u\":\"" + AppContext.instance.localUserId + "\",\"r\":\"" + game.roomId + "\",\"us\":\"" + _other.id + "\",\"m\":\"1\"}"));
+
+			Assert.True(row.transform.Find("Chat").gameObject.activeSelf);
+			Assert.Equal("1", row.transform.Find("Chat/Count").GetComponent<Text>().text);
+			Server<GameResignResponseDto>("/play/resign?playerId=" + _other.id + "&gameId=" + game.id);
+		}
+
+		[Fact]
+		public void ChatBlockedPushOnHomeReachesTheView()
+		{
+			Assert.Null(Device.Push("{\"t\":\"12\",\"u\":\"" + AppContext.instance.localUserId + "\",\"r\":\"room0\",\"b\":\"1\"}"));
+
+			// the view's answer to a push it does not know: the games list reloads
+			Assert.True(Svc<SvcPlayerGames>.Instance.HasActiveRequest);
+		}
+
+		/// <summary>A new guest made a favourite of the app's player, once the suggestions may refill; returns its name when its row shows.</summary>
+		private string SuggestNewFavourite()
+		{
+			_other = Server<FacebookConnectResponseDto>("/facebook/connect?playerId=0");
+			bool added = false;
+			Svc<SvcPlayerFriendsStats>.Instance.AddFriend(_other.publicId, () => added = true, () => { });
+			Assert.True(FrameLoop.RunUntil(() => added && !Svc<SvcPlayerFriendsStats>.Instance.HasActiveRequest, 10));
+			// past the refill delay of the last pass (10 s by default)
+			System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(10.5));
+			SvcPlayerGames.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => Row() != null && !Device.Busy(), 10));
+			return Row();
+		}
+
+		private static CtrlerPlayerEntryList[] Rows()
+		{
+			return Device.Find("Home/Content/PartyPanel").GetComponentsInChildren<CtrlerPlayerEntryList>();
+		}
+
+		/// <summary>The name on the suggestion row shown, or null.</summary>
+		private static string Row()
+		{
+			var name = Device.Find(PANEL + "Suggestions/SuggestionEntry/Play/Opponent");
+			return name == null ? null : name.GetComponent<Text>().text;
+		}
+
+		private static T Server<T>(string route)
+		{
+			string url = Resources.Load<AbstractConfigScriptableObject>("Config").GetString("GAME_SERVER_URL") + "/rest" + route;
+			using (var http = new HttpClient())
+			{
+				return http.GetByteArrayAsync(url).Result.deserialize<T>();
+			}
+		}
+
+		public void Dispose()
+		{
+			bool removed = _other == null;
+			if (!removed) Svc<SvcPlayerFriendsStats>.Instance.RemoveFriend(_other.publicId, () => removed = true, () => removed = true);
+			Assert.True(FrameLoop.RunUntil(() => removed, 10));
+			if (WordoxAppRoot.root.getCurrentLevelName() != "Home") WordoxAppRoot.root.GoBack();
+			SvcPlayerGames.Refresh();
+			AppFixture.Settle("Home");
+		}
+	}
+}
