@@ -25,6 +25,10 @@ namespace Example
 		public static GameObject Create(string serverUrl)
 		{
 			AndroidJavaObject.StaticAnswers["com.selrilio.unityApp.prime31Proxy.LaunchNotificationActivity.getStartingIntent"] = a => "{}";
+			// A permission asked for is granted in the system dialog, after which the app has the focus again.
+			var granted = new HashSet<string>();
+			AndroidJavaObject.StaticAnswers["com.evtara.permissions.PermissionsManager.hasPermission"] = a => granted.Contains((string)a[0]);
+			AndroidJavaObject.StaticAnswers["com.evtara.permissions.PermissionsManager.requestPermission"] = a => { granted.Add((string)a[0]); FrameLoop.Post(() => UnityEngine.Object.FindObjectOfType<SvcServices>().SendMessage("OnApplicationFocus", true)); return null; };
 			Resources.Load<AbstractConfigScriptableObject>("Config").SetString("GAME_SERVER_URL", serverUrl);
 			var root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefabs/WordoxAppRoot"));
 			root.name = "WordoxAppRoot";
@@ -36,7 +40,7 @@ namespace Example
 	/// The device's part: the screen as text, taps, typing, the back key, pushes, deep links, the network.
 	public static class Device
 	{
-		public const string USAGE = "usage: click <object path> | type <object path> <text> | back | wait <seconds> | show | push <json data> | open <url> | offline | online | quit";
+		public const string USAGE = "usage: click <object path> | type <object path> <text> | back | wait <seconds> | show | push <json data> | open <url> | offline | online | photo <image file> | quit";
 
 		/// The current view, then the open popups (the top one last).
 		static List<GameObject> Roots()
@@ -160,6 +164,9 @@ namespace Example
 		/// A deep link opened: the native side's message to the DeeplinkManager object.
 		public static void Open(string url) { GameObject.Find("DeeplinkManager").SendMessage("deeplinkReceived", url); }
 
+		/// The image file that the next camera or gallery prompt answers.
+		public static string Photo(string file) { if (!System.IO.File.Exists(file)) return "no file " + file; EtceteraAndroid.nextPicture = System.IO.Path.GetFullPath(file); return null; }
+
 		public static void SetOnline(bool online) { Application.SetInternetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
 
 		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing or a spinner is up.
@@ -233,6 +240,7 @@ namespace Example
 			else if (cmd == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) resumeAt = now + seconds;
 			else if (cmd == "push" && arg != "") error = Device.Push(arg);
 			else if (cmd == "open" && arg != "") Device.Open(arg);
+			else if (cmd == "photo" && arg != "") error = Device.Photo(arg);
 			else if ((cmd == "offline" || cmd == "online") && arg == "") Device.SetOnline(cmd == "online");
 			else if (cmd == "quit" && arg == "") Application.Quit();
 			else if (cmd != "") error = Device.USAGE;

@@ -17,6 +17,24 @@ namespace Assembly_CSharp.Tests
 		private const string PANEL = "Home/Content/PartyPanel/Content/";
 		private FacebookConnectResponseDto _other;
 
+		public HomeListTests()
+		{
+			LoggedInOnHome();
+		}
+
+		/// <summary>Pushes reach only a logged-in player: one that an earlier test left logged out on the Login view plays as a guest again.</summary>
+		internal static void LoggedInOnHome()
+		{
+			if (AppContext.instance.localPlayer.loginFlag != false && WordoxAppRoot.root.getCurrentLevelName() == "Home") return;
+			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
+			if (WordoxAppRoot.root.getCurrentLevelName() != "Login") WordoxAppRoot.root.switchToLevel("Login");
+			AppFixture.Settle("Login");
+			Assert.Null(Device.Click("Login/GuestButton"));
+			if (FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("ALERT_GUEST_POPUP_KEY") && !Device.Busy(), 2))
+				Assert.Null(Device.Click("ALERT_GUEST_POPUP_KEY/GuestButton"));
+			AppFixture.Settle("Home");
+		}
+
 		[Fact]
 		public void SuggestedFavouriteOpensBetChoice()
 		{

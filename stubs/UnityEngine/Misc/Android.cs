@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Java bridge (AndroidJavaObject/AndroidJavaClass): there is no Java here, so calls give default values, except the static calls the device's side answers.
+// Stand-in for the Unity engine's Java bridge (AndroidJavaObject/AndroidJavaClass): there is no Java here, so calls give default values, except the static calls the device's side answers (or, for a call with no result, carries out).
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +13,7 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { _className = className; }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
+		public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			Func<object[], object> answer;

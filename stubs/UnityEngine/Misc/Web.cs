@@ -24,7 +24,7 @@ namespace UnityEngine
 				{
 					if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 					{
-						_bytes = File.ReadAllBytes(new Uri(url).LocalPath);
+						_bytes = File.ReadAllBytes(new Uri("file:///" + url.Substring(7).TrimStart('/')).LocalPath); // extra slashes after file:// are ignored
 						return;
 					}
 					using (HttpResponseMessage r = await _client.GetAsync(url))
