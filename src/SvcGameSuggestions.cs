@@ -106,9 +106,9 @@ public class SvcGameSuggestions : Svc<SvcGameSuggestions> {
 				var p = ServiceRepository.GetService<UserPreferenceService> ();
 				var buffer = p.LoadBinaryValue(AppContext.instance.localPlayer.publicId + "." + DATETIME_TO_REFRESH_USER_PREFS_KEY);	
 				_dateTimeToRefresh = (buffer == null) ? DateTime.MinValue : DeserializeDateTime (buffer);
-				// The stored value is the time of the last refill and the delay is added on load;
-				// with nothing stored, MinValue plus the delay is already past, so the first call
-				// refills.
+				// The stored value is the time of the last refill and the delay is added on load, as
+				// the setter adds it; with nothing stored, MinValue plus the delay is already past, so
+				// the first call refills.
 				_dateTimeToRefresh += Svc<SvcConfigManager>.Instance.GameSuggestionsRefreshDelay;
 			}
 			return _dateTimeToRefresh.Value;
