@@ -77,10 +77,19 @@ namespace Assembly_CSharp.Tests
 		[Fact]
 		public void ChatBlockedPushOnHomeReachesTheView()
 		{
-			Assert.Null(Device.Push("{\"t\":\"12\",\"u\":\"" + AppContext.instance.localUserId + "\",\"r\":\"room0\",\"b\":\"1\"}"));
+			GameContext loaded = AppContext.instance.gameContext;
+			AppContext.instance.gameContext = null; // no game loaded yet in this run
+			try
+			{
+				Assert.Null(Device.Push("{\"t\":\"12\",\"u\":\"" + AppContext.instance.localUserId + "\",\"r\":\"room0\",\"b\":\"1\"}"));
 
-			// the view's answer to a push it does not know: the games list reloads
-			Assert.True(Svc<SvcPlayerGames>.Instance.HasActiveRequest);
+				// the view's answer to a push it does not know: the games list reloads
+				Assert.True(Svc<SvcPlayerGames>.Instance.HasActiveRequest);
+			}
+			finally
+			{
+				AppContext.instance.gameContext = loaded;
+			}
 		}
 
 		/// <summary>A new guest made a favourite of the app's player, once the suggestions may refill; returns its name when its row shows.</summary>
