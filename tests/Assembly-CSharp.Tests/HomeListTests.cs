@@ -45,7 +45,7 @@ namespace Assembly_CSharp.Tests
 			Assert.Equal(name, Device.Find("BetChoice/FbOpponent/Name").GetComponent<Text>().text);
 		}
 
-		[Fact(Skip = "needs issue 9's animators/ListEntryRemove (removal end sends OnAnimRemovingDone)")]
+		[Fact(Skip = "needs issue 9's animators/ListEntryRemove (trigger isRemoving, a removal whose end sends OnAnimRemovingDone)")]
 		public void SkippedSuggestionStaysAway()
 		{
 			string name = SuggestNewFavourite();
