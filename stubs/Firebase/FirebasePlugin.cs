@@ -1,6 +1,7 @@
-// Stand-in for the Firebase messaging plugin (not rebuilt): no token (registration answers an error); messages arrive only through Receive (the device's part).
+// Stand-in for the Firebase messaging plugin (not rebuilt): registration gives a token on a later frame; messages arrive only through Receive (the device's part).
 using System;
 using System.Collections;
+using UnityEngine;
 
 namespace Firebase
 {
@@ -28,9 +29,13 @@ namespace Firebase
 		public event Action<string> FcmUnregisterErrorEvent;
 		public event Action<RemoteMessage> MessageReceivedEvent;
 
+		private string _token;
+
+		/// The device's registration token: made at the first registration, kept after.
 		public void FcmRegister()
 		{
-			if (FcmRegisterErrorEvent != null) FcmRegisterErrorEvent("Firebase messaging not available");
+			if (_token == null) _token = Guid.NewGuid().ToString("N");
+			FrameLoop.Post(() => { if (FcmRegisteredEvent != null) FcmRegisteredEvent(_token); });
 		}
 
 		public void FcmUnregister()

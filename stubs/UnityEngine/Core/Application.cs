@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Application and PlayerPrefs (a desktop player; prefs kept in a file under persistentDataPath).
+// Stand-in for the Unity engine's Application and PlayerPrefs (an Android phone's player; prefs kept in a file under persistentDataPath).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		static string s_persistentDataPath;
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }

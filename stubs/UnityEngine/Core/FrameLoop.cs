@@ -96,6 +96,8 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// The app losing or getting back the focus (a system dialog over it).
+		internal static void SendFocus(bool focus) { foreach (var mb in MonoBehaviour.s_all.ToArray()) if (!mb._destroyed && mb._go.activeInHierarchy) Messages.Send1(mb, "OnApplicationFocus", focus); }
 		internal static void SendQuit() { foreach (var mb in MonoBehaviour.s_all.ToArray()) if (!mb._destroyed && mb._go.activeInHierarchy) Messages.Send(mb, "OnApplicationQuit"); }
 
 		/// For tests: destroys every live object and clears the queues, Time, the quit flag, the Resources cache and the PlayerPrefs read.

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Java bridge (AndroidJavaObject/AndroidJavaClass): there is no Java here, so calls give default values, except the static calls the device's side answers.
+// Stand-in for the Unity engine's Java bridge (AndroidJavaObject/AndroidJavaClass): there is no Java here, so the calls go to the phone's Java side stand-in (stubs/PhoneJava), after the static answers the device's side gives.
 using System;
 using System.Collections.Generic;
 
@@ -6,22 +6,24 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		/// The Java side's answers to static calls, by "className.methodName", where the device (the example, a test) plays it.
+		/// The Java side's answers to static calls, by "className.methodName", where the device (the example, a test) plays it; they come before the Java side stand-in's.
 		public static readonly Dictionary<string, Func<object[], object>> StaticAnswers = new Dictionary<string, Func<object[], object>>();
 		readonly string _className;
 
-		public AndroidJavaObject(string className, params object[] args) { _className = className; }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
+		/// Class names as Java writes them ("java.util.Locale"; JNI's "java/util/Locale" is the same class).
+		public AndroidJavaObject(string className, params object[] args) { _className = className.Replace('/', '.'); }
+		public void Call(string methodName, params object[] args) { PhoneJava.JavaSide.Call(_className, methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { return As<T>(PhoneJava.JavaSide.Call(_className, methodName, args)); }
+		public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			Func<object[], object> answer;
-			return StaticAnswers.TryGetValue(_className + "." + methodName, out answer) ? (T)answer(args) : default(T);
+			return As<T>(StaticAnswers.TryGetValue(_className + "." + methodName, out answer) ? answer(args) : PhoneJava.JavaSide.CallStatic(_className, methodName, args));
 		}
-		public T Get<T>(string fieldName) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return As<T>(PhoneJava.JavaSide.GetStatic(_className, fieldName)); }
 		public void Dispose() { }
+
+		static T As<T>(object value) { return value == null ? default(T) : (T)value; }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
