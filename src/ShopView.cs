@@ -245,9 +245,7 @@ public class ShopView : WordoxViewManager {
 
     private void Populate(List<IStoreProduct> data, Transform title, GameObject prefab)
     {
-        // With the pre-increment in the loop, the first entry goes two slots after the title, not
-        // right after it.
-        int index = title.GetSiblingIndex() + 1;
+        int index = title.GetSiblingIndex();
         foreach (var item in data)
         {
             GameObject current = Object.Instantiate(prefab);
@@ -264,7 +262,7 @@ public class ShopView : WordoxViewManager {
 
     private void PopulateSpecial(List<IStoreProduct> data, Transform title, GameObject prefab)
     {
-        // Unlike Populate, the pre-increment here puts the first entry directly after the title.
+        // The pre-increment puts the first entry directly after the title.
         int index = title.GetSiblingIndex();
         foreach (var item in data)
         {

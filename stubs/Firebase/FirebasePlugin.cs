@@ -1,4 +1,4 @@
-// Stand-in for the Firebase messaging plugin (not rebuilt): registration gives a token on a later frame; messages arrive only through Receive (the device's part).
+// Stand-in for the Firebase messaging plugin (not rebuilt): registration gives a token, unregistration its answer, on a later frame; messages arrive only through Receive (the device's part).
 using System;
 using System.Collections;
 using UnityEngine;
@@ -40,7 +40,7 @@ namespace Firebase
 
 		public void FcmUnregister()
 		{
-			if (FcmUnregisteredEvent != null) FcmUnregisteredEvent();
+			FrameLoop.Post(() => { if (FcmUnregisteredEvent != null) FcmUnregisteredEvent(); });
 		}
 
 		/// The device's part: a message arriving (the example's `push` command).

@@ -13,6 +13,7 @@ namespace GameServer
 		private const long LEAGUE_ID = 1L;
 		private const long LEAGUE_DURATION_MILLIS = 7L * 24 * 3600 * 1000;
 		private const int DAILY_BONUS_COINS = 50;
+		private const int RUBY_COINS = 100;
 
 		private class Account
 		{
@@ -23,6 +24,8 @@ namespace GameServer
 			public string picture;
 			public int coins = 500;
 			public int jokers = 5;
+			public int rubies;
+			public bool stopAds;
 			public int won;
 			public int lost;
 			public int wonCoins;
@@ -41,6 +44,7 @@ namespace GameServer
 		private readonly Dictionary<string, long> _read = new Dictionary<string, long>();
 		private readonly Dictionary<string, long> _hidden = new Dictionary<string, long>();
 		private readonly Random _random = new Random();
+		private readonly HashSet<string> _purchaseTokens = new HashSet<string>();
 		private long _nextPlayerId = 1000L;
 		private long _nextMessageId = 1L;
 		private long _leagueStart;
@@ -223,7 +227,18 @@ namespace GameServer
 
 		private static UserInventoryResponseDto Inventory(Account me)
 		{
-			return new UserInventoryResponseDto { coinsCount = me.coins, jokerCount = me.jokers };
+			return new UserInventoryResponseDto { coinsCount = me.coins, jokerCount = me.jokers, rubyCount = me.rubies, stopAds = me.stopAds };
+		}
+
+		/// <summary>
+		/// The player's rubies become coins (RUBY_COINS each); the answer is the inventory after.
+		/// </summary>
+		private object ChangeRuby(Call call)
+		{
+			Account me = Me(call);
+			me.coins += me.rubies * RUBY_COINS;
+			me.rubies = 0;
+			return Inventory(me);
 		}
 
 		/// <summary>
@@ -257,7 +272,8 @@ namespace GameServer
 		#region settings and shop
 		/// <summary>
 		/// The config properties SvcConfigManager reads where their built-in fallback would not do
-		/// (time sync tries, image downloads, local league skins, no ads, chat history clearing).
+		/// (time sync tries, image downloads, local league skins, no ads, chat history clearing, the
+		/// special offer popup's variant A).
 		/// </summary>
 		private object Properties(Call call)
 		{
@@ -280,14 +296,18 @@ namespace GameServer
 				{ "Skin.League.Use.RemoteBundle", "False" },
 				{ "Skin.League.Use.LocalBundle", "False" },
 				{ "incentiveAdAvailable", "False" },
+				{ "shop.special.abtesting.coins", "0" },
+				{ "shop.special.abtesting.jokers", "0" },
 				{ "chathistoric", "True" },
 			};
 			return new PropertiesDto { entries = properties.Select(p => new EntryDto { key = p.Key, value = p.Value }).ToList(), version = "1" };
 		}
 
 		/// <summary>
-		/// A few real-money coin and joker packs (the store stand-in sells nothing). A client that
-		/// already holds this catalogue version gets a null version, meaning "unchanged".
+		/// The shop's catalogue: real-money coin and joker packs (those with an offered part are
+		/// special offers, "special.coins…" also in the coins-short offer), rubies and the no-ads
+		/// feature. A client that already holds this catalogue version gets a null version, meaning
+		/// "unchanged".
 		/// </summary>
 		private object Shop(Call call)
 		{
@@ -301,14 +321,55 @@ namespace GameServer
 				{
 					new ProductDto { id = "coins_500", name = "500 coins", price = 0.99f, quantity = 500, currency = "EUR", type = "c" },
 					new ProductDto { id = "coins_1500", name = "1500 coins", price = 1.99f, quantity = 1500, offered = 200, currency = "EUR", type = "c" },
+					new ProductDto { id = "special.coins_3000", name = "3000 coins", price = 2.99f, quantity = 3000, offered = 1000, currency = "EUR", type = "c" },
 				},
 				jokers = new List<ProductDto>
 				{
 					new ProductDto { id = "jokers_5", name = "5 jokers", price = 0.99f, quantity = 5, currency = "EUR", type = "c" },
 					new ProductDto { id = "jokers_15", name = "15 jokers", price = 1.99f, quantity = 15, offered = 2, currency = "EUR", type = "c" },
 				},
+				ruby = new List<ProductDto>
+				{
+					new ProductDto { id = "rubies_10", name = "10 rubies", price = 0.99f, quantity = 10, currency = "EUR", type = "c" },
+				},
+				features = new List<ProductDto>
+				{
+					new ProductDto { id = "stopads", name = "No ads", price = 2.99f, quantity = 1, currency = "EUR", type = "nc" },
+				},
 				version = "1",
 			};
+		}
+
+		/// <summary>
+		/// The phone's billing validates a paid purchase here (the store's transaction URL): a
+		/// product of the catalogue, a purchase token not seen before; the pack goes to the player.
+		/// </summary>
+		private object ValidatePurchase(Call call)
+		{
+			Account me = Me(call);
+			StoreProductsResponseDto shop = (StoreProductsResponseDto)Shop(call);
+			ProductDto product = shop.coins.Concat(shop.jokers).Concat(shop.ruby).Concat(shop.features).FirstOrDefault(p => p.id == call["productId"]);
+			if (product == null || string.IsNullOrEmpty(call["token"]) || !_purchaseTokens.Add(call["token"]))
+			{
+				return Error("SH0001", "purchase not valid");
+			}
+			if (shop.coins.Contains(product))
+			{
+				me.coins += product.quantity;
+			}
+			else if (shop.jokers.Contains(product))
+			{
+				me.jokers += product.quantity;
+			}
+			else if (shop.ruby.Contains(product))
+			{
+				me.rubies += product.quantity;
+			}
+			else
+			{
+				me.stopAds = true;
+			}
+			return Done();
 		}
 
 		/// <summary>

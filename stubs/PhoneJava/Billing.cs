@@ -64,17 +64,12 @@ namespace PhoneJava
 			}
 		}
 
-		/// <summary>"coins_1500" is "1500 coins" at a price between 0.99 and 4.99 that the id's characters give.</summary>
+		/// <summary>"coins_1500" is "1500 coins" at a price between 0.99 and 3.99 that the id's length gives.</summary>
 		private static IAPProductDescription Describe(string id)
 		{
 			string[] words = id.Split('_');
 			Array.Reverse(words);
-			int sum = 0;
-			foreach (char c in id)
-			{
-				sum += c;
-			}
-			return new IAPProductDescription { productId = id, title = string.Join(" ", words), description = string.Join(" ", words), localizedPrice = (sum % 5) + ".99 €", productType = "inapp" };
+			return new IAPProductDescription { productId = id, title = string.Join(" ", words), description = string.Join(" ", words), localizedPrice = (id.Length % 4) + ".99 €", productType = "inapp" };
 		}
 
 		private static void Purchase(string productId)
