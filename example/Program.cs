@@ -26,10 +26,6 @@ namespace Example
 		public static GameObject Create(string serverUrl, string launchData = null)
 		{
 			AndroidJavaObject.StaticAnswers["com.selrilio.unityApp.prime31Proxy.LaunchNotificationActivity.getStartingIntent"] = a => launchData ?? "{}";
-			// A permission asked for is granted in the system dialog, after which the app has the focus again.
-			var granted = new HashSet<string>();
-			AndroidJavaObject.StaticAnswers["com.evtara.permissions.PermissionsManager.hasPermission"] = a => granted.Contains((string)a[0]);
-			AndroidJavaObject.StaticAnswers["com.evtara.permissions.PermissionsManager.requestPermission"] = a => { granted.Add((string)a[0]); FrameLoop.Post(() => UnityEngine.Object.FindObjectOfType<SvcServices>().SendMessage("OnApplicationFocus", true)); return null; };
 			Resources.Load<AbstractConfigScriptableObject>("Config").SetString("GAME_SERVER_URL", serverUrl);
 			var root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefabs/WordoxAppRoot"));
 			root.name = "WordoxAppRoot";

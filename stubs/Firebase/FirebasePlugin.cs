@@ -1,6 +1,7 @@
-// Stand-in for the Firebase messaging plugin (not rebuilt): no token (registration answers an error); messages arrive only through Receive (the device's part).
+// Stand-in for the Firebase messaging plugin (not rebuilt): registration gives a token, unregistration its answer, on a later frame; messages arrive only through Receive (the device's part).
 using System;
 using System.Collections;
+using UnityEngine;
 
 namespace Firebase
 {
@@ -28,14 +29,18 @@ namespace Firebase
 		public event Action<string> FcmUnregisterErrorEvent;
 		public event Action<RemoteMessage> MessageReceivedEvent;
 
+		private string _token;
+
+		/// The device's registration token: made at the first registration, kept after.
 		public void FcmRegister()
 		{
-			if (FcmRegisterErrorEvent != null) FcmRegisterErrorEvent("Firebase messaging not available");
+			if (_token == null) _token = Guid.NewGuid().ToString("N");
+			FrameLoop.Post(() => { if (FcmRegisteredEvent != null) FcmRegisteredEvent(_token); });
 		}
 
 		public void FcmUnregister()
 		{
-			if (FcmUnregisteredEvent != null) FcmUnregisteredEvent();
+			FrameLoop.Post(() => { if (FcmUnregisteredEvent != null) FcmUnregisteredEvent(); });
 		}
 
 		/// The device's part: a message arriving (the example's `push` command).
