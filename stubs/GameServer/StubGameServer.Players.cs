@@ -1,4 +1,4 @@
-// Stand-in for the game's REST server (not rebuilt): the players, their lists, the shop, leagues and chat it holds in memory.
+// Stand-in for the game's REST server (not rebuilt): the players, their lists, the shop and chat it holds in memory.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,8 +10,6 @@ namespace GameServer
 	public partial class StubGameServer
 	{
 		private const string LETTERS_AND_DIGITS = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-		private const long LEAGUE_ID = 1L;
-		private const long LEAGUE_DURATION_MILLIS = 7L * 24 * 3600 * 1000;
 		private const int DAILY_BONUS_COINS = 50;
 
 		private class Account
@@ -43,7 +41,6 @@ namespace GameServer
 		private readonly Random _random = new Random();
 		private long _nextPlayerId = 1000L;
 		private long _nextMessageId = 1L;
-		private long _leagueStart;
 
 		#region accounts
 		/// <summary>
@@ -133,7 +130,7 @@ namespace GameServer
 				scoresCounter = new CounterDto(),
 				level = 1,
 				scoreMaxRange = 100,
-				leagueLevel = 1,
+				leagueLevel = LeagueLevel(me),
 			};
 		}
 
@@ -157,7 +154,7 @@ namespace GameServer
 				areAlreadyFriends = me.friends.Contains(other.publicId),
 				level = 1,
 				scoreMaxRange = 100,
-				leagueLevel = 1,
+				leagueLevel = LeagueLevel(other),
 			};
 		}
 
@@ -308,87 +305,6 @@ namespace GameServer
 					new ProductDto { id = "jokers_15", name = "15 jokers", price = 1.99f, quantity = 15, offered = 2, currency = "EUR", type = "c" },
 				},
 				version = "1",
-			};
-		}
-
-		/// <summary>
-		/// The month under way: start in Unix seconds and seconds left. Nobody is listed.
-		/// </summary>
-		private object HallOfFame(Call call)
-		{
-			DateTime now = DateTime.UtcNow;
-			DateTime start = new DateTime(now.Year, now.Month, 1, 0, 0, 0, DateTimeKind.Utc);
-			return new HallOfFameResponseDto
-			{
-				startTime = (long)(start - DateTime.UnixEpoch).TotalSeconds,
-				remainingTime = (long)(start.AddMonths(1) - now).TotalSeconds,
-			};
-		}
-		#endregion
-
-		#region leagues
-		/// <summary>
-		/// One league, started with the server and lasting a week (times in milliseconds); every
-		/// known player is in it, ranked by games won.
-		/// </summary>
-		private long LeagueEnd
-		{
-			get { return _leagueStart + LEAGUE_DURATION_MILLIS; }
-		}
-
-		private static LeagueClientLeagueTheme LeagueTheme()
-		{
-			return new LeagueClientLeagueTheme { name = "Default1" };
-		}
-
-		private List<LeagueClientPlayerRankDto> Ranking()
-		{
-			int rank = 0;
-			return _accounts.Values.OrderByDescending(a => a.won).Select(a => new LeagueClientPlayerRankDto { name = a.name, picture = a.picture, publicId = a.publicId, rank = ++rank, score = a.won, playerLevel = 1 }).ToList();
-		}
-
-		private object LeagueStatus(Call call)
-		{
-			Account me = Me(call);
-			LeagueClientPlayerRankDto mine = Ranking().FirstOrDefault(r => r.publicId == me.publicId);
-			return new LeagueClientPlayerStatusDto
-			{
-				currentLeagueId = LEAGUE_ID,
-				remainingTime = Math.Max(0L, LeagueEnd - NowMillis()),
-				theme = LeagueTheme(),
-				level = 1,
-				rank = mine != null ? mine.rank : 0,
-				leagueZone = LeagueZoneDto.STAY,
-			};
-		}
-
-		private object LeagueRanking(Call call)
-		{
-			Me(call);
-			return new LeagueClientRankingDto
-			{
-				leagueId = LEAGUE_ID,
-				ranking = Ranking(),
-				status = LeagueClientStatusDto.NOT_FINISHED,
-				remainingTime = Math.Max(0L, LeagueEnd - NowMillis()),
-				theme = LeagueTheme(),
-				rules = LeagueRules(),
-				level = 1,
-			};
-		}
-
-		private LeagueClientRulesDto LeagueRules()
-		{
-			return new LeagueClientRulesDto { leagueId = LEAGUE_ID, startDate = _leagueStart, endDate = LeagueEnd, maxRewardedRank = 3, maxPlayers = 50, status = LeagueClientStatusDto.NOT_FINISHED, nbRankPromoted = 5, nbRankRelegate = 5 };
-		}
-
-		private static List<LeagueClientRewardDto> LeagueRewards()
-		{
-			return new List<LeagueClientRewardDto>
-			{
-				new LeagueClientRewardDto { startRanking = 1, endRanking = 1, nbCoins = 500, nbJoker = 5 },
-				new LeagueClientRewardDto { startRanking = 2, endRanking = 2, nbCoins = 300, nbJoker = 3 },
-				new LeagueClientRewardDto { startRanking = 3, endRanking = 3, nbCoins = 100, nbJoker = 1 },
 			};
 		}
 		#endregion

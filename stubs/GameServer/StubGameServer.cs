@@ -72,8 +72,8 @@ namespace GameServer
 				{ "/gifts/friends", c => new GiftFriendsListResponseDto() },
 				{ "/gifts/offer", c => new OfferGiftResponseDto { success = true } },
 				{ "/gifts/accept", c => new AcceptGiftResponseDto() },
-				{ "/reward/list", c => new ListRewardDto() },
-				{ "/reward/accept", c => Error("RW0000", "unknown reward") },
+				{ "/reward/list", Rewards },
+				{ "/reward/accept", AcceptReward },
 				{ "/unityads/list", c => new UnityAdsListResponseDto() },
 				{ "/unityads/getreward", c => new UnityAdsRewardResponseDto() },
 				{ "/rewardads/give", c => new RewardAdsResponseDto() },
@@ -89,9 +89,9 @@ namespace GameServer
 				// leagues
 				{ "/league/player/status", LeagueStatus },
 				{ "/league/ranking", LeagueRanking },
-				{ "/league/rules", c => LeagueRules() },
-				{ "/league/rewards", c => new LeagueClientRewardsDto { leagueId = LEAGUE_ID, rewards = LeagueRewards(), status = LeagueClientStatusDto.NOT_FINISHED } },
-				{ "/league/history", c => new LeagueClientHistoryDto { leagues = new List<LeagueClientLeagueInfoDto> { new LeagueClientLeagueInfoDto { leagueId = LEAGUE_ID, startDate = _leagueStart, endDate = LeagueEnd, status = LeagueClientStatusDto.NOT_FINISHED, theme = LeagueTheme() } } } },
+				{ "/league/rules", LeagueRulesOf },
+				{ "/league/rewards", LeagueRewardsOf },
+				{ "/league/history", LeagueHistory },
 				// chat
 				{ "/chat/count", ChatCount },
 				{ "/chat/messages2", ChatMessages },
@@ -126,7 +126,7 @@ namespace GameServer
 				Port = ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
 			}
-			_leagueStart = NowMillis();
+			StartLeagues();
 			_listener = new HttpListener();
 			_listener.Prefixes.Add(Url + "/");
 			_listener.Start();
