@@ -27,7 +27,19 @@ namespace EnhancedUI.EnhancedScroller
 	{
 		public enum CellViewPositionEnum { Before, After }
 
-		public IEnhancedScrollerDelegate Delegate;
+		private IEnhancedScrollerDelegate _delegate;
+		private bool _reloadData;
+
+		/// <summary>A new delegate has the cells reloaded from it at the next frame.</summary>
+		public IEnhancedScrollerDelegate Delegate
+		{
+			get { return _delegate; }
+			set
+			{
+				_delegate = value;
+				_reloadData = true;
+			}
+		}
 		public ScrollerScrolledDelegate scrollerScrolled;
 		public CellViewVisibilityChangedDelegate cellViewVisibilityChanged;
 		public CellViewWillRecycleDelegate cellViewWillRecycle;
@@ -92,6 +104,11 @@ namespace EnhancedUI.EnhancedScroller
 			}
 		}
 
+		void Update()
+		{
+			if (_reloadData) ReloadData();
+		}
+
 		/// <summary>Recycles the current cells, then asks the delegate for every cell and lays them out one after another under the content.</summary>
 		public void ReloadData()
 		{
@@ -101,6 +118,7 @@ namespace EnhancedUI.EnhancedScroller
 				if (cellViewWillRecycle != null) cellViewWillRecycle(old);
 				Destroy(old.gameObject);
 			}
+			_reloadData = false;
 			_cells.Clear();
 			_offsets.Clear();
 			_sizes.Clear();
