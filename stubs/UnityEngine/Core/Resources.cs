@@ -6,7 +6,7 @@
 //   .png .jpg    -> Texture2D (Sprite when a Sprite is asked for)
 //   .json        -> a prefab (GameObject template) or a ScriptableObject asset:
 //
-// ScriptableObject (or other non-GameObject asset, e.g. RuntimeAnimatorController): {"type":"CommonConfigScriptableObject","fields":{"name":value,...}}
+// ScriptableObject (or other non-GameObject asset, e.g. RuntimeAnimatorController, RenderTexture): {"type":"CommonConfigScriptableObject","fields":{"name":value,...}}
 //   (a ScriptableObject's Awake and OnEnable run after the fields are set)
 //
 // Prefab (an inactive template: not in the scene, no Awake; Object.Instantiate makes live copies):
@@ -104,7 +104,7 @@ namespace UnityEngine
 			if (dir == null) return null;
 			var files = Directory.GetFiles(dir).Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), parts[parts.Length - 1], StringComparison.OrdinalIgnoreCase)).ToList();
 			bool image = typeof(Texture).IsAssignableFrom(type) || typeof(Sprite).IsAssignableFrom(type);
-			var order = image ? s_images : type == typeof(TextAsset) ? new[] { ".txt", ".bytes", ".json" } : new[] { ".json", ".txt", ".bytes", ".png", ".jpg", ".jpeg" };
+			var order = image ? s_images.Concat(new[] { ".json" }).ToArray() : type == typeof(TextAsset) ? new[] { ".txt", ".bytes", ".json" } : new[] { ".json", ".txt", ".bytes", ".png", ".jpg", ".jpeg" };
 			return order.Select(e => files.FirstOrDefault(f => Path.GetExtension(f).Equals(e, StringComparison.OrdinalIgnoreCase))).FirstOrDefault(f => f != null);
 		}
 
