@@ -112,7 +112,7 @@ namespace GameServer
 		/// </summary>
 		private bool AbsentFromLeague(Account account)
 		{
-			return !_games.Values.Any(g => SeatOf(g, account.id) >= 0 && g.lastPlayed * 1000L >= _leagueStart);
+			return !_games.Values.Any(g => SeatOf(g, account.id) >= 0 && g.lastPlayed >= _leagueStart / 1000L);
 		}
 
 		/// <summary>
@@ -143,6 +143,7 @@ namespace GameServer
 				LeagueClientFinishedDto result = new LeagueClientFinishedDto { leagueId = league.id, playerRank = rank, reward = reward, status = LeagueClientStatusDto.FINISHED_AND_REWARDABLE, theme = LeagueTheme(), level = level, nextLevel = next };
 				league.results[account.id] = result;
 				_unseenResults[account.id] = result;
+				_unseenEvolves.Remove(account.id);
 				if (absent && next != level)
 				{
 					_unseenEvolves[account.id] = new LeagueClientLevelEvolveDto { lastLevel = level, nextLevel = next };

@@ -34,6 +34,9 @@ namespace Assembly_CSharp.Tests
 			Settle("Home");
 		}
 
+		/// <summary>The game server stand-in the app runs against.</summary>
+		public static StubGameServer Server { get { return s_server; } }
+
 		/// <summary>Runs frames until the level is current and the screen is idle.</summary>
 		public static void Settle(string level)
 		{

@@ -1,0 +1,125 @@
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using com.selrilio.clos;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+using wordox.model;
+using wordox.model.dto;
+using Xunit;
+
+namespace Assembly_CSharp.Tests
+{
+	/// <summary>Leagues ended by a short length set on the server stand-in; a second player is driven over HTTP.</summary>
+	[Collection("App")]
+	public class LeaguesTests
+	{
+		private const long WEEK_MILLIS = 7L * 24 * 3600 * 1000;
+		private static readonly HttpClient s_http = new HttpClient();
+
+		[Fact]
+		public void EndedLeagueShowsItsPopupHistoryAndARewardGrantedOnce()
+		{
+			long me = AppContext.instance.localPlayerId;
+			FacebookConnectResponseDto other = Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
+			EndLeague(other.id);
+			WinGameAgainst(other.id);
+			EndLeague(other.id);
+
+			SvcLeagues.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("LeagueEndOfLeague_Popup") && !Device.Busy(), 10));
+			Assert.Equal("Champion!", Text("LeagueEndOfLeague_Popup/Zone"));
+			Assert.StartsWith("Congratulations! You finished 1 of 50.\nYou win 500", Text("LeagueEndOfLeague_Popup/Result"));
+			Assert.Null(Device.Click("LeagueEndOfLeague_Popup/ShareButton"));
+			Assert.True(FrameLoop.RunUntil(() => Directory.GetFiles(Application.persistentDataPath, "screen*.jpg").Length > 0, 5));
+			Assert.Null(Device.Click("LeagueEndOfLeague_Popup/OkButton"));
+			Assert.True(FrameLoop.RunUntil(() => !Svc<SvcPopup>.Instance.IsPopupOpened() && !Device.Busy(), 5));
+
+			// the history (kept by the app for two minutes): the last league first, then the one before, and back
+			SvcLeagueHistory.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => Svc<SvcLeagueHistory>.Instance.data != null && Svc<SvcLeagueHistory>.Instance.data.leagues.Count >= 2, 5));
+			Assert.Null(Device.Click("Home/Tabs/More"));
+			Assert.True(FrameLoop.RunUntil(() => Device.Find("Home/Content/MorePanel/Leagues") != null && !Device.Busy(), 5));
+			Assert.Null(Device.Click("Home/Content/MorePanel/Leagues"));
+			AppFixture.Settle("Leagues_Rankings");
+			Assert.Equal("1", MyScore());
+			Assert.False(Device.Find("Leagues_Rankings/Next").GetComponent<Button>().interactable);
+			Assert.Null(Device.Click("Leagues_Rankings/Previous"));
+			Assert.True(FrameLoop.RunUntil(() => Device.Find("Leagues_Rankings/Next").GetComponent<Button>().interactable && !Device.Busy(), 10));
+			Assert.Null(Device.Click("Leagues_Rankings/Next"));
+			Assert.True(FrameLoop.RunUntil(() => !Device.Find("Leagues_Rankings/Next").GetComponent<Button>().interactable && MyScore() == "1" && !Device.Busy(), 10));
+			Assert.Null(Device.Click("Leagues_Rankings/Back"));
+			AppFixture.Settle("Home");
+			Assert.Null(Device.Click("Home/Tabs/Party"));
+
+			// the reward of rank 1: granted once
+			RewardDto reward = null;
+			Svc<SvcReward>.Instance.GetDataNowOrLater(d => reward = d.rewards.Single(r => r.type == "LEAGUE"), () => { }, true);
+			Assert.True(FrameLoop.RunUntil(() => reward != null, 5));
+			int coins = Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount;
+			bool accepted = false;
+			Svc<SvcReward>.Instance.AcceptReward(reward.id, r => accepted = true);
+			Assert.True(FrameLoop.RunUntil(() => accepted && Svc<SvcPlayerInventory>.Instance.data.coinsCount == coins + 500, 5));
+			Assert.Equal("RW0000", Get<ErrorResponseDto>("/reward/accept", "playerId=" + me + "&rewardId=" + reward.id).code);
+			Assert.Equal(coins + 500, Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount);
+		}
+
+		/// <summary>A league's zones as its rules place ranks, and the absent player's fall.</summary>
+		[Fact]
+		public void StatusPlacesTheRankInItsZoneAndAnAbsentPlayerFallsOneLeague()
+		{
+			FacebookConnectResponseDto absent = Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
+			LeagueClientPlayerStatusDto status = Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id);
+			LeagueClientRulesDto rules = Get<LeagueClientRulesDto>("/league/rules", "playerId=" + absent.id + "&leagueId=" + status.currentLeagueId);
+			Assert.Equal(status.rank <= rules.nbRankPromoted ? LeagueZoneDto.PROMOTION : LeagueZoneDto.STAY, status.leagueZone);
+
+			EndLeague(absent.id);
+			LeagueClientPlayerStatusDto after = Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id);
+			Assert.Equal(status.currentLeagueId, after.finishedDto.leagueId);
+			Assert.Null(after.finishedDto.reward);
+			Assert.Equal(status.level - 1, after.finishedDto.nextLevel);
+			Assert.Equal(status.level - 1, after.levelEvolve.nextLevel);
+			Assert.Equal(status.level - 1, after.level);
+			Assert.Null(Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id).finishedDto);
+			Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + AppContext.instance.localPlayerId); // the app's own result, seen
+		}
+
+		private static string Text(string path)
+		{
+			return Device.Find(path).GetComponent<Text>().text;
+		}
+
+		private static string MyScore()
+		{
+			var entry = Device.Find("Leagues_Rankings/List/Content").GetComponentsInChildren<Text>().FirstOrDefault(t => t.text == AppContext.instance.localPlayer.name);
+			return entry == null ? null : entry.transform.parent.Find("Score").GetComponent<Text>().text;
+		}
+
+		/// <summary>Ends the league under way at once: a league route called past its end rolls it over.</summary>
+		internal static void EndLeague(long caller)
+		{
+			AppFixture.Server.LeagueDurationMillis = 1;
+			Thread.Sleep(5);
+			Get<LeagueClientHistoryDto>("/league/history", "playerId=" + caller);
+			AppFixture.Server.LeagueDurationMillis = WEEK_MILLIS;
+		}
+
+		/// <summary>A friend-code game of other's against the local player: other plays A, the local player B C, other resigns.</summary>
+		internal static long WinGameAgainst(long other)
+		{
+			long me = AppContext.instance.localPlayerId;
+			long game = Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + other + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId + "&betId=b0").id;
+			Assert.True(Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + other + "&gameId=" + game + "&gameVer=1&word=4.4.A").valid);
+			Assert.True(Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + me + "&gameId=" + game + "&gameVer=2&word=5.4.B.6.4.C").valid);
+			Get<GameResignResponseDto>("/play/resign", "playerId=" + other + "&gameId=" + game);
+			return game;
+		}
+
+		internal static T Get<T>(string route, string query)
+		{
+			return s_http.GetByteArrayAsync(AppFixture.Server.Url + "/rest" + route + "?" + query).Result.deserialize<T>();
+		}
+	}
+}
