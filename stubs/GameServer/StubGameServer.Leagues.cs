@@ -77,8 +77,13 @@ namespace GameServer
 		/// <summary>Every player held, by league points, then by arrival.</summary>
 		private List<LeagueClientPlayerRankDto> Ranking()
 		{
+			return Ranking(_accounts.Values);
+		}
+
+		private List<LeagueClientPlayerRankDto> Ranking(IEnumerable<Account> players)
+		{
 			int rank = 0;
-			return _accounts.Values.OrderByDescending(LeaguePoints).ThenBy(a => a.id).Select(a => new LeagueClientPlayerRankDto { name = a.name, picture = a.picture, publicId = a.publicId, rank = ++rank, score = LeaguePoints(a), playerLevel = 1 }).ToList();
+			return players.OrderByDescending(LeaguePoints).ThenBy(a => a.id).Select(a => new LeagueClientPlayerRankDto { name = a.name, picture = a.picture, publicId = a.publicId, rank = ++rank, score = LeaguePoints(a), playerLevel = 1 }).ToList();
 		}
 
 		private LeagueClientRulesDto LeagueRules(long id, long start, long end, LeagueClientStatusDto status)
@@ -116,9 +121,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Once the league under way has passed its end, it ends: its ranking is kept, each player
-		/// moves by zone (an absent player goes down one league and wins nothing), a rewarded rank
-		/// puts its reward in the player's reward list, and the next league starts now.
+		/// Once the league under way has passed its end, it ends: the players who played in it are
+		/// ranked, each moves by the zone of their rank and a rewarded rank puts its reward in the
+		/// player's reward list; an absent player is left out of the ranking and goes down one
+		/// league. The next league starts now.
 		/// </summary>
 		private void RollLeagues()
 		{
@@ -126,25 +132,27 @@ namespace GameServer
 			{
 				return;
 			}
-			League league = new League { id = _leagueId, start = _leagueStart, end = LeagueEnd, ranking = Ranking() };
+			List<Account> absent = _accounts.Values.Where(AbsentFromLeague).ToList();
+			League league = new League { id = _leagueId, start = _leagueStart, end = LeagueEnd, ranking = Ranking(_accounts.Values.Except(absent)) };
 			LeagueClientRulesDto rules = LeagueRules(league.id, league.start, league.end, LeagueClientStatusDto.FINISHED_AND_REWARDABLE);
-			foreach (LeagueClientPlayerRankDto rank in league.ranking)
+			foreach (Account account in _accounts.Values)
 			{
-				Account account = ByPublicId(rank.publicId);
 				int level = LeagueLevel(account);
-				bool absent = AbsentFromLeague(account);
-				LeagueZoneDto zone = absent ? LeagueZoneDto.RELEGATION : Zone(rank.rank, rules);
+				LeagueClientPlayerRankDto rank = league.ranking.FirstOrDefault(r => r.publicId == account.publicId);
+				LeagueZoneDto zone = rank == null ? LeagueZoneDto.RELEGATION : Zone(rank.rank, rules);
 				int next = Math.Max(0, Math.Min(TOP_LEAGUE_LEVEL, level + (zone == LeagueZoneDto.PROMOTION ? 1 : zone == LeagueZoneDto.RELEGATION ? -1 : 0)));
-				LeagueClientRewardDto reward = absent ? null : LeagueRewards().FirstOrDefault(r => rank.rank >= r.startRanking && rank.rank <= r.endRanking);
-				if (reward != null)
-				{
-					RewardList(account).Add(new RewardDto { id = _nextRewardId++, coins = reward.nbCoins, jokers = reward.nbJoker, type = LEAGUE_REWARD_TYPE });
-				}
-				LeagueClientFinishedDto result = new LeagueClientFinishedDto { leagueId = league.id, playerRank = rank, reward = reward, status = LeagueClientStatusDto.FINISHED_AND_REWARDABLE, theme = LeagueTheme(), level = level, nextLevel = next };
-				league.results[account.id] = result;
-				_unseenResults[account.id] = result;
+				_unseenResults.Remove(account.id);
 				_unseenEvolves.Remove(account.id);
-				if (absent && next != level)
+				if (rank != null)
+				{
+					LeagueClientRewardDto reward = LeagueRewards().FirstOrDefault(r => rank.rank >= r.startRanking && rank.rank <= r.endRanking);
+					if (reward != null)
+					{
+						RewardList(account).Add(new RewardDto { id = _nextRewardId++, coins = reward.nbCoins, jokers = reward.nbJoker, type = LEAGUE_REWARD_TYPE });
+					}
+					league.results[account.id] = _unseenResults[account.id] = new LeagueClientFinishedDto { leagueId = league.id, playerRank = rank, reward = reward, status = LeagueClientStatusDto.FINISHED_AND_REWARDABLE, theme = LeagueTheme(), level = level, nextLevel = next };
+				}
+				else if (next != level)
 				{
 					_unseenEvolves[account.id] = new LeagueClientLevelEvolveDto { lastLevel = level, nextLevel = next };
 				}
@@ -157,8 +165,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The first status after a league ended carries its result (and the league change of an
-		/// absent player); later ones do not.
+		/// The first status after a league ended carries its result, or an absent player's league
+		/// change; later ones do not.
 		/// </summary>
 		private object LeagueStatus(Call call)
 		{
@@ -231,12 +239,12 @@ namespace GameServer
 			return new LeagueClientRewardsDto { leagueId = ended ? call.Long("leagueId") : _leagueId, rewards = LeagueRewards(), status = ended ? LeagueClientStatusDto.FINISHED_AND_REWARDABLE : LeagueClientStatusDto.NOT_FINISHED };
 		}
 
-		/// <summary>The ended leagues, the last one first.</summary>
+		/// <summary>The ended leagues the caller was ranked in, the last one first.</summary>
 		private object LeagueHistory(Call call)
 		{
-			Me(call);
+			Account me = Me(call);
 			RollLeagues();
-			return new LeagueClientHistoryDto { leagues = _endedLeagues.Select(l => new LeagueClientLeagueInfoDto { leagueId = l.id, startDate = l.start, endDate = l.end, status = LeagueClientStatusDto.FINISHED_AND_REWARDABLE, theme = LeagueTheme() }).ToList() };
+			return new LeagueClientHistoryDto { leagues = _endedLeagues.Where(l => l.results.ContainsKey(me.id)).Select(l => new LeagueClientLeagueInfoDto { leagueId = l.id, startDate = l.start, endDate = l.end, status = LeagueClientStatusDto.FINISHED_AND_REWARDABLE, theme = LeagueTheme() }).ToList() };
 		}
 
 		#region rewards

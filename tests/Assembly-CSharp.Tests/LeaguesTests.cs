@@ -24,6 +24,7 @@ namespace Assembly_CSharp.Tests
 		{
 			long me = AppContext.instance.localPlayerId;
 			FacebookConnectResponseDto other = Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
+			WinGameAgainst(other.id);
 			EndLeague(other.id);
 			WinGameAgainst(other.id);
 			EndLeague(other.id);
@@ -56,7 +57,7 @@ namespace Assembly_CSharp.Tests
 
 			// the reward of rank 1: granted once
 			RewardDto reward = null;
-			Svc<SvcReward>.Instance.GetDataNowOrLater(d => reward = d.rewards.Single(r => r.type == "LEAGUE"), () => { }, true);
+			Svc<SvcReward>.Instance.GetDataNowOrLater(d => reward = d.rewards.Last(r => r.type == "LEAGUE"), () => { }, true);
 			Assert.True(FrameLoop.RunUntil(() => reward != null, 5));
 			int coins = Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount;
 			bool accepted = false;
@@ -77,12 +78,12 @@ namespace Assembly_CSharp.Tests
 
 			EndLeague(absent.id);
 			LeagueClientPlayerStatusDto after = Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id);
-			Assert.Equal(status.currentLeagueId, after.finishedDto.leagueId);
-			Assert.Null(after.finishedDto.reward);
-			Assert.Equal(status.level - 1, after.finishedDto.nextLevel);
+			Assert.Null(after.finishedDto);
+			Assert.Equal(status.level, after.levelEvolve.lastLevel);
 			Assert.Equal(status.level - 1, after.levelEvolve.nextLevel);
 			Assert.Equal(status.level - 1, after.level);
-			Assert.Null(Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id).finishedDto);
+			Assert.DoesNotContain(Get<LeagueClientRankingDto>("/league/ranking", "playerId=" + absent.id + "&leagueId=" + status.currentLeagueId).ranking, r => r.publicId == absent.publicId);
+			Assert.Null(Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id).levelEvolve);
 			Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + AppContext.instance.localPlayerId); // the app's own result, seen
 		}
 
