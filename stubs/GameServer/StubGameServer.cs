@@ -75,8 +75,8 @@ namespace GameServer
 				{ "/gifts/friends", c => new GiftFriendsListResponseDto() },
 				{ "/gifts/offer", c => new OfferGiftResponseDto { success = true } },
 				{ "/gifts/accept", c => new AcceptGiftResponseDto() },
-				{ "/reward/list", c => new ListRewardDto() },
-				{ "/reward/accept", c => Error("RW0000", "unknown reward") },
+				{ "/reward/list", Rewards },
+				{ "/reward/accept", AcceptReward },
 				// rewarded videos are offered (the ads stand-in never has one to show)
 				{ "/unityads/list", c => new UnityAdsListResponseDto { availableAdsCoins = 3, availableAdsJokers = 3, rewardCoins = 20, rewardJokers = 1 } },
 				{ "/unityads/getreward", c => new UnityAdsRewardResponseDto() },
@@ -93,9 +93,9 @@ namespace GameServer
 				// leagues
 				{ "/league/player/status", LeagueStatus },
 				{ "/league/ranking", LeagueRanking },
-				{ "/league/rules", c => LeagueRules() },
-				{ "/league/rewards", c => new LeagueClientRewardsDto { leagueId = LEAGUE_ID, rewards = LeagueRewards(), status = LeagueClientStatusDto.NOT_FINISHED } },
-				{ "/league/history", c => new LeagueClientHistoryDto { leagues = new List<LeagueClientLeagueInfoDto> { new LeagueClientLeagueInfoDto { leagueId = LEAGUE_ID, startDate = _leagueStart, endDate = LeagueEnd, status = LeagueClientStatusDto.NOT_FINISHED, theme = LeagueTheme() } } } },
+				{ "/league/rules", LeagueRulesOf },
+				{ "/league/rewards", LeagueRewardsOf },
+				{ "/league/history", LeagueHistory },
 				// chat
 				{ "/chat/count", ChatCount },
 				{ "/chat/messages2", ChatMessages },
@@ -130,7 +130,7 @@ namespace GameServer
 				Port = ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
 			}
-			_leagueStart = NowMillis();
+			StartLeagues();
 			_listener = new HttpListener();
 			_listener.Prefixes.Add(Url + "/");
 			_listener.Start();

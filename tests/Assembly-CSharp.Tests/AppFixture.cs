@@ -1,10 +1,12 @@
 using System;
+using AppContext = wordox.model.AppContext;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using Example;
 using GameServer;
 using UnityEngine;
+using wordox.model;
 using Xunit;
 
 // The engine stand-in is single-threaded and static.
@@ -36,10 +38,36 @@ namespace Assembly_CSharp.Tests
 			wordox.utils.UserPreferenceUtils.setDoneMyFirstGameLaunch();
 		}
 
+		/// <summary>The game server stand-in the app runs against.</summary>
+		public static StubGameServer Server { get { return s_server; } }
+
 		/// <summary>Runs frames until the level is current and the screen is idle.</summary>
 		public static void Settle(string level)
 		{
 			Assert.True(FrameLoop.RunUntil(() => WordoxAppRoot.root.getCurrentLevelName() == level && !Device.Busy(), 30));
+		}
+
+		/// <summary>
+		/// Home's games list with no popup, logged in: pushes reach only a logged-in player, so one that an
+		/// earlier test left logged out plays as a guest again; popups that Home opens by itself (a league's
+		/// end, the hall of fame's congratulation) are closed.
+		/// </summary>
+		public static void OnHome()
+		{
+			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
+			if (AppContext.instance.localPlayer.loginFlag == false || WordoxAppRoot.root.getCurrentLevelName() == "Login")
+			{
+				if (WordoxAppRoot.root.getCurrentLevelName() != "Login") WordoxAppRoot.root.switchToLevel("Login");
+				Settle("Login");
+				Assert.Null(Device.Click("Login/GuestButton"));
+				if (FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("ALERT_GUEST_POPUP_KEY") && !Device.Busy(), 2))
+					Assert.Null(Device.Click("ALERT_GUEST_POPUP_KEY/GuestButton"));
+			}
+			else if (WordoxAppRoot.root.getCurrentLevelName() != "Home") WordoxAppRoot.root.switchToLevel("Home");
+			Settle("Home");
+			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
+			Assert.Null(Device.Click("Home/Tabs/Party"));
+			Settle("Home");
 		}
 
 		/// <summary>Points the app's config at url (at the stand-in when null) for the requests sent next.</summary>

@@ -15,6 +15,7 @@ namespace Assembly_CSharp.Tests
 		[Fact]
 		public void VideoEntryAnswersUnavailable()
 		{
+			AppFixture.OnHome();
 			Assert.Null(Device.Click("Home/Bonus"));
 			Assert.True(FrameLoop.RunUntil(() => Device.Find(PANEL + "/List/Content/VideoCoinsEntry") != null && !Device.Busy(), 5));
 

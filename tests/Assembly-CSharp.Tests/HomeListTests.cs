@@ -19,20 +19,7 @@ namespace Assembly_CSharp.Tests
 
 		public HomeListTests()
 		{
-			LoggedInOnHome();
-		}
-
-		/// <summary>Pushes reach only a logged-in player: one that an earlier test left logged out on the Login view plays as a guest again.</summary>
-		internal static void LoggedInOnHome()
-		{
-			if (AppContext.instance.localPlayer.loginFlag != false && WordoxAppRoot.root.getCurrentLevelName() == "Home") return;
-			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
-			if (WordoxAppRoot.root.getCurrentLevelName() != "Login") WordoxAppRoot.root.switchToLevel("Login");
-			AppFixture.Settle("Login");
-			Assert.Null(Device.Click("Login/GuestButton"));
-			if (FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("ALERT_GUEST_POPUP_KEY") && !Device.Busy(), 2))
-				Assert.Null(Device.Click("ALERT_GUEST_POPUP_KEY/GuestButton"));
-			AppFixture.Settle("Home");
+			AppFixture.OnHome();
 		}
 
 		[Fact]
@@ -114,7 +101,8 @@ namespace Assembly_CSharp.Tests
 		/// <summary>The name on the suggestion row shown, or null.</summary>
 		private static string Row()
 		{
-			var name = Device.Find(PANEL + "Suggestions/SuggestionEntry/Play/Opponent");
+			// a favourite shows its name beside the score, a last opponent its name alone
+			var name = Device.Find(PANEL + "Suggestions/SuggestionEntry/Play/Opponent") ?? Device.Find(PANEL + "Suggestions/SuggestionEntry/Play/Name");
 			return name == null ? null : name.GetComponent<Text>().text;
 		}
 

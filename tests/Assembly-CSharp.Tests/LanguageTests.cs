@@ -58,6 +58,7 @@ namespace Assembly_CSharp.Tests
 
 		private static void OpenSettings()
 		{
+			AppFixture.OnHome();
 			Assert.Null(Device.Click("Home/Tabs/More"));
 			Assert.True(FrameLoop.RunUntil(() => Device.Find("Home/Content/MorePanel/Settings") != null, 5));
 			Assert.Null(Device.Click("Home/Content/MorePanel/Settings"));

@@ -18,7 +18,7 @@ namespace Assembly_CSharp.Tests
 
 		public ProfilePictureTests()
 		{
-			HomeListTests.LoggedInOnHome();
+			AppFixture.OnHome();
 		}
 
 		[Fact]
