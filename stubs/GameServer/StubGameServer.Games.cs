@@ -1,4 +1,4 @@
-// Stand-in for the game's REST server (not rebuilt): the games it holds in memory; a played word is put on the board as sent, never judged.
+// Stand-in for the game's REST server (not rebuilt): the games it holds in memory; a played word is put on the board as sent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,6 +44,9 @@ namespace GameServer
 			public int active;
 			public int version = 1;
 			public int passes;
+			public int[] skips = { SKIPS_AVAILABLE, SKIPS_AVAILABLE };
+			public bool waiting;
+			public bool freeJoker;
 			public BoardMessageDto message = BoardMessageDto.INITIAL_PLAY;
 			public GameStateValueDto state = new WaitingForInitialMoveState();
 			public int statePlayer;
@@ -63,12 +66,12 @@ namespace GameServer
 			new BetConfDto { id = "b0", bet = 0, gain = 0 },
 			new BetConfDto { id = "b25", bet = 25, gain = 45 },
 			new BetConfDto { id = "b50", bet = 50, gain = 90 },
-			new BetConfDto { id = "b100", bet = 100, gain = 180 },
-			new BetConfDto { id = "b250", bet = 250, gain = 450 },
+			new BetConfDto { id = "b100", bet = 100, gain = 180, minEloLevel = 2 },
+			new BetConfDto { id = "b250", bet = 250, gain = 450, minEloLevel = 3 },
 		};
 
 		/// <summary>
-		/// Every bet is open from level 0; a missing or unknown bet id is the free one.
+		/// The higher bets need a level (minEloLevel); a missing or unknown bet id is the free one.
 		/// </summary>
 		private static BetConfDto Bet(string betId)
 		{
@@ -117,7 +120,7 @@ namespace GameServer
 		{
 			Account account = SeatAccount(game, seat);
 			string picture = account != null ? account.picture : game.pictures[seat];
-			return new PlayerInfoDto { name = account != null ? account.name : game.names[seat] ?? string.Empty, color = game.colors[seat], picture = picture, pictureMedium = picture, publicId = account != null ? account.publicId : string.Empty, level = 1 };
+			return new PlayerInfoDto { name = account != null ? account.name : game.names[seat] ?? string.Empty, color = game.colors[seat], picture = picture, pictureMedium = picture, publicId = account != null ? account.publicId : string.Empty, level = Level(account) };
 		}
 
 		private static PlayerScoreDto Score(Game game, int seat)
@@ -161,7 +164,7 @@ namespace GameServer
 				owner = seat == 0,
 				roomId = game.roomId,
 				creationUnixTimestamp = game.created,
-				amountSkipAvailable = SKIPS_AVAILABLE,
+				amountSkipAvailable = game.skips[IsLocal(game) ? game.active : seat],
 			};
 		}
 
@@ -174,11 +177,11 @@ namespace GameServer
 			return new OldGameState { activePlayer = activePlayer, rack = Characters(game.rack), board = new List<BoardLetterDto>(game.board), player1 = Score(game, 0), player2 = Score(game, 1) };
 		}
 
-		private static NewGameState NewState(Game game)
+		private NewGameState NewState(Game game)
 		{
 			return new NewGameState
 			{
-				playState = new PlayingStateDto(),
+				playState = PlayState(game),
 				version = game.version,
 				boardMessage = game.message,
 				activePlayer = game.active,
@@ -212,7 +215,7 @@ namespace GameServer
 				state = State(game),
 				haveToBet = !game.paid[seat],
 				roomId = game.roomId,
-				opponentLevel = 1,
+				opponentLevel = Level(SeatAccount(game, 1 - seat)),
 				opponentPublicId = opponent.publicId,
 				lastPlayedTimestamp = game.lastPlayed,
 			};
@@ -221,7 +224,7 @@ namespace GameServer
 		private PlayerAttributesDto Attributes(Game game, int seat)
 		{
 			PlayerInfoDto info = PlayerInfo(game, seat);
-			return new PlayerAttributesDto { score = game.score[seat], name = info.name, color = info.color, picture = info.picture, publicId = info.publicId, level = 1 };
+			return new PlayerAttributesDto { score = game.score[seat], name = info.name, color = info.color, picture = info.picture, publicId = info.publicId, level = info.level };
 		}
 		#endregion
 
@@ -269,6 +272,10 @@ namespace GameServer
 		{
 			Account me = Me(call);
 			BetConfDto bet = Bet(type == GameTypeDto.PASS_AND_PLAY ? null : call["betId"]);
+			if (Level(me) < bet.minEloLevel)
+			{
+				return Error("GA0009", "level too low for this bet");
+			}
 			if (me.coins < bet.bet)
 			{
 				return Error("GA0003", "not enough coins");
@@ -315,7 +322,7 @@ namespace GameServer
 				state = State(game),
 				roomId = game.roomId,
 				creationUnixTimestamp = game.created,
-				amountSkipAvailable = SKIPS_AVAILABLE,
+				amountSkipAvailable = game.skips[0],
 			};
 		}
 
@@ -351,7 +358,8 @@ namespace GameServer
 				oldState = game.old ?? Snapshot(game, -1),
 				newState = NewState(game),
 				delta = game.delta ?? new DeltaGameState(),
-				playerLevel = 1,
+				playerLevel = Level(me),
+				postPlayAction = PostPlay(game),
 			};
 		}
 
@@ -371,9 +379,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The word "x.y.L[.x.y.L…]" goes on the board as sent (a letter on a taken cell replaces it),
-		/// its letters leave the rack, which is refilled; the mover scores one point a letter and the
-		/// turn passes, unless the mover reaches the game's points and wins.
+		/// The word "x.y.L[.x.y.L…]" is judged by the one dictionary rule (RefusedWord); a word goes on
+		/// the board as sent (a letter on a taken cell replaces it), its letters leave the rack, which
+		/// is refilled; the mover scores one point a letter and the turn passes, unless the mover
+		/// reaches the game's points and wins. A mover waiting for a joker or a skip cannot play.
 		/// </summary>
 		private object PlayWord(Call call)
 		{
@@ -399,6 +408,15 @@ namespace GameServer
 			if (letters.Count == 0 || letters.Count * 3 != parts.Length)
 			{
 				return Error("GA0005", "bad word data");
+			}
+			if (game.waiting)
+			{
+				return Error("GA0007", "waiting for a joker or a skip");
+			}
+			string refused = RefusedWord(game, letters);
+			if (refused != null)
+			{
+				return Refused(game, seat, me, refused);
 			}
 
 			int mover = game.active;
@@ -431,7 +449,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Passes in a row: the first is only told, the second gives a new rack, the third also
-		/// clears the board and starts the count again.
+		/// clears the board and starts the count again. Each seat has SKIPS_AVAILABLE skips a game; a
+		/// skip also ends the wait for a joker.
 		/// </summary>
 		private object Skip(Call call)
 		{
@@ -443,6 +462,12 @@ namespace GameServer
 			{
 				return refusal;
 			}
+			if (game.skips[game.active] <= 0)
+			{
+				return Error("GA0008", "no skip left");
+			}
+			game.skips[game.active]--;
+			game.waiting = false;
 			OldGameState old = Snapshot(game, game.active);
 			DeltaGameState delta = new DeltaGameState { events = new List<GameEventDto>() };
 			game.passes++;
@@ -472,13 +497,13 @@ namespace GameServer
 			game.old = old;
 			game.delta = delta;
 			game.steps.Add(new GameReplayStepResponseDto { newState = NewState(game), delta = delta });
-			return new PlayWord2ResponseDto { valid = true, oldState = old, newState = NewState(game), delta = delta, info = Info(game, seat), playerLevel = 1 };
+			return new PlayWord2ResponseDto { valid = true, oldState = old, newState = NewState(game), delta = delta, info = Info(game, seat), playerLevel = Level(SeatAccount(game, seat)) };
 		}
 
 		/// <summary>
 		/// Ends the game for winner; when it counts, the winner's account gets the bet's gain. The
 		/// finish travels in the delta's events as the client reads it. A pass-and-play game counts
-		/// for nobody.
+		/// for nobody. A game won (not resigned) that counts gets its rematch prepared.
 		/// </summary>
 		private void Finish(Game game, int winner, DeltaGameState delta, bool counts)
 		{
@@ -508,32 +533,28 @@ namespace GameServer
 			{
 				delta.events = new List<GameEventDto>();
 			}
-			delta.events.Add(new GameFinishedDto
+			GameFinishedDto finished = new GameFinishedDto
 			{
 				winner = winner,
 				pictureUrl = PlayerInfo(game, winner).picture,
 				longestWordStats = new GameStatsDto { winnerValue = game.longest[winner], looserValue = game.longest[loser] },
 				playedLettersStats = new GameStatsDto { winnerValue = game.played[winner], looserValue = game.played[loser] },
 				stolenLettersStats = new GameStatsDto(),
-			});
+			};
+			if (counts && !(game.state is ResignedState))
+			{
+				PrepareRematch(game, finished);
+			}
+			delta.events.Add(finished);
 		}
 
-		/// <summary>
-		/// The game never waits for a joker here (no word is judged), so a joker only goes back to
-		/// playing: one joker is spent, the version kept.
-		/// </summary>
 		private object Joker(Call call)
 		{
 			Account me = Me(call);
 			int seat;
 			ErrorResponseDto refusal;
-			Mover(call, me, out seat, out refusal);
-			if (refusal != null)
-			{
-				return refusal;
-			}
-			me.jokers = Math.Max(0, me.jokers - 1);
-			return Done();
+			Game game = Mover(call, me, out seat, out refusal);
+			return refusal ?? UseJoker(game, me);
 		}
 
 		/// <summary>

@@ -25,6 +25,7 @@ namespace GameServer
 			public int jokers = 5;
 			public int won;
 			public int lost;
+			public int refused;
 			public int wonCoins;
 			public long created;
 			public long nextBonus;
@@ -131,7 +132,7 @@ namespace GameServer
 				globalWinStreak = new WinStreakDto(),
 				wordsCounter = new CounterDto(),
 				scoresCounter = new CounterDto(),
-				level = 1,
+				level = Level(me),
 				scoreMaxRange = 100,
 				leagueLevel = 1,
 			};
@@ -155,7 +156,7 @@ namespace GameServer
 				opponentPictureUrl = other.picture,
 				canBeFriends = other != me && !me.friends.Contains(other.publicId),
 				areAlreadyFriends = me.friends.Contains(other.publicId),
-				level = 1,
+				level = Level(other),
 				scoreMaxRange = 100,
 				leagueLevel = 1,
 			};

@@ -21,7 +21,8 @@ namespace GameServer
 	/// the engine's frames. Url is the base to put in GAME_SERVER_URL: the client appends "/rest"
 	/// and the route. Each answer is built under one lock from the in-memory store and written by
 	/// the project's ClosContext; an error is an ErrorResponseDto with HTTP 200, as the client reads
-	/// it. It judges no words and has no real opponents; nothing is kept between runs.
+	/// it. It judges words by one rule (a word with no vowel is not in the dictionary) and has no
+	/// real opponents; nothing is kept between runs.
 	/// </summary>
 	public partial class StubGameServer
 	{

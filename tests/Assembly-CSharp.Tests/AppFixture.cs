@@ -32,6 +32,8 @@ namespace Assembly_CSharp.Tests
 			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("ALERT_GUEST_POPUP_KEY") && !Device.Busy(), 10));
 			Assert.Null(Device.Click("ALERT_GUEST_POPUP_KEY/GuestButton"));
 			Settle("Home");
+			// Answered once for all: the rating prompt, due after ten moves, would cover the screens of later tests.
+			Svc<SvcAppRating>.Instance.DontRemindRating();
 		}
 
 		/// <summary>Runs frames until the level is current and the screen is idle.</summary>

@@ -16,7 +16,7 @@ namespace Assembly_CSharp.Tests
 		public void PlayedWordIsLockedOnTheBoardAndTheTurnPasses()
 		{
 			StartGame();
-			string word = Drop(4, 4) + Drop(5, 4);
+			string word = Drop(4, 4, VOWELS) + Drop(5, 4);
 			Assert.Equal("+ 2", Device.Find("Gameboard/ScoreIcon/Value").GetComponent<UnityEngine.UI.Text>().text);
 
 			Assert.Null(Device.Click("Gameboard/Footer/YourTurn/Validate"));
@@ -70,9 +70,11 @@ namespace Assembly_CSharp.Tests
 			Assert.Equal(stolen, steal);
 		}
 
-		private static BoardLettersBuilder Letters { get { return Device.Find("Gameboard/Board").GetComponent<BoardLettersBuilder>(); } }
+		internal const string VOWELS = "AEIOUY";
 
-		private static CellContainer Cell(int x, int y) { return Letters.GetContainer(x, y); }
+		internal static BoardLettersBuilder Letters { get { return Device.Find("Gameboard/Board").GetComponent<BoardLettersBuilder>(); } }
+
+		internal static CellContainer Cell(int x, int y) { return Letters.GetContainer(x, y); }
 
 		private static int[][] Cells(string list)
 		{
@@ -80,22 +82,33 @@ namespace Assembly_CSharp.Tests
 		}
 
 		/// <summary>The board's animations over (the rack takes input again) and the rack full.</summary>
-		private static bool Idle()
+		internal static bool Idle()
 		{
 			var rack = Device.Find("Gameboard/Rack");
 			return !Device.Busy() && rack != null && rack.GetComponent<CanvasGroup>().blocksRaycasts && rack.GetComponentsInChildren<LetterObject>().Length == Rack.RACK_SIZE;
 		}
 
-		private static void StartGame()
+		/// <summary>Starts pass-and-play games until one deals a rack that fits (by default: holds a vowel, so a word can be played).</summary>
+		internal static void StartGame(System.Func<string, bool> fits = null)
 		{
-			WordoxAppRoot.root.gameLauncher.createGameAndStart(GameType.PASS_AND_PLAY, null, null, false);
-			Assert.True(FrameLoop.RunUntil(() => WordoxAppRoot.root.getCurrentLevelName() == "Gameboard" && Idle(), 10));
+			for (int i = 0; i < 20; i++)
+			{
+				WordoxAppRoot.root.gameLauncher.createGameAndStart(GameType.PASS_AND_PLAY, null, null, false);
+				Assert.True(FrameLoop.RunUntil(() => WordoxAppRoot.root.getCurrentLevelName() == "Gameboard" && Idle(), 10));
+				if ((fits ?? (r => r.IndexOfAny(VOWELS.ToCharArray()) >= 0))(RackLetters())) return;
+			}
+			Assert.Fail("no fitting rack dealt");
 		}
 
-		/// <summary>Drags the first rack letter onto cell (x, y) as the event system sends a drag; returns the letter.</summary>
-		private static string Drop(int x, int y)
+		internal static string RackLetters()
 		{
-			GameObject letter = Device.Find("Gameboard/Rack").GetComponentsInChildren<LetterObject>().First().gameObject;
+			return string.Concat(Device.Find("Gameboard/Rack").GetComponentsInChildren<LetterBuilder>().Select(l => l.letter));
+		}
+
+		/// <summary>Drags the first rack letter (the first one among the given letters) onto cell (x, y) as the event system sends a drag; returns the letter.</summary>
+		internal static string Drop(int x, int y, string among = null)
+		{
+			GameObject letter = Device.Find("Gameboard/Rack").GetComponentsInChildren<LetterObject>().First(l => among == null || among.Contains(l.GetComponent<LetterBuilder>().letter)).gameObject;
 			var drag = new PointerEventData(EventSystem.current) { pointerDrag = letter, position = letter.transform.position, dragging = true };
 			ExecuteEvents.Execute(letter, drag, ExecuteEvents.beginDragHandler);
 			drag.position = Cell(x, y).transform.position;

@@ -168,6 +168,7 @@ namespace wordox.model
             {
                 return false;
             }
+            gameDto.info = dto.info ?? gameDto.info;
             gameDto.oldState = dto.oldState;
             gameDto.newState = dto.newState;
             gameDto.delta = dto.delta;
