@@ -172,7 +172,7 @@ namespace GameServer
 				Account other;
 				if (seat >= 0 && _accounts.TryGetValue(game.seat[1 - seat], out other) && other != me && !dto.opponents.Any(o => o.publicId == other.publicId))
 				{
-					dto.opponents.Add(new OpponentDto { name = other.name, picture = other.picture, publicId = other.publicId, level = 1 });
+					dto.opponents.Add(new OpponentDto { name = other.name, picture = other.picture, publicId = other.publicId, level = Level(other) });
 				}
 			}
 			return dto;
@@ -184,7 +184,7 @@ namespace GameServer
 			FriendsStatsListResponseDto dto = new FriendsStatsListResponseDto { items = new List<FriendsStatsListItemDto>() };
 			foreach (Account friend in me.friends.Select(ByPublicId).Where(a => a != null))
 			{
-				dto.items.Add(new FriendsStatsListItemDto { opponentName = friend.name, opponentPictureUrl = friend.picture, publicId = friend.publicId, opponentLevel = 1 });
+				dto.items.Add(new FriendsStatsListItemDto { opponentName = friend.name, opponentPictureUrl = friend.picture, publicId = friend.publicId, opponentLevel = Level(friend) });
 			}
 			return dto;
 		}

@@ -52,6 +52,7 @@ namespace Assembly_CSharp.Tests
 			string refused = Drop(4, 4, CONSONANTS) + Drop(5, 4, CONSONANTS);
 			Assert.Null(Device.Click("Gameboard/Footer/YourTurn/Validate"));
 			Assert.Equal(refused, string.Concat(Texts(Popup("PopupFirstWrongWordController") + "/Word")));
+			Assert.Equal("This word is not in the dictionary.", Texts("Gameboard/BadWord").Single());
 			Assert.Null(Device.Click("PopupFirstWrongWordController" + "/Button"));
 			Assert.True(FrameLoop.RunUntil(() => Game.newState.playState is PlayingStateDto && Idle(), 10));
 			Assert.Equal(0, Game.newState.activePlayer);
