@@ -25,9 +25,12 @@ namespace Assembly_CSharp.Tests
 				Assert.Null(Device.Click("Home/Content/PartyPanel/Content/NewGame"));
 				AppFixture.Settle("NewGame");
 				Assert.Null(Device.Click("NewGame/PlayLocal"));
-				Assert.Null(Device.Click(Popup("warnPopupAboutLocalGame") + "/Valid"));
-				Assert.True(FrameLoop.RunUntil(() => (WordoxAppRoot.root.getCurrentLevelName() == "Gameboard" || Device.Find("Tutorial/PlayButton") != null) && !Device.Busy(), 10));
-				if (Device.Find("Tutorial/PlayButton") != null) Assert.Null(Device.Click("Tutorial/PlayButton"));
+				foreach (string next in new[] { "warnPopupAboutLocalGame/Valid", "Tutorial/PlayButton" })
+				{
+					// the warning until confirmed once, the tutorial once
+					Assert.True(FrameLoop.RunUntil(() => (WordoxAppRoot.root.getCurrentLevelName() == "Gameboard" || Device.Find(next) != null) && !Device.Busy(), 10));
+					if (Device.Find(next) != null) Assert.Null(Device.Click(next));
+				}
 				Assert.True(FrameLoop.RunUntil(() => WordoxAppRoot.root.getCurrentLevelName() == "Gameboard" && Idle(), 10));
 			}
 			while (RackLetters().IndexOfAny(VOWELS.ToCharArray()) < 0);
