@@ -26,6 +26,7 @@ namespace GameServer
 			public bool stopAds;
 			public int won;
 			public int lost;
+			public int refused;
 			public int wonCoins;
 			public long created;
 			public long nextBonus;
@@ -126,7 +127,7 @@ namespace GameServer
 				globalWinStreak = new WinStreakDto(),
 				wordsCounter = new CounterDto(),
 				scoresCounter = new CounterDto(),
-				level = 1,
+				level = Level(me),
 				scoreMaxRange = 100,
 				leagueLevel = LeagueLevel(me),
 			};
@@ -150,7 +151,7 @@ namespace GameServer
 				opponentPictureUrl = other.picture,
 				canBeFriends = other != me && !me.friends.Contains(other.publicId),
 				areAlreadyFriends = me.friends.Contains(other.publicId),
-				level = 1,
+				level = Level(other),
 				scoreMaxRange = 100,
 				leagueLevel = LeagueLevel(other),
 			};
@@ -166,7 +167,7 @@ namespace GameServer
 				Account other;
 				if (seat >= 0 && _accounts.TryGetValue(game.seat[1 - seat], out other) && other != me && !dto.opponents.Any(o => o.publicId == other.publicId))
 				{
-					dto.opponents.Add(new OpponentDto { name = other.name, picture = other.picture, publicId = other.publicId, level = 1 });
+					dto.opponents.Add(new OpponentDto { name = other.name, picture = other.picture, publicId = other.publicId, level = Level(other) });
 				}
 			}
 			dto.opponents.AddRange(Suggested(me));
@@ -179,7 +180,7 @@ namespace GameServer
 			FriendsStatsListResponseDto dto = new FriendsStatsListResponseDto { items = new List<FriendsStatsListItemDto>() };
 			foreach (Account friend in me.friends.Select(ByPublicId).Where(a => a != null))
 			{
-				dto.items.Add(new FriendsStatsListItemDto { opponentName = friend.name, opponentPictureUrl = friend.picture, publicId = friend.publicId, opponentLevel = 1 });
+				dto.items.Add(new FriendsStatsListItemDto { opponentName = friend.name, opponentPictureUrl = friend.picture, publicId = friend.publicId, opponentLevel = Level(friend) });
 			}
 			return dto;
 		}

@@ -117,7 +117,7 @@ namespace GameServer
 				state = State(game),
 				roomId = game.roomId,
 				creationUnixTimestamp = game.created,
-				amountSkipAvailable = SKIPS_AVAILABLE,
+				amountSkipAvailable = game.skips[IsLocal(game) ? game.active : seat],
 			};
 		}
 

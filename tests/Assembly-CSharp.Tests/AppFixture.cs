@@ -36,6 +36,8 @@ namespace Assembly_CSharp.Tests
 			Settle("Home");
 			// The name editor that a new guest gets on the first game would cover whichever test opens a game first.
 			wordox.utils.UserPreferenceUtils.setDoneMyFirstGameLaunch();
+			// Answered once for all: the rating prompt, due after ten moves, would cover the screens of later tests.
+			Svc<SvcAppRating>.Instance.DontRemindRating();
 		}
 
 		/// <summary>The game server stand-in the app runs against.</summary>
