@@ -73,6 +73,7 @@ public class ProfilePicturePopup : MonoBehaviour
 
 	public void OnRemovePictureValidate()
 	{
+		Svc<SvcBackButton>.Instance.RemoveActionFromLayer( OnCancelPicturePressed, "Profile_Popup" );
 		Svc<SvcPopup>.Instance.ClosePopup( "ConfirmRemovePicture", true );
 		Svc<SvcProfile>.Instance.ProfilePictureDeleting();
 		// The placeholder texture is passed along so listeners can show it in place of the deleted

@@ -15,7 +15,10 @@ namespace Assembly_CSharp.Tests
 		[Fact]
 		public void DraggedLettersArePlayedLockedAndScoredInTheHeader()
 		{
-			StartGame();
+			// the server takes no word without a vowel: one among the two letters dragged (the rack closes up
+			// after the first, so Slot1 then holds the third letter)
+			do StartGame();
+			while (GameboardTests.VOWELS.IndexOfAny(new[] { GameboardTests.RackLetters()[0], GameboardTests.RackLetters()[2] }) < 0);
 			Assert.Null(Device.Drag("Gameboard/Rack/Slot0", "Gameboard/Board/Row4/Cell_4_4"));
 			Assert.Null(Device.Drag("Gameboard/Rack/Slot1", "Gameboard/Board/Row4/Cell_4_5"));
 			Assert.Null(Device.Click("Gameboard/Footer/YourTurn/Validate"));
@@ -46,6 +49,7 @@ namespace Assembly_CSharp.Tests
 		public void ClaimedDailyBonusRowIsRemoved()
 		{
 			const string ROW = "Home/GiftsRight/GiftsPanelRight/List/Content/DailyBonusEntry";
+			AppFixture.OnHome();
 			Assert.Null(Device.Click("Home/Bonus"));
 			Assert.True(FrameLoop.RunUntil(() => Device.Find(ROW) != null && !Device.Busy(), 10));
 

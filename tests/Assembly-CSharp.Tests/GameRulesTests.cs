@@ -54,8 +54,10 @@ namespace Assembly_CSharp.Tests
 
 			string refused = Drop(4, 4, CONSONANTS) + Drop(5, 4, CONSONANTS);
 			Assert.Null(Device.Click("Gameboard/Footer/YourTurn/Validate"));
+			// the board's message, up while the refused letters animate
+			Assert.True(FrameLoop.RunUntil(() => Device.Find("Gameboard/PopupBadWord") != null, 10));
+			Assert.Equal("This word is not in the dictionary.", Texts("Gameboard/PopupBadWord/Message").Single());
 			Assert.Equal(refused, string.Concat(Texts(Popup("PopupFirstWrongWordController") + "/Word")));
-			Assert.Equal("This word is not in the dictionary.", Texts("Gameboard/PopupBadWord").Single());
 			Assert.Null(Device.Click("PopupFirstWrongWordController" + "/Button"));
 			Assert.True(FrameLoop.RunUntil(() => Game.newState.playState is PlayingStateDto && Idle(), 10));
 			Assert.Equal(0, Game.newState.activePlayer);
@@ -97,6 +99,9 @@ namespace Assembly_CSharp.Tests
 		[Fact]
 		public void AWonGameOffersTheRematch()
 		{
+			// the level as the server holds it: games won behind the app's back (other tests) would show the level-up popup
+			SvcPlayerStats.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => !Svc<SvcPlayerStats>.Instance.HasActiveRequest, 10));
 			StartGame();
 			SkipNaming();
 			Play(new[] { 4, 4, 2, 4, 3, 4, 5, 4, 6, 4, 7, 4 });

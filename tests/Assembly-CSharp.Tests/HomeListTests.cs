@@ -85,12 +85,23 @@ namespace Assembly_CSharp.Tests
 			_other = Server<FacebookConnectResponseDto>("/facebook/connect?playerId=0");
 			bool added = false;
 			Svc<SvcPlayerFriendsStats>.Instance.AddFriend(_other.publicId, () => added = true, () => { });
-			Assert.True(FrameLoop.RunUntil(() => added && !Svc<SvcPlayerFriendsStats>.Instance.HasActiveRequest, 10));
+			Assert.True(FrameLoop.RunUntil(() => added && Settled(), 10));
 			// past the refill delay of the last pass (10 s by default)
 			System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(10.5));
+			// the row of this refresh, not one still up from before it
+			bool refreshed = false;
+			System.Action<ListGameResponseDto, System.Collections.Generic.List<SuggestionPlayer>> done = (list, suggestions) => refreshed = true;
+			Svc<SvcGameSuggestions>.Instance.OnSuggestionsRefreshed += done;
 			SvcPlayerGames.Refresh();
-			Assert.True(FrameLoop.RunUntil(() => Row() != null && !Device.Busy(), 10));
+			Assert.True(FrameLoop.RunUntil(() => refreshed && Settled() && Row() != null, 10));
+			Svc<SvcGameSuggestions>.Instance.OnSuggestionsRefreshed -= done;
 			return Row();
+		}
+
+		/// <summary>No request of the games list or of the suggestions' sources under way, the screen idle.</summary>
+		private static bool Settled()
+		{
+			return !Svc<SvcPlayerGames>.Instance.HasActiveRequest && !Svc<SvcLastOpponents>.Instance.HasActiveRequest && !Svc<SvcPlayerFriendsStats>.Instance.HasActiveRequest && !Device.Busy();
 		}
 
 		private static CtrlerPlayerEntryList[] Rows()
