@@ -194,8 +194,8 @@ namespace Example
 		public static void SetOnline(bool online) { Application.SetInternetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
 
 		/// Busy: no view is current yet, another view is coming in, the splash is up, a popup is closing, a spinner is up,
-		/// or the view's animation manager plays or waits to launch (the game screen's pending move update too); toShow: only
-		/// the screen is to be shown, so a message panel of the view that is up while the board animates is worth showing.
+		/// or the view's animation manager plays or waits to launch (the game screen's pending move update and the tutorial's turning
+		/// pages too); toShow: only the screen is to be shown, so a message panel of the view that is up while the board animates is worth showing.
 		public static bool Busy(bool toShow = false)
 		{
 			var view = WordoxAppRoot.root == null ? null : WordoxAppRoot.root.currentViewGameObject;
@@ -209,6 +209,7 @@ namespace Example
 			var panels = view.GetComponent<AnimableActivationComponent>();
 			if (toShow && panels != null && typeof(AnimableActivationComponent).GetField("_current", flags).GetValue(panels) as Animator != null) return false;
 			if (view.GetComponentsInChildren<AnimManagerBehavior>().Any(a => a.playing || (float)typeof(AnimManagerBehavior).GetField("_timeBeforeLaunch", flags).GetValue(a) > 0)) return true;
+			if (view.GetComponentsInChildren<PagedAnimManager>().Any(p => p.enabled)) return true;
 			var board = view.GetComponent<GameboardController>();
 			return board != null && (bool)typeof(GameboardController).GetField("_dataToUpdate", flags).GetValue(board);
 		}

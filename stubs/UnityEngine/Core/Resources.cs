@@ -24,8 +24,9 @@
 //     component of its type on that object); other assets: {"asset":"prefabs/Spinner"} (or the path string for
 //     non-GameObject/Component types).
 //   Events: the event field/property `event` of `component` on `object` gets a listener calling the public method `method`
-//     of `targetComponent` (or of the GameObject itself: "UnityEngine.GameObject") on `target` (paths relative to the root)
-//     with `arg` (converted to the method's parameter) or, when arg is null, with the event's own arguments (or none).
+//     (a property's setter too, e.g. "set_enabled") of `targetComponent` (or of the GameObject itself: "UnityEngine.GameObject")
+//     on `target` (paths relative to the root) with `arg` (converted to the method's parameter) or, when arg is null, with the
+//     event's own arguments (or none).
 //   Placeholders: after building, every still-null public/[SerializeField] GameObject or Component field of the game's
 //     own components gets a blank child object named after the field, carrying that component (missing art and layout);
 //     a field the prefab sets to null ("None" in the inspector) stays null.

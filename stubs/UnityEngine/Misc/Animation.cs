@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Animator, its controller state machine, StateMachineBehaviour, AnimationCurve and Gradient (a state's clip is its length, its events and the objects it turns on or off).
+// Stand-in for the Unity engine's Animator, its controller state machine, StateMachineBehaviour, AnimationCurve and Gradient (a state's clip is its length, its events, the objects it turns on or off and its curves).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -49,6 +49,18 @@ namespace UnityEngine
 		public string stringParameter;
 	}
 
+	/// A clip's curve on an object under the animator (path relative to the animator's object, "" itself): keys [time, value]
+	/// (seconds into the state), linear between them; it sets the float field of component, or with no component the object's
+	/// active state (on at 0.5 and above).
+	[Serializable]
+	public class AnimationCurveBinding
+	{
+		public string path = "";
+		public string component;
+		public string field;
+		public float[][] keys = new float[0][];
+	}
+
 	[Serializable]
 	public class AnimatorState
 	{
@@ -62,6 +74,8 @@ namespace UnityEngine
 		public List<AnimationEvent> events = new List<AnimationEvent>();
 		/// The clip's active curves: on entering the state, each object (path relative to the animator's object, "" itself) is turned on or off.
 		public Dictionary<string, bool> activate = new Dictionary<string, bool>();
+		/// The clip's curves, set from the state's time each step.
+		public List<AnimationCurveBinding> curves = new List<AnimationCurveBinding>();
 	}
 
 	[Serializable]
@@ -204,7 +218,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// Advances the states by deltaTime (scaled by speed) and takes the transitions whose conditions hold.
+		/// Advances the states by deltaTime (scaled by speed: 0 pauses, a negative speed runs back to the state's start), sets
+		/// their curves' values and takes the transitions whose conditions hold.
 		public void Update(float deltaTime)
 		{
 			Start();
@@ -213,7 +228,8 @@ namespace UnityEngine
 			{
 				Run r = _runs[i];
 				if (r.state == null) continue;
-				if (r.state.length > 0) r.time += deltaTime * speed * r.state.speed / r.state.length;
+				if (r.state.length > 0) r.time = Math.Max(0f, r.time + deltaTime * speed * r.state.speed / r.state.length);
+				Sample(r);
 				if (deltaTime > 0) Fire(r);
 				if (_runs == null) return;
 				foreach (StateMachineBehaviour b in Behaviours(r, r.state))
@@ -259,6 +275,24 @@ namespace UnityEngine
 				else t.gameObject.SetActive(a.Value);
 			}
 			foreach (StateMachineBehaviour b in Behaviours(r, s)) b.OnStateEnter(this, Info(r), index);
+		}
+
+		// Sets the values that the state's curves hold at its time.
+		void Sample(Run r)
+		{
+			AnimatorState s = r.state;
+			float now = r.time * s.length;
+			if (s.loop && s.length > 0) now %= s.length;
+			foreach (AnimationCurveBinding c in s.curves)
+			{
+				Transform t = string.IsNullOrEmpty(c.path) ? transform : transform.Find(c.path);
+				float v = new AnimationCurve(Array.ConvertAll(c.keys, k => new Keyframe(k[0], k[1]))).Evaluate(now);
+				Component comp = t == null || string.IsNullOrEmpty(c.component) ? null : t.GetComponent(AssetJson.FindType(c.component));
+				Action<object> set; Func<object> get;
+				if (t != null && string.IsNullOrEmpty(c.component)) t.gameObject.SetActive(v >= 0.5f);
+				else if (comp != null && EngineSerializer.FindMember(comp, c.field, out set, out get) != null) set(v);
+				else Debug.LogWarning("Animator: no " + c.component + "." + c.field + " at '" + c.path + "' under " + name);
+			}
 		}
 
 		// Sends the state's events whose time passed since the last step.

@@ -1,0 +1,36 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Assembly_CSharp.Tests
+{
+	/// <summary>The tutorial's pages turned by the device's drag, as its pages' animation wires it.</summary>
+	[Collection("App")]
+	public class TutorialTests
+	{
+		[Fact]
+		public void DragTurnsToTheNextPageAndBack()
+		{
+			AppFixture.OnHome();
+			Assert.Null(Device.Click("Home/Tabs/More"));
+			Assert.True(FrameLoop.RunUntil(() => Device.Find("Home/Content/MorePanel/Tutorial") != null && !Device.Busy(), 5));
+			Assert.Null(Device.Click("Home/Content/MorePanel/Tutorial"));
+			AppFixture.Settle("Tutorial");
+			Assert.Equal(new[] { "Page1" }, Shown());
+
+			Assert.Null(Device.Drag("Tutorial/Pages", "Tutorial/CloseButton"));
+			Assert.True(FrameLoop.RunUntil(() => Shown().SequenceEqual(new[] { "Page2" }) && !Device.Busy(), 5));
+			Assert.Null(Device.Drag("Tutorial/Pages", "Tutorial/PlayButton"));
+			Assert.True(FrameLoop.RunUntil(() => Shown().SequenceEqual(new[] { "Page1" }) && !Device.Busy(), 5));
+
+			Assert.Null(Device.Click("Tutorial/CloseButton"));
+			AppFixture.Settle("Home");
+		}
+
+		private static string[] Shown()
+		{
+			return Device.Find("Tutorial/Pages").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+		}
+	}
+}
