@@ -2,7 +2,9 @@ using System;
 using AppContext = wordox.model.AppContext;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
+using com.selrilio.clos;
 using Example;
 using GameServer;
 using UnityEngine;
@@ -22,6 +24,7 @@ namespace Assembly_CSharp.Tests
 	public sealed class AppFixture : IDisposable
 	{
 		private static readonly StubGameServer s_server = new StubGameServer();
+		private static readonly HttpClient s_http = new HttpClient();
 		private readonly string _data = Path.Combine(Path.GetTempPath(), "app-tests-" + Guid.NewGuid().ToString("N"));
 
 		public AppFixture()
@@ -70,6 +73,12 @@ namespace Assembly_CSharp.Tests
 			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
 			Assert.Null(Device.Click("Home/Tabs/Party"));
 			Settle("Home");
+		}
+
+		/// <summary>Another player's request to the server stand-in, its answer read as the client reads it.</summary>
+		public static T Get<T>(string route, string query)
+		{
+			return s_http.GetByteArrayAsync(s_server.Url + "/rest" + route + "?" + query).Result.deserialize<T>();
 		}
 
 		/// <summary>Points the app's config at url (at the stand-in when null) for the requests sent next.</summary>

@@ -16,7 +16,7 @@ namespace Assembly_CSharp.Tests
 		public void ListedPlayerReplaysTheirLastGameStepByStep()
 		{
 			AppFixture.OnHome();
-			FacebookConnectResponseDto other = LeaguesTests.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
+			FacebookConnectResponseDto other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
 			long game = LeaguesTests.WinGameAgainst(other.id);
 			string me = AppContext.instance.localPlayer.name;
 			SvcHallOfFame.Refresh();

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net.Http;
-using com.selrilio.clos;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,8 +46,8 @@ namespace Assembly_CSharp.Tests
 		[Fact]
 		public void ChatPushRaisesTheRowsBadge()
 		{
-			_other = Server<FacebookConnectResponseDto>("/facebook/connect?playerId=0");
-			var game = Server<GameDataResponseDto>("/game/new/wordox?playerId=" + _other.id + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId);
+			_other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
+			var game = AppFixture.Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + _other.id + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId);
 			SvcPlayerGames.Refresh();
 			CtrlerPlayerEntryList row = null;
 			Assert.True(FrameLoop.RunUntil(() => (row = Rows().FirstOrDefault(r => r.DtoListGameItem != null && r.DtoListGameItem.id == game.id)) != null && !Device.Busy(), 10));
@@ -58,7 +56,7 @@ namespace Assembly_CSharp.Tests
 
 			Assert.True(row.transform.Find("Chat").gameObject.activeSelf);
 			Assert.Equal("1", row.transform.Find("Chat/Count").GetComponent<Text>().text);
-			Server<GameResignResponseDto>("/play/resign?playerId=" + _other.id + "&gameId=" + game.id);
+			AppFixture.Get<GameResignResponseDto>("/play/resign", "playerId=" + _other.id + "&gameId=" + game.id);
 		}
 
 		[Fact]
@@ -82,7 +80,7 @@ namespace Assembly_CSharp.Tests
 		/// <summary>A new guest made a favourite of the app's player, once the suggestions may refill; returns its name when its row shows.</summary>
 		private string SuggestNewFavourite()
 		{
-			_other = Server<FacebookConnectResponseDto>("/facebook/connect?playerId=0");
+			_other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
 			bool added = false;
 			Svc<SvcPlayerFriendsStats>.Instance.AddFriend(_other.publicId, () => added = true, () => { });
 			Assert.True(FrameLoop.RunUntil(() => added && Settled(), 10));
@@ -117,14 +115,6 @@ namespace Assembly_CSharp.Tests
 			return name == null ? null : name.GetComponent<Text>().text;
 		}
 
-		private static T Server<T>(string route)
-		{
-			string url = Resources.Load<AbstractConfigScriptableObject>("Config").GetString("GAME_SERVER_URL") + "/rest" + route;
-			using (var http = new HttpClient())
-			{
-				return http.GetByteArrayAsync(url).Result.deserialize<T>();
-			}
-		}
 
 		public void Dispose()
 		{

@@ -1,8 +1,6 @@
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Threading;
-using com.selrilio.clos;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,13 +15,12 @@ namespace Assembly_CSharp.Tests
 	public class LeaguesTests
 	{
 		private const long WEEK_MILLIS = 7L * 24 * 3600 * 1000;
-		private static readonly HttpClient s_http = new HttpClient();
 
 		[Fact]
 		public void EndedLeagueShowsItsPopupHistoryAndARewardGrantedOnce()
 		{
 			long me = AppContext.instance.localPlayerId;
-			FacebookConnectResponseDto other = Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
+			FacebookConnectResponseDto other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
 			WinGameAgainst(other.id);
 			EndLeague(other.id);
 			WinGameAgainst(other.id);
@@ -59,32 +56,32 @@ namespace Assembly_CSharp.Tests
 			RewardDto reward = null;
 			Svc<SvcReward>.Instance.GetDataNowOrLater(d => reward = d.rewards.Last(r => r.type == "LEAGUE"), () => { }, true);
 			Assert.True(FrameLoop.RunUntil(() => reward != null, 5));
-			int coins = Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount;
+			int coins = AppFixture.Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount;
 			bool accepted = false;
 			Svc<SvcReward>.Instance.AcceptReward(reward.id, r => accepted = true);
 			Assert.True(FrameLoop.RunUntil(() => accepted && Svc<SvcPlayerInventory>.Instance.data.coinsCount == coins + 500, 5));
-			Assert.Equal("RW0000", Get<ErrorResponseDto>("/reward/accept", "playerId=" + me + "&rewardId=" + reward.id).code);
-			Assert.Equal(coins + 500, Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount);
+			Assert.Equal("RW0000", AppFixture.Get<ErrorResponseDto>("/reward/accept", "playerId=" + me + "&rewardId=" + reward.id).code);
+			Assert.Equal(coins + 500, AppFixture.Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount);
 		}
 
 		/// <summary>A league's zones as its rules place ranks, and the absent player's fall.</summary>
 		[Fact]
 		public void StatusPlacesTheRankInItsZoneAndAnAbsentPlayerFallsOneLeague()
 		{
-			FacebookConnectResponseDto absent = Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
-			LeagueClientPlayerStatusDto status = Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id);
-			LeagueClientRulesDto rules = Get<LeagueClientRulesDto>("/league/rules", "playerId=" + absent.id + "&leagueId=" + status.currentLeagueId);
+			FacebookConnectResponseDto absent = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
+			LeagueClientPlayerStatusDto status = AppFixture.Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id);
+			LeagueClientRulesDto rules = AppFixture.Get<LeagueClientRulesDto>("/league/rules", "playerId=" + absent.id + "&leagueId=" + status.currentLeagueId);
 			Assert.Equal(status.rank <= rules.nbRankPromoted ? LeagueZoneDto.PROMOTION : LeagueZoneDto.STAY, status.leagueZone);
 
 			EndLeague(absent.id);
-			LeagueClientPlayerStatusDto after = Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id);
+			LeagueClientPlayerStatusDto after = AppFixture.Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id);
 			Assert.Null(after.finishedDto);
 			Assert.Equal(status.level, after.levelEvolve.lastLevel);
 			Assert.Equal(status.level - 1, after.levelEvolve.nextLevel);
 			Assert.Equal(status.level - 1, after.level);
-			Assert.DoesNotContain(Get<LeagueClientRankingDto>("/league/ranking", "playerId=" + absent.id + "&leagueId=" + status.currentLeagueId).ranking, r => r.publicId == absent.publicId);
-			Assert.Null(Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id).levelEvolve);
-			Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + AppContext.instance.localPlayerId); // the app's own result, seen
+			Assert.DoesNotContain(AppFixture.Get<LeagueClientRankingDto>("/league/ranking", "playerId=" + absent.id + "&leagueId=" + status.currentLeagueId).ranking, r => r.publicId == absent.publicId);
+			Assert.Null(AppFixture.Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + absent.id).levelEvolve);
+			AppFixture.Get<LeagueClientPlayerStatusDto>("/league/player/status", "playerId=" + AppContext.instance.localPlayerId); // the app's own result, seen
 		}
 
 		private static string Text(string path)
@@ -103,7 +100,7 @@ namespace Assembly_CSharp.Tests
 		{
 			AppFixture.Server.LeagueDurationMillis = 1;
 			Thread.Sleep(5);
-			Get<LeagueClientHistoryDto>("/league/history", "playerId=" + caller);
+			AppFixture.Get<LeagueClientHistoryDto>("/league/history", "playerId=" + caller);
 			AppFixture.Server.LeagueDurationMillis = WEEK_MILLIS;
 		}
 
@@ -111,16 +108,12 @@ namespace Assembly_CSharp.Tests
 		internal static long WinGameAgainst(long other)
 		{
 			long me = AppContext.instance.localPlayerId;
-			long game = Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + other + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId + "&betId=b0").id;
-			Assert.True(Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + other + "&gameId=" + game + "&gameVer=1&word=4.4.A").valid);
-			Assert.True(Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + me + "&gameId=" + game + "&gameVer=2&word=5.4.B.6.4.C").valid);
-			Get<GameResignResponseDto>("/play/resign", "playerId=" + other + "&gameId=" + game);
+			long game = AppFixture.Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + other + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId + "&betId=b0").id;
+			Assert.True(AppFixture.Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + other + "&gameId=" + game + "&gameVer=1&word=4.4.A").valid);
+			Assert.True(AppFixture.Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + me + "&gameId=" + game + "&gameVer=2&word=5.4.B.6.4.C").valid);
+			AppFixture.Get<GameResignResponseDto>("/play/resign", "playerId=" + other + "&gameId=" + game);
 			return game;
 		}
 
-		internal static T Get<T>(string route, string query)
-		{
-			return s_http.GetByteArrayAsync(AppFixture.Server.Url + "/rest" + route + "?" + query).Result.deserialize<T>();
-		}
 	}
 }

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net.Http;
-using com.selrilio.clos;
 using Example;
 using UnityEngine;
 using wordox.model;
@@ -13,21 +11,13 @@ namespace Assembly_CSharp.Tests
 	[Collection("App")]
 	public class TwoPlayersTests
 	{
-		private static readonly HttpClient s_http = new HttpClient();
-
-		/// <summary>The second player's request, its answer read as the client reads it.</summary>
-		private static T Ask<T>(string route, string query)
-		{
-			return s_http.GetByteArrayAsync(ConfigManager.GAME_SERVER_URL + "/rest" + route + "?" + query).Result.deserialize<T>();
-		}
-
 		[Fact]
 		public void GameCreatedByFriendCodeIsPlayedByTheOtherPlayer()
 		{
-			long other = Ask<FacebookConnectResponseDto>("/facebook/connect", "").id;
+			long other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "").id;
 			string me = AppContext.instance.localPlayer.publicId;
-			long id = Ask<GameDataResponseDto>("/game/new/wordox", "playerId=" + other + "&opponentPublicId=" + me).id;
-			Assert.True(Ask<PlayWord2ResponseDto>("/play/word2", "playerId=" + other + "&gameId=" + id + "&gameVer=1&word=4.4.O.5.4.N").valid);
+			long id = AppFixture.Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + other + "&opponentPublicId=" + me).id;
+			Assert.True(AppFixture.Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + other + "&gameId=" + id + "&gameVer=1&word=4.4.O.5.4.N").valid);
 
 			SvcPlayerGames.Refresh();
 			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPlayerGames>.Instance.data.yourMoves.Any(g => g.id == id), 10));
@@ -38,7 +28,7 @@ namespace Assembly_CSharp.Tests
 			Assert.True(FrameLoop.RunUntil(() => Device.Click("SkipConfirm/Valid") == null, 5));
 			Assert.True(FrameLoop.RunUntil(() => AppContext.instance.gameContext.gameDto.newState.activePlayer == 0, 10));
 
-			ListGameItemDto item = Ask<ListGameResponseDto>("/game/list", "playerId=" + other).yourMoves.Single(g => g.id == id);
+			ListGameItemDto item = AppFixture.Get<ListGameResponseDto>("/game/list", "playerId=" + other).yourMoves.Single(g => g.id == id);
 			Assert.Equal(me, item.opponentPublicId);
 			Assert.Equal(3, item.version);
 
