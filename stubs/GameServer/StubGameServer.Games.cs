@@ -323,7 +323,7 @@ namespace GameServer
 			Game game = FindGame(call, me, out seat);
 			if (game == null)
 			{
-				return Error("GA0404", "unknown game");
+				return Error("ID1000", "unknown game");
 			}
 			if (!game.paid[seat])
 			{
@@ -352,7 +352,7 @@ namespace GameServer
 		private Game Mover(Call call, Account me, out int seat, out ErrorResponseDto refusal)
 		{
 			Game game = FindGame(call, me, out seat);
-			refusal = game == null ? Error("GA0404", "unknown game")
+			refusal = game == null ? Error("ID1000", "unknown game")
 				: game.finished ? Error("GA0006", "game finished")
 				: call.Int("gameVer") != game.version ? Error("GA0001", "game version changed")
 				: !IsLocal(game) && game.active != seat ? Error("GA0002", "not your turn")
@@ -552,7 +552,7 @@ namespace GameServer
 			Game game = FindGame(call, me, out seat);
 			if (game == null)
 			{
-				return Error("GA0404", "unknown game");
+				return Error("ID1000", "unknown game");
 			}
 			if (!game.finished)
 			{

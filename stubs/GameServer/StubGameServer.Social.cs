@@ -143,7 +143,7 @@ namespace GameServer
 			Game game = FindGame(call, Me(call), out seat);
 			if (game == null || game.finished || IsLocal(game))
 			{
-				return Error("GA0404", "unknown game");
+				return Error("ID1000", "unknown game");
 			}
 			if (game.seat[1 - seat] == 0L || game.active == seat)
 			{

@@ -45,10 +45,80 @@ namespace Assembly_CSharp.Tests
 			}
 		}
 
+		/// <summary>A key written twice lets the later line win (an English copy over the translation).</summary>
+		[Fact]
+		public void EachLocaleHoldsEachKeyOnce()
+		{
+			foreach (string locale in AppGlobals.SUPPORTED_LOCALES)
+				Assert.Empty(Lines(locale).GroupBy(l => l.Substring(0, l.IndexOf('='))).Where(g => g.Count() > 1).Select(g => locale + ": " + g.Key));
+		}
+
+		/// <summary>In French, the screens and popups show no English text that French words otherwise.</summary>
+		[Fact]
+		public void InFrenchTheScreensShowNoEnglishText()
+		{
+			OpenSettings();
+			Assert.Null(Device.Click("Settings/Language/Entries/fr_FR"));
+			try
+			{
+				AssertNoEnglish("Settings");
+				AppFixture.OnHome();
+				foreach (string tab in new[] { "Profile", "HallOfFame", "More" })
+				{
+					Assert.Null(Device.Click("Home/Tabs/" + tab));
+					AppFixture.Settle("Home");
+					AssertNoEnglish(tab);
+					Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
+				}
+				Assert.Null(Device.Click("Home/Content/MorePanel/MyProfile"));
+				Assert.True(FrameLoop.RunUntil(() => Device.Find("PopupProfileMe") != null && !Device.Busy(), 5));
+				AssertNoEnglish("PopupProfileMe");
+				Device.Back();
+				Assert.True(FrameLoop.RunUntil(() => Device.Find("PopupProfileMe") == null && !Device.Busy(), 5));
+				Assert.Null(Device.Click("Home/Content/MorePanel/Tutorial"));
+				AppFixture.Settle("Tutorial");
+				AssertNoEnglish("Tutorial");
+				AppFixture.OnHome();
+				Assert.Null(Device.Click("Home/Content/PartyPanel/Content/NewGame"));
+				AppFixture.Settle("NewGame");
+				AssertNoEnglish("NewGame");
+				Assert.Null(Device.Click("NewGame/PlayFriendCode"));
+				if (FrameLoop.RunUntil(() => WordoxAppRoot.root.getCurrentLevelName() == "Tutorial" && !Device.Busy(), 3))
+					Assert.Null(Device.Click("Tutorial/PlayButton"));
+				AppFixture.Settle("AddWordoxFriend");
+				AssertNoEnglish("AddWordoxFriend");
+				AppFixture.OnHome();
+				Device.Back();
+				Assert.True(FrameLoop.RunUntil(() => Device.Find("Exit") != null && !Device.Busy(), 5));
+				AssertNoEnglish("Exit");
+			}
+			finally
+			{
+				OpenSettings();
+				Assert.Null(Device.Click("Settings/Language/Entries/en_US"));
+				AppFixture.OnHome();
+			}
+		}
+
+		/// <summary>No text shown is the English value of a key that a French line translates otherwise
+		/// (language names excepted: Settings lists each language under its own name).</summary>
+		private static void AssertNoEnglish(string screen)
+		{
+			FrameLoop.RunUntil(() => false, 0.1f); // the labels that just came in localise on their Start
+			var english = Read("en_US");
+			var french = Lines("fr_FR").Select(l => l.Split('=', 2)).Where(p => !p[0].StartsWith("Txt.LangName.") && english.ContainsKey(p[0]) && english[p[0]] != p[1]).ToList();
+			var untranslated = french.Select(p => english[p[0]]).Except(french.Select(p => p[1]));
+			Assert.Empty(Regex.Matches(Device.Show(), "\"(.+)\"").Select(m => m.Groups[1].Value).Intersect(untranslated).Select(t => screen + ": " + t));
+		}
+
+		private static System.Collections.Generic.IEnumerable<string> Lines(string locale)
+		{
+			return Resources.Load<TextAsset>(AppGlobals.LOCALES_DIR + "/" + locale).text.Split('\n').Where(l => l.Contains('='));
+		}
+
 		private static System.Collections.Generic.Dictionary<string, string> Read(string locale)
 		{
-			return Resources.Load<TextAsset>(AppGlobals.LOCALES_DIR + "/" + locale).text.Split('\n').Where(l => l.Contains('='))
-				.GroupBy(l => l.Substring(0, l.IndexOf('='))).ToDictionary(g => g.Key, g => g.Last().Substring(g.Key.Length + 1));
+			return Lines(locale).GroupBy(l => l.Substring(0, l.IndexOf('='))).ToDictionary(g => g.Key, g => g.Last().Substring(g.Key.Length + 1));
 		}
 
 		private static string Placeholders(string value)
