@@ -259,7 +259,8 @@ public class HomeView : WordoxViewManager {
         // Every open side panel is closed in one back press, not only the first found.
         for (int i = 0; i < tLen; ++i) {
             RectTransform target = _sidepanelToUseBack[i];
-            ISidePanel panel = target.gameObject.GetComponent(typeof(ISidePanel)) as ISidePanel;
+            // The gifts panels are instantiated under their containers, so the panel is looked up below the target.
+            ISidePanel panel = target.GetComponentInChildren(typeof(ISidePanel)) as ISidePanel;
             if (panel != null && panel.IsShowed) {
                 sidePanelOpened = true;
                 panel.Hide();

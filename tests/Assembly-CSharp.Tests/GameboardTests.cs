@@ -70,6 +70,19 @@ namespace Assembly_CSharp.Tests
 			Assert.Equal(stolen, steal);
 		}
 
+		/// <summary>The side menu shows nothing until opened, and nothing again once back closes it.</summary>
+		[Fact]
+		public void MenuShowsOnlyWhileOpen()
+		{
+			StartGame();
+			Assert.Null(Device.Find("Gameboard/Menu/Content"));
+			Assert.Null(Device.Click("Gameboard/Header/MenuButton"));
+			Assert.True(FrameLoop.RunUntil(() => Device.Find("Gameboard/Menu/Content/Resign") != null, 5));
+			Device.Back();
+			Assert.True(FrameLoop.RunUntil(() => Device.Find("Gameboard/Menu/Content") == null, 5));
+			Assert.Equal("Gameboard", WordoxAppRoot.root.getCurrentLevelName());
+		}
+
 		internal const string VOWELS = "AEIOUY";
 
 		internal static BoardLettersBuilder Letters { get { return Device.Find("Gameboard/Board").GetComponent<BoardLettersBuilder>(); } }

@@ -28,5 +28,19 @@ namespace Assembly_CSharp.Tests
 			Assert.Null(Device.Click(PANEL + "/Close"));
 			AppFixture.Settle("Home");
 		}
+
+		/// <summary>The panel is hidden until opened; back closes it rather than asking to leave the app.</summary>
+		[Fact]
+		public void BackClosesTheOpenPanel()
+		{
+			AppFixture.OnHome();
+			Assert.True(FrameLoop.RunUntil(() => Device.Find(PANEL) == null, 5));
+			Assert.Null(Device.Click("Home/Bonus"));
+			Assert.True(FrameLoop.RunUntil(() => Device.Find(PANEL + "/Close") != null && !Device.Busy(), 5));
+
+			Device.Back();
+			Assert.True(FrameLoop.RunUntil(() => Device.Find(PANEL) == null && !Device.Busy(), 5));
+			Assert.False(Svc<SvcPopup>.Instance.IsPopupOpened());
+		}
 	}
 }

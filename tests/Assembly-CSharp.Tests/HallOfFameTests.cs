@@ -40,6 +40,7 @@ namespace Assembly_CSharp.Tests
 			Assert.Null(Device.Click("ReplayGameboard/Controls/Play"));
 			Assert.True(FrameLoop.RunUntil(() => Replay.currentStep == 3, 30));
 			Assert.Equal("B", Letter(5, 4));
+			Assert.True(FrameLoop.RunUntil(() => Score("Player") == "1" && Score("Opponent") == "2", 5)); // the header follows the moves played
 
 			// the month's congratulation shows once: an earlier test's visit to Home may have shown it
 			foreach (string key in new[] { "HOF_B", SvcHallOfFame.HOF_ACTIVE_KEY }) ServiceRepository.GetService<UserPreferenceService>().SaveValue(key, "");
@@ -52,6 +53,11 @@ namespace Assembly_CSharp.Tests
 		}
 
 		private static ReplayController Replay { get { return Device.Find("ReplayGameboard/Board").GetComponentsInChildren<ReplayController>().Last(); } }
+
+		private static string Score(string side)
+		{
+			return Replay.transform.Find("Header/" + side + "/Score").GetComponent<UnityEngine.UI.Text>().text;
+		}
 
 		private static string Letter(int x, int y)
 		{

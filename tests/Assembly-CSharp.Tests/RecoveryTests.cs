@@ -13,6 +13,7 @@ namespace Assembly_CSharp.Tests
 		[Fact]
 		public void SettingsOffersRecoveryToAPlayerWhoHasPlayed()
 		{
+			AppFixture.OnHome();
 			WordoxAppRoot.root.gameLauncher.createGameAndStart(GameType.PASS_AND_PLAY, null, null, false);
 			AppFixture.Settle("Gameboard");
 			WordoxAppRoot.root.switchToLevel("Settings");

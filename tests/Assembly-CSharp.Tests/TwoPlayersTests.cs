@@ -1,6 +1,8 @@
 using System.Linq;
 using Example;
 using UnityEngine;
+using UnityEngine.UI;
+using wordox.game.util;
 using wordox.model;
 using wordox.model.dto;
 using Xunit;
@@ -34,6 +36,24 @@ namespace Assembly_CSharp.Tests
 
 			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
 			WordoxAppRoot.root.GoBack();
+			AppFixture.Settle("Home");
+		}
+
+		/// <summary>The other player resigns: opening the game leads to the end of game with its note and Continue.</summary>
+		[Fact]
+		public void OpponentsResignationEndsOnItsNote()
+		{
+			AppFixture.OnHome();
+			long game = LeaguesTests.WinGameAgainst(AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0").id);
+			// the level as the server holds it, so that no level-up popup comes first
+			SvcPlayerStats.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => !Svc<SvcPlayerStats>.Instance.HasActiveRequest, 10));
+
+			WordoxAppRoot.root.gameLauncher.loadGameAndStart(game, GameTypeDto.FRIEND_CODE);
+			Assert.True(FrameLoop.RunUntil(() => Device.Click("CanceledState/ValidSingle") == null, 10));
+			AppFixture.Settle("EndOfGame");
+			Assert.Equal(LocaleUtils.Get("Txt.EndOfGame.HisAbandon"), Device.Find("EndOfGame/Information/HisAbandon").GetComponent<Text>().text);
+			Assert.Null(Device.Click("EndOfGame/Continue"));
 			AppFixture.Settle("Home");
 		}
 	}
