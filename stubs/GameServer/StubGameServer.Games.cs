@@ -417,7 +417,7 @@ namespace GameServer
 			game.moved[IsLocal(game) ? 0 : seat] = true;
 			game.passes = 0;
 			game.message = BoardMessageDto.NONE;
-			game.state = game.seat[1] != 0L ? (GameStateValueDto)new RunningState() : new WaitingForOpponentState();
+			game.state = Accepted(game) ? (GameStateValueDto)new RunningState() : game.seat[1] != 0L ? new WaitingForAcceptanceState() : new WaitingForOpponentState();
 			if (game.score[mover] >= TOTAL_POINTS)
 			{
 				Finish(game, mover, delta, true);
@@ -540,11 +540,6 @@ namespace GameServer
 			return refusal ?? UseJoker(game, me);
 		}
 
-		/// <summary>
-		/// The caller's seat loses and the other wins. A game still waiting for its first moves gives
-		/// the bets paid back, as the client counts it, and counts for nobody; so does a challenge that
-		/// the invited player declines before their first move (the game is then rejected).
-		/// </summary>
 		private object Resign(Call call)
 		{
 			Account me = Me(call);
@@ -556,28 +551,40 @@ namespace GameServer
 			}
 			if (!game.finished)
 			{
-				bool declined = !IsLocal(game) && seat == 1 && !game.moved[1];
-				bool waiting = declined || game.state is WaitingForInitialMoveState || game.state is WaitingForOpponentState;
-				if (IsLocal(game))
-				{
-					seat = game.active;
-				}
-				OldGameState old = Snapshot(game, seat);
-				DeltaGameState delta = new DeltaGameState();
-				game.state = declined ? (GameStateValueDto)new RejectedState() : new ResignedState();
-				game.statePlayer = seat;
-				for (int paying = 0; waiting && paying < 2; paying++)
-				{
-					Account account = SeatAccount(game, paying);
-					if (account != null && game.paid[paying])
-					{
-						account.coins += game.bet.bet;
-					}
-				}
-				Finish(game, 1 - seat, delta, !waiting);
-				Moved(game, seat, old, delta);
+				seat = Lose(game, seat);
 			}
 			return new GameResignResponseDto { id = game.id, type = game.type, theirTurn = game.active != seat, version = game.version };
+		}
+
+		/// <summary>
+		/// The seat loses an unfinished game and the other wins (in a pass-and-play game the seat to
+		/// move loses); returns the seat that lost. A game still waiting for its first moves gives the
+		/// bets paid back, as the client counts it, and counts for nobody; so does a challenge that the
+		/// invited player declines before their first move (the game is then rejected).
+		/// </summary>
+		private int Lose(Game game, int seat)
+		{
+			bool declined = !IsLocal(game) && seat == 1 && !game.moved[1];
+			bool waiting = declined || game.state is WaitingForInitialMoveState || game.state is WaitingForOpponentState || game.state is WaitingForAcceptanceState;
+			if (IsLocal(game))
+			{
+				seat = game.active;
+			}
+			OldGameState old = Snapshot(game, seat);
+			DeltaGameState delta = new DeltaGameState();
+			game.state = declined ? (GameStateValueDto)new RejectedState() : new ResignedState();
+			game.statePlayer = seat;
+			for (int paying = 0; waiting && paying < 2; paying++)
+			{
+				Account account = SeatAccount(game, paying);
+				if (account != null && game.paid[paying])
+				{
+					account.coins += game.bet.bet;
+				}
+			}
+			Finish(game, 1 - seat, delta, !waiting);
+			Moved(game, seat, old, delta);
+			return seat;
 		}
 
 		/// <summary>

@@ -13,7 +13,6 @@ namespace GameServer
 		private const long DEFAULT_LEAGUE_DURATION_MILLIS = 7L * 24 * 3600 * 1000;
 		private const int TOP_LEAGUE_LEVEL = 4;
 		private const int FIRST_LEAGUE_LEVEL = 1;
-		private const string LEAGUE_REWARD_TYPE = "LEAGUE";
 
 		/// <summary>
 		/// A league that has ended: its dates, its final ranking and rules, and each ranked player's
@@ -36,7 +35,6 @@ namespace GameServer
 		private readonly Dictionary<long, List<RewardDto>> _rewards = new Dictionary<long, List<RewardDto>>();
 		private long _leagueId = 1L;
 		private long _leagueStart;
-		private long _nextRewardId = 1L;
 
 		/// <summary>
 		/// The length of each league in milliseconds. Start sets it from LEAGUE_DURATION_SECONDS;
@@ -122,8 +120,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Once the league under way has passed its end, it ends: the players who played in it are
-		/// ranked, each moves by the zone of their rank and a rewarded rank puts its reward in the
-		/// player's reward list; an absent player is left out of the ranking and goes down one
+		/// ranked, each moves by the zone of their rank and a rewarded rank credits its reward's coins
+		/// and jokers to the player; an absent player is left out of the ranking and goes down one
 		/// league. The next league starts now.
 		/// </summary>
 		private void RollLeagues()
@@ -148,7 +146,8 @@ namespace GameServer
 					LeagueClientRewardDto reward = LeagueRewards().FirstOrDefault(r => rank.rank >= r.startRanking && rank.rank <= r.endRanking);
 					if (reward != null)
 					{
-						RewardList(account).Add(new RewardDto { id = _nextRewardId++, coins = reward.nbCoins, jokers = reward.nbJoker, type = LEAGUE_REWARD_TYPE });
+						account.coins += reward.nbCoins;
+						account.jokers += reward.nbJoker;
 					}
 					league.results[account.id] = _unseenResults[account.id] = new LeagueClientFinishedDto { leagueId = league.id, playerRank = rank, reward = reward, status = LeagueClientStatusDto.FINISHED_AND_REWARDABLE, theme = LeagueTheme(), level = level, nextLevel = next };
 				}

@@ -165,12 +165,11 @@ namespace GameServer
 			{
 				int seat = SeatOf(game, me.id);
 				Account other;
-				if (seat >= 0 && _accounts.TryGetValue(game.seat[1 - seat], out other) && other != me && !dto.opponents.Any(o => o.publicId == other.publicId))
+				if (seat >= 0 && _accounts.TryGetValue(game.seat[1 - seat], out other) && other != me && !Blocks(me, other) && !dto.opponents.Any(o => o.publicId == other.publicId))
 				{
 					dto.opponents.Add(new OpponentDto { name = other.name, picture = other.picture, publicId = other.publicId, level = Level(other) });
 				}
 			}
-			dto.opponents.AddRange(Suggested(me));
 			return dto;
 		}
 
@@ -207,6 +206,7 @@ namespace GameServer
 			return new DeleteFriendResponseDto { playerId = me.id, friendId = call["opponentId"] };
 		}
 
+		/// <summary>The blocked player leaves the caller's friends, and each unfinished game between them is lost by the caller.</summary>
 		private object Block(Call call)
 		{
 			Account me = Me(call);
@@ -214,6 +214,11 @@ namespace GameServer
 			if (!me.blocked.Contains(call["opponentId"]))
 			{
 				me.blocked.Add(call["opponentId"]);
+			}
+			Account other = ByPublicId(call["opponentId"]);
+			foreach (Game game in _games.Values.Where(g => !g.finished && other != null && other != me && SeatOf(g, other.id) >= 0 && SeatOf(g, me.id) >= 0).ToList())
+			{
+				Lose(game, SeatOf(game, me.id));
 			}
 			return new BlockPlayerResponseDto { success = true };
 		}
@@ -266,7 +271,7 @@ namespace GameServer
 		/// <summary>
 		/// The config properties SvcConfigManager reads where their built-in fallback would not do
 		/// (time sync tries, image downloads, local league skins, no ads, chat history clearing, the
-		/// special offer popup's variant A).
+		/// special offer popup's variant A, a day between refills of the suggestions).
 		/// </summary>
 		private object Properties(Call call)
 		{
@@ -293,6 +298,7 @@ namespace GameServer
 				{ "shop.special.abtesting.jokers", "0" },
 				{ "chathistoric", "True" },
 				{ "limit.TimeLeft.Draw", "86400" },
+				{ "gamesuggestions.refreshdelayInSecs", "86400" },
 			};
 			return new PropertiesDto { entries = properties.Select(p => new EntryDto { key = p.Key, value = p.Value }).ToList(), version = "1" };
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the game's REST server (not rebuilt): players meeting on it (matching, suggestions, nudges), public ids, maintenance and the lowest client version.
+// Stand-in for the game's REST server (not rebuilt): players meeting on it (matching, nudges), public ids, maintenance and the lowest client version.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +9,6 @@ namespace GameServer
 	public partial class StubGameServer
 	{
 		private const long PUBLIC_ID_SPACE = 2176782336L; // 36^6: six letters or digits
-		private const int MAX_SUGGESTED = 3;
 		private const long NUDGE_DELAY_SECONDS = 24 * 3600;
 
 		/// <summary>While on, every route answers HTTP 503.</summary>
@@ -86,7 +85,7 @@ namespace GameServer
 			game.seat[1] = me.id;
 			if (game.moved[0])
 			{
-				game.state = new RunningState();
+				game.state = new WaitingForAcceptanceState();
 			}
 			return GameData(game, 1);
 		}
@@ -119,18 +118,6 @@ namespace GameServer
 				creationUnixTimestamp = game.created,
 				amountSkipAvailable = game.skips[IsLocal(game) ? game.active : seat],
 			};
-		}
-
-		/// <summary>
-		/// Players the caller has never met in a game, newest first, for the suggestion rows (which
-		/// read them as opponents): not the caller, not blocked either way.
-		/// </summary>
-		private IEnumerable<OpponentDto> Suggested(Account me)
-		{
-			return _accounts.Values.Reverse()
-				.Where(a => a != me && !Blocks(me, a) && !_games.Values.Any(g => SeatOf(g, me.id) >= 0 && SeatOf(g, a.id) >= 0))
-				.Take(MAX_SUGGESTED)
-				.Select(a => new OpponentDto { name = a.name, picture = a.picture, publicId = a.publicId, level = 1 });
 		}
 
 		/// <summary>

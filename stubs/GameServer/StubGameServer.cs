@@ -67,7 +67,7 @@ namespace GameServer
 				{ "/friend/new", NewFriend },
 				{ "/friend/delete", DeleteFriend },
 				{ "/block/player", Block },
-				{ "/player/inventory", c => Inventory(Me(c)) },
+				{ "/player/inventory", c => { RollLeagues(); return Inventory(Me(c)); } },
 				{ "/shop/change/ruby", ChangeRuby },
 				{ "/shop/android", ValidatePurchase },
 				{ "/player/dailybonus", DailyBonus },

@@ -84,8 +84,8 @@ namespace Assembly_CSharp.Tests
 			bool added = false;
 			Svc<SvcPlayerFriendsStats>.Instance.AddFriend(_other.publicId, () => added = true, () => { });
 			Assert.True(FrameLoop.RunUntil(() => added && Settled(), 10));
-			// past the refill delay of the last pass (10 s by default)
-			System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(10.5));
+			// past the refill delay of the last pass (a day, as the server sends it)
+			typeof(SvcGameSuggestions).GetField("_dateTimeToRefresh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Svc<SvcGameSuggestions>.Instance, (System.DateTime?)System.DateTime.MinValue);
 			// the row of this refresh, not one still up from before it
 			bool refreshed = false;
 			System.Action<ListGameResponseDto, System.Collections.Generic.List<SuggestionPlayer>> done = (list, suggestions) => refreshed = true;

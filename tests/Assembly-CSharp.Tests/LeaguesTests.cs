@@ -17,13 +17,14 @@ namespace Assembly_CSharp.Tests
 		private const long WEEK_MILLIS = 7L * 24 * 3600 * 1000;
 
 		[Fact]
-		public void EndedLeagueShowsItsPopupHistoryAndARewardGrantedOnce()
+		public void EndedLeagueShowsItsPopupHistoryAndCreditsItsReward()
 		{
 			long me = AppContext.instance.localPlayerId;
 			FacebookConnectResponseDto other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "playerId=0");
 			WinGameAgainst(other.id);
 			EndLeague(other.id);
 			WinGameAgainst(other.id);
+			UserInventoryResponseDto before = AppFixture.Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me);
 			EndLeague(other.id);
 
 			SvcLeagues.Refresh();
@@ -52,16 +53,9 @@ namespace Assembly_CSharp.Tests
 			AppFixture.Settle("Home");
 			Assert.Null(Device.Click("Home/Tabs/Party"));
 
-			// the reward of rank 1: granted once
-			RewardDto reward = null;
-			Svc<SvcReward>.Instance.GetDataNowOrLater(d => reward = d.rewards.Last(r => r.type == "LEAGUE"), () => { }, true);
-			Assert.True(FrameLoop.RunUntil(() => reward != null, 5));
-			int coins = AppFixture.Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount;
-			bool accepted = false;
-			Svc<SvcReward>.Instance.AcceptReward(reward.id, r => accepted = true);
-			Assert.True(FrameLoop.RunUntil(() => accepted && Svc<SvcPlayerInventory>.Instance.data.coinsCount == coins + 500, 5));
-			Assert.Equal("RW0000", AppFixture.Get<ErrorResponseDto>("/reward/accept", "playerId=" + me + "&rewardId=" + reward.id).code);
-			Assert.Equal(coins + 500, AppFixture.Get<UserInventoryResponseDto>("/player/inventory", "playerId=" + me).coinsCount);
+			// the reward of rank 1, credited when the league ended
+			SvcPlayerInventory.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPlayerInventory>.Instance.data.coinsCount == before.coinsCount + 500 && Svc<SvcPlayerInventory>.Instance.data.jokerCount == before.jokerCount + 5 && !Device.Busy(), 5));
 		}
 
 		/// <summary>A league's zones as its rules place ranks, and the absent player's fall.</summary>

@@ -18,6 +18,7 @@ namespace Assembly_CSharp.Tests
 			WordoxAppRoot.root.switchToLevel("Settings");
 			AppFixture.Settle("Settings");
 			Assert.True(FrameLoop.RunUntil(() => Device.Find("Settings/Recovery") != null, 5));
+			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly(); // one that Home opened by itself (the hall of fame's congratulation)
 
 			Assert.Null(Device.Click("Settings/Recovery/Switch"));
 			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("PopupRecoveryAccount"), 5));

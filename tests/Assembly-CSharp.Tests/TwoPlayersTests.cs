@@ -36,5 +36,58 @@ namespace Assembly_CSharp.Tests
 			WordoxAppRoot.root.GoBack();
 			AppFixture.Settle("Home");
 		}
+
+		/// <summary>Blocking ends the game between the two players, lost by the blocker, and the blocked player leaves the last opponents.</summary>
+		[Fact]
+		public void BlockingAPlayerEndsTheirGameAndDropsThemFromLastOpponents()
+		{
+			FacebookConnectResponseDto other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "");
+			long me = AppContext.instance.localPlayerId;
+			long id = AppFixture.Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + other.id + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId).id;
+			Assert.True(AppFixture.Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + other.id + "&gameId=" + id + "&gameVer=1&word=4.4.A").valid);
+			Assert.True(AppFixture.Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + me + "&gameId=" + id + "&gameVer=2&word=5.4.E").valid);
+			SvcPlayerGames.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPlayerGames>.Instance.data.theirMoves.Any(g => g.id == id), 10));
+
+			bool blocked = false;
+			Svc<SvcPlayerFriendsStats>.Instance.BlackListFriend(other.publicId, () => blocked = true, () => { });
+			Assert.True(FrameLoop.RunUntil(() => blocked && !Svc<SvcPlayerGames>.Instance.HasActiveRequest && !Device.Busy(), 10));
+
+			Assert.DoesNotContain(Svc<SvcPlayerGames>.Instance.data.yourMoves.Concat(Svc<SvcPlayerGames>.Instance.data.theirMoves), g => g.id == id);
+			Assert.DoesNotContain(AppFixture.Get<ListGameResponseDto>("/game/list", "playerId=" + other.id).yourMoves, g => g.id == id);
+			GameStateDto state = AppFixture.Get<GameDataWithReplayResponseDto>("/game/load2", "playerId=" + other.id + "&gameId=" + id).newState.state;
+			Assert.IsType<ResignedState>(state.value);
+			Assert.Equal(1, state.statePlayerIndex);
+			Assert.DoesNotContain(AppFixture.Get<OpponentsHistoryResponseDto>("/player/opponents", "playerId=" + me).opponents, o => o.publicId == other.publicId);
+		}
+
+		/// <summary>The invited player opens a challenge (paying its bet) and declines it before moving: the bet comes back.</summary>
+		[Fact]
+		public void DecliningAnOpenedChallengeGivesTheBetBack()
+		{
+			long other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "").id;
+			GameDataResponseDto game = AppFixture.Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + other + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId + "&betId=b25");
+			long id = game.id;
+			// a letter of the rack: the board replays it from there
+			Assert.True(AppFixture.Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + other + "&gameId=" + id + "&gameVer=1&word=4.4." + game.rack[0].value).valid);
+			SvcPlayerGames.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPlayerGames>.Instance.data.yourMoves.Any(g => g.id == id) && !Device.Busy(), 10));
+			int coins = Svc<SvcPlayerInventory>.Instance.coinsCount;
+			WordoxAppRoot.root.gameLauncher.loadGameAndStart(id, GameTypeDto.FRIEND_CODE);
+			Assert.True(FrameLoop.RunUntil(() => Device.Click("HasToPayToPlay/Valid") == null, 10));
+			AppFixture.Settle("Gameboard");
+			Assert.Equal(coins - 25, Svc<SvcPlayerInventory>.Instance.coinsCount);
+			Svc<SvcPopup>.Instance.CloseAllPopupImmediatly();
+			WordoxAppRoot.root.GoBack();
+			AppFixture.Settle("Home");
+			SvcPlayerGames.Refresh();
+			Assert.True(FrameLoop.RunUntil(() => !Svc<SvcPlayerGames>.Instance.HasActiveRequest && !Device.Busy(), 10));
+
+			bool declined = false;
+			Svc<SvcPlayerGames>.Instance.ResignOrDeclineGame(id, () => declined = true);
+			Assert.True(FrameLoop.RunUntil(() => Device.Click("PopupCancelGame/Valid") == null, 5));
+			Assert.True(FrameLoop.RunUntil(() => declined, 10));
+			Assert.Equal(coins, Svc<SvcPlayerInventory>.Instance.coinsCount);
+		}
 	}
 }
