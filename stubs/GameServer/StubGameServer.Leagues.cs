@@ -32,7 +32,6 @@ namespace GameServer
 		private readonly Dictionary<long, int> _wonBeforeLeague = new Dictionary<long, int>();
 		private readonly Dictionary<long, LeagueClientFinishedDto> _unseenResults = new Dictionary<long, LeagueClientFinishedDto>();
 		private readonly Dictionary<long, LeagueClientLevelEvolveDto> _unseenEvolves = new Dictionary<long, LeagueClientLevelEvolveDto>();
-		private readonly Dictionary<long, List<RewardDto>> _rewards = new Dictionary<long, List<RewardDto>>();
 		private long _leagueId = 1L;
 		private long _leagueStart;
 
@@ -247,36 +246,18 @@ namespace GameServer
 		}
 
 		#region rewards
-		private List<RewardDto> RewardList(Account account)
-		{
-			List<RewardDto> rewards;
-			if (!_rewards.TryGetValue(account.id, out rewards))
-			{
-				rewards = _rewards[account.id] = new List<RewardDto>();
-			}
-			return rewards;
-		}
-
+		/// <summary>No reward waits in a list: a league's reward is credited when the league ends.</summary>
 		private object Rewards(Call call)
 		{
-			Account me = Me(call);
+			Me(call);
 			RollLeagues();
-			return new ListRewardDto { rewards = new List<RewardDto>(RewardList(me)) };
+			return new ListRewardDto { rewards = new List<RewardDto>() };
 		}
 
-		/// <summary>A reward is granted once: its coins and jokers go to the account and it leaves the list.</summary>
 		private object AcceptReward(Call call)
 		{
-			Account me = Me(call);
-			RewardDto reward = RewardList(me).FirstOrDefault(r => r.id == call.Long("rewardId"));
-			if (reward == null)
-			{
-				return Error("RW0000", "unknown reward");
-			}
-			RewardList(me).Remove(reward);
-			me.coins += reward.coins;
-			me.jokers += reward.jokers;
-			return new AcceptRewardDto { reward = reward };
+			Me(call);
+			return Error("RW0000", "unknown reward");
 		}
 		#endregion
 	}
