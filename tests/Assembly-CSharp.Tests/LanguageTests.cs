@@ -87,6 +87,39 @@ namespace Assembly_CSharp.Tests
 					Assert.Null(Device.Click("Tutorial/PlayButton"));
 				AppFixture.Settle("AddWordoxFriend");
 				AssertNoEnglish("AddWordoxFriend");
+				long other = AppFixture.Get<wordox.model.dto.FacebookConnectResponseDto>("/facebook/connect", "playerId=0").id;
+				LeaguesTests.WinGameAgainst(other);
+				LeaguesTests.EndLeague(other); // a league played, in the history
+				foreach (string item in new[] { "Shop", "Opponents", "Leagues" })
+				{
+					AppFixture.OnHome();
+					Assert.Null(Device.Click("Home/Tabs/More"));
+					Assert.True(FrameLoop.RunUntil(() => Device.Find("Home/Content/MorePanel/" + item) != null && !Device.Busy(), 5));
+					Assert.Null(Device.Click("Home/Content/MorePanel/" + item));
+					string level = item == "Leagues" ? "Leagues_Rankings" : item;
+					AppFixture.Settle(level);
+					Assert.True(FrameLoop.RunUntil(() => item != "Shop" || Device.Find("Shop/Available") != null, 10));
+					AssertNoEnglish(level);
+				}
+				AppFixture.OnHome();
+				Assert.Null(Device.Click("Home/Content/PartyPanel/League"));
+				if (FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("LeaguePresentation_Popup") && !Device.Busy(), 3))
+				{
+					AssertNoEnglish("LeaguePresentation_Popup");
+					Assert.Null(Device.Click("LeaguePresentation_Popup/ContinueButton"));
+				}
+				AppFixture.Settle("Leagues_Main");
+				AssertNoEnglish("Leagues_Main");
+				foreach (string page in new[] { "Rewards", "Rules" })
+				{
+					Assert.Null(Device.Click("Leagues_Main/" + page));
+					AppFixture.Settle("Leagues_" + page);
+					AssertNoEnglish("Leagues_" + page);
+					Assert.Null(Device.Click("Leagues_" + page + "/Back"));
+					AppFixture.Settle("Leagues_Main");
+				}
+				GameboardTests.StartGame();
+				AssertNoEnglish("Gameboard");
 				AppFixture.OnHome();
 				Device.Back();
 				Assert.True(FrameLoop.RunUntil(() => Device.Find("Exit") != null && !Device.Busy(), 5));
