@@ -175,11 +175,15 @@ public class BetChoiceView : WordoxViewManager
 		// The network callback can arrive after the view was destroyed; Unity's overloaded
 		// equality makes this catch it.
 		if (this == null) return;
-		// Find returns null if the config has no entry for this game type, and conf is then
-		// dereferenced.
+		// Find returns null if the config has no entry for this game type; no stakes are listed then.
 		GameConfDto conf = dto.gameConfs.Find (delegate(GameConfDto t) {
 			return t.type.ToGameType () == _gameType;
 		});
+		if (conf == null) {
+			Debug.LogWarningFormat ("no bet config for gameType: {0}", _gameType);
+			setInitialized (true);
+			return;
+		}
 		foreach (BetIdDto betId in conf.betIds) {
 			var betConf = dto.betConfs.Find (delegate(BetConfDto t) {
 				return t.id == betId.id;
