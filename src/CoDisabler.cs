@@ -164,9 +164,11 @@ public class CoDisabler : MonoBehaviour
 
 		_isLastHierarchyEnabled = _isHierarchyEnabled = value;
 		// The list also holds this component, since it is a Behaviour under the same root;
-		// switching off disables it too.
+		// it is skipped so that it stays enabled and can switch the hierarchy back on.
 		foreach (var it in ArcoToSwitch) {
-			it.enabled = value;
+			if (it != this) {
+				it.enabled = value;
+			}
 		}
 	}
 	#endregion
