@@ -44,9 +44,10 @@ public class CtrlerPanelMore : MonoBehaviour
 	/// </summary>
 	public void RequestLeagueHistory() {
 		Svc<SvcSpinner>.Instance.showSpinner("LoadLeagueHistory", true, false);
-		// On failure only an error is logged, so the spinner shown above is never hidden.
+		// On failure an error is logged and the spinner shown above is hidden.
 		Svc<SvcLeagueHistory>.Instance.InitFromCtrlPanel(OnDataObtained, delegate {
 			Debug.LogError("Historic fail");
+			Svc<SvcSpinner>.Instance.hideSpinner("LoadLeagueHistory", true, true);
 		});
 	}
 
