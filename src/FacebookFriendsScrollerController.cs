@@ -300,7 +300,7 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 			}
 			else if (letter == '●')
 			{
-				num2 = _filteredDatas.Count - 1;
+				num2 = 0;
 			}
 			else
 			{
