@@ -29,7 +29,7 @@ public class ForceToMagnitudeController : MonoBehaviour {
 		float angle = (float)(Mathf.Atan2(force.y, force.x) + Mathf.PI/2) * 180 / Mathf.PI ;
 
 		// A force more than 90 degrees from positiveAngle gives a negative magnitude.
-		if(System.Math.Abs(positiveAngle - angle) > 90)
+		if(Mathf.Abs(Mathf.DeltaAngle(positiveAngle, angle)) > 90)
 			magnitude = -magnitude;
 
 		this.onApplyMagnitude.Invoke(magnitude);

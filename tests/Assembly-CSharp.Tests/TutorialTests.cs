@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Assembly_CSharp.Tests
 {
-	/// <summary>The tutorial's pages turned by the device's drag, as its pages' animation wires it.</summary>
+	/// <summary>The tutorial's pages turned by the device's drag, as its pages' animation wires it; a leftward drag turns to the next page whatever its slant.</summary>
 	[Collection("App")]
 	public class TutorialTests
 	{
@@ -23,6 +23,14 @@ namespace Assembly_CSharp.Tests
 			Assert.True(FrameLoop.RunUntil(() => Shown().SequenceEqual(new[] { "Page2" }) && !Device.Busy(), 5));
 			Assert.Null(Device.Drag("Tutorial/Pages", "Tutorial/PlayButton"));
 			Assert.True(FrameLoop.RunUntil(() => Shown().SequenceEqual(new[] { "Page1" }) && !Device.Busy(), 5));
+
+			// leftward and a little down: still the next page
+			var downLeft = new GameObject("DownLeft");
+			downLeft.transform.SetParent(Device.Find("Tutorial").transform, false);
+			downLeft.transform.position = Device.Find("Tutorial/Pages").transform.position + new Vector3(-300, -20, 0);
+			Assert.Null(Device.Drag("Tutorial/Pages", "Tutorial/DownLeft"));
+			Assert.True(FrameLoop.RunUntil(() => Shown().SequenceEqual(new[] { "Page2" }) && !Device.Busy(), 5));
+			Object.Destroy(downLeft);
 
 			Assert.Null(Device.Click("Tutorial/CloseButton"));
 			AppFixture.Settle("Home");
