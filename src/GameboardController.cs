@@ -120,6 +120,7 @@ public class GameboardController : AbstractGameboardController
 	{
 		Svc<SvcInterstitialAds>.Instance.onIntertitialClosed -= CancelActiveDragginLetters;
 		Svc<SvcInterstitialAds>.Instance.Disable();
+		Svc<SvcIncentiveAds>.Instance.OnVideoAvailable.RemoveListener(OnVideoAvailable);
 
 		_stopUpdateIA();
 	}
@@ -1693,7 +1694,7 @@ public class GameboardController : AbstractGameboardController
 
 	/// <summary>
 	/// The listener is added before loading, so the availability callback cannot be missed. It is
-	/// removed only when a video becomes available.
+	/// removed once availability is reported, or when the screen is destroyed.
 	/// </summary>
 	private void OnUseVideo(GameDataWithReplayResponseDto gameDataDto)
 	{
@@ -1706,9 +1707,9 @@ public class GameboardController : AbstractGameboardController
 
 	private void OnVideoAvailable(bool available)
 	{
+		Svc<SvcIncentiveAds>.Instance.OnVideoAvailable.RemoveListener(OnVideoAvailable);
 		if (available)
 		{
-			Svc<SvcIncentiveAds>.Instance.OnVideoAvailable.RemoveListener(OnVideoAvailable);
 			Svc<SvcIncentiveAds>.Instance.ShowAd(delegate
 			{
 				Svc<SvcSpinner>.Instance.hideSpinner(REWARD_VIDEO_SPINNER, true, true);
