@@ -20,6 +20,7 @@ public class HallOfFameListController : MonoBehaviour, IEnhancedScrollerDelegate
     #region Scroller
 
     Comparison<HallOfFamePlayerInfoDto> sortFunc;
+    private readonly Dictionary<HallOfFamePlayerInfoDto, float> _sortKeys = new Dictionary<HallOfFamePlayerInfoDto, float>();
     private float _cellWidth;
 
     public HallOfFameListController()
@@ -110,26 +111,36 @@ public class HallOfFameListController : MonoBehaviour, IEnhancedScrollerDelegate
             return;
         }
 
+        _sortKeys.Clear();
+        foreach (HallOfFamePlayerInfoDto p in _data)
+        {
+            if (p != null)
+            {
+                _sortKeys[p] = UnityEngine.Random.value;
+            }
+        }
         _data.Sort(sortFunc);
         _scroller.ReloadData();
     }
 
     /// <summary>
-    /// Replays already seen and null entries go last. The rest are ordered at random, so the
-    /// comparer is not consistent, and List.Sort may throw or give an uneven order.
+    /// Replays already seen and null entries go last. The rest are ordered at random, using
+    /// keys drawn once per sort so the comparer stays consistent.
     /// </summary>
     private int SortFunction(HallOfFamePlayerInfoDto p1, HallOfFamePlayerInfoDto p2)
     {
         SvcHallOfFame hofSvc = Svc<SvcHallOfFame>.Instance;
 
-        if (p1 == null || hofSvc.AlreadySeen( p1.lastGameId ))
+        bool last1 = p1 == null || hofSvc.AlreadySeen( p1.lastGameId );
+        bool last2 = p2 == null || hofSvc.AlreadySeen( p2.lastGameId );
+        if (last1 != last2)
         {
-            return 1;
+            return last1 ? 1 : -1;
         }
-        if (p2 == null || hofSvc.AlreadySeen( p2.lastGameId ))
+        if (last1)
         {
-            return -1;
+            return 0;
         }
-        return UnityEngine.Random.value > 0.5f ? -1 : 1;
+        return _sortKeys[p1].CompareTo(_sortKeys[p2]);
     }
 }
