@@ -107,6 +107,11 @@ public class HallOfFamePlayerController : EnhancedScrollerCellView
         Svc<SvcTextureLoader>.Instance.onTextureLoaded.RemoveListener(OnTextureLoaded);
     }
 
+    private void OnDestroy()
+    {
+        Destroy();
+    }
+
     private void OnTextureLoaded(int hash, Texture2D texture)
     {
         // The texture loader broadcasts every download, so only the texture matching this cell's
