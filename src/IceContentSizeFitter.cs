@@ -195,14 +195,14 @@ public class IceContentSizeFitter : MonoBehaviour, ILayoutElement
         {
             var i = 0;
             (transform.GetChild(i) as RectTransform).GetLocalCorners(FourCorners);
-            var miny = FourCorners[0].y;
-            var maxy = FourCorners[2].y;
+            var miny = FourCorners[0].y + transform.GetChild(i).localPosition.y;
+            var maxy = FourCorners[2].y + transform.GetChild(i).localPosition.y;
             for (i = 1; i < transform.childCount; ++i)
             {
 				var childRT = transform.GetChild(i) as RectTransform;  
 				childRT.GetLocalCorners(FourCorners);
-                miny = Mathf.Min(miny, FourCorners[0].y);
-                maxy = Mathf.Max(maxy, FourCorners[2].y);
+                miny = Mathf.Min(miny, FourCorners[0].y + childRT.localPosition.y);
+                maxy = Mathf.Max(maxy, FourCorners[2].y + childRT.localPosition.y);
             }
             _minHeight = _preferredHeight = maxy - miny;
             (transform as RectTransform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, preferredHeight);
