@@ -47,13 +47,15 @@ public class IceScrollRectOrientationBloker : ScrollRect, IDragHandler, IBeginDr
 
 	public new void OnDrag (PointerEventData eventData)
 	{
-		// A drag passed to the parent is ignored for its whole length, not checked again.
+		// A drag passed to the parent is forwarded to it for its whole length, not checked again.
 		if (_isDragging){ base.OnDrag (eventData); }
+		else if (transform.parent != null){ transform.parent.SendMessageUpwards( "OnDrag", eventData, SendMessageOptions.DontRequireReceiver ); }
 	}
 
 	public new void OnEndDrag (PointerEventData eventData)
 	{
 		if (_isDragging){ base.OnEndDrag (eventData); }
+		else if (transform.parent != null){ transform.parent.SendMessageUpwards( "OnEndDrag", eventData, SendMessageOptions.DontRequireReceiver ); }
 		_isDragging = false;
 }
 }
