@@ -205,6 +205,7 @@ public class IceVDragAnimated : MonoBehaviour, IDragHandler, IBeginDragHandler, 
 
 		_vsizeDiv = _panelSpeedRef.rect.size.y/_dividerOnSpeedRef;
 		_hadBegin = true;
+		_posLastLastDrag = _posLastDrag = eventData.pressPosition;
 
 		_animator.StopPlayback();
 		
