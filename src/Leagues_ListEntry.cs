@@ -16,13 +16,20 @@ public abstract class Leagues_ListEntry : ItemInScrollableList
 
 	[SerializeField] protected CanvasGroup _canvasGroup;
 
+	Coroutine _visibilityRoutine;
+
 	public void SetVisible(bool visible, bool immediate = true)
 	{
 		// The fade runs on the app root so it keeps going even if this row is deactivated.
+		if (_visibilityRoutine != null)
+		{
+			WordoxAppRoot.root.StopCoroutine(_visibilityRoutine);
+			_visibilityRoutine = null;
+		}
 		if (immediate)
 			_canvasGroup.alpha = visible ? 1 : 0;
 		else
-			WordoxAppRoot.root.StartCoroutine(SetVisibleRoutine(visible));
+			_visibilityRoutine = WordoxAppRoot.root.StartCoroutine(SetVisibleRoutine(visible));
 	}
 
 	IEnumerator SetVisibleRoutine(bool visible)
