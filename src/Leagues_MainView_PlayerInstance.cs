@@ -129,7 +129,10 @@ public class Leagues_MainView_PlayerInstance : CullTesterBehavior
         _lbl_Name.color = texts;
         _lbl_Score.color = texts;
         // The gradient is hidden so the flat background colour set below is what shows.
-        _gradient.gameObject.SetActive(false);
+        if (_gradient != null)
+        {
+            _gradient.gameObject.SetActive(false);
+        }
         _img_Background.color = cBackground;
         var profileSvc = Svc<SvcProfile>.Instance;
         profileSvc.profileNameChanged.AddListener(updateName);
