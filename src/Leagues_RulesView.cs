@@ -30,9 +30,11 @@ public class Leagues_RulesView : WordoxViewManager
     protected override void OnStart()
     {
         Svc<SvcSpinner>.Instance.showSpinner("LoadRules", true);
-        // The error callback is empty, so on failure the "LoadRules" spinner stays shown.
+        // On failure the "LoadRules" spinner is hidden and the view is marked as not initialized.
         Svc<SvcLeagues>.Instance.GetCurrentLeagueRulesNowOrLater(OnLeagueRulesObtained, () =>
         {
+            Svc<SvcSpinner>.Instance.hideSpinner("LoadRules", true, true);
+            setInitialized(false);
         });
 
     }
