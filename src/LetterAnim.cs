@@ -155,7 +155,7 @@ public class LetterAnim : AnimBehavior
 
 		rect.SetParent(rackCell.transform, true);
 		_fromAnchoredPosition = rect.anchoredPosition;
-		_toPosition = new Vector3(0,0,0);
+		_toAnchoredPosition = new Vector2(0,0);
 		_anim.SetTrigger(GotoToRack);
 	}
 
