@@ -22,6 +22,8 @@ public class LetterDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler,
 
     private Vector2 _origMinAnchor = new Vector2(0.0f, 0.0f);
     private Vector2 _origMaxAnchor = new Vector2(1.0f, 1.0f);
+    private Vector2 _origMinOffset = Vector2.zero;
+    private Vector2 _origMaxOffset = Vector2.zero;
 
      private GameObject _origin = null;
 	private ABoardBuilder _boardBuilder;
@@ -124,6 +126,8 @@ public class LetterDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler,
         RectTransform rectOfDraggingLetter = transform as RectTransform;
         this._origMinAnchor = rectOfDraggingLetter.anchorMin;
         this._origMaxAnchor = rectOfDraggingLetter.anchorMax;
+        this._origMinOffset = rectOfDraggingLetter.offsetMin;
+        this._origMaxOffset = rectOfDraggingLetter.offsetMax;
         // Switches to fixed-size centre anchors, 150 by 150 from the default offsets, so the tile
         // keeps its size outside the cell layout.
         rectOfDraggingLetter.anchorMin = _draggingMinAnchor;
@@ -225,6 +229,8 @@ public class LetterDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler,
 				// A dropped letter was already placed by its target, so only a failed drop goes
 				// back to the origin cell.
 				this.gameObject.transform.SetParent (_origin.transform, false); 
+				rectOfDraggingLetter.offsetMin = _origMinOffset;
+				rectOfDraggingLetter.offsetMax = _origMaxOffset;
 			}
 			_origin = null;
 			RemoveDraggingLetter(this.gameObject);
