@@ -160,6 +160,10 @@ public class OpponentsView : WordoxViewManager
 			_favoriteScroller.content.sizeDelta += new Vector2(0f, OpponentEntryHeight);
 			ctrl.gameObject.SetActive(true);
 			_favoriteOpponentsList.Add (ctrl.PublicId, ctrl);
+			if (_lastOpponentsList != null && _lastOpponentsList.ContainsKey (ctrl.PublicId))
+			{
+				_lastOpponentsList [ctrl.PublicId].UpdateFavoriteStatus (true);
+			}
 		}
 		if (_favoriteOpponentsList.Count == 0)
 		{
@@ -181,8 +185,8 @@ public class OpponentsView : WordoxViewManager
 				ctrl.Init (dto.opponents[i]);
 
 				ctrl.FavoriteStatusChanged += OnOpponentFavoriteStatusChanged;
-				// Only works if favourites arrived first; otherwise the rows stay unmarked until a
-				// later status change.
+				// Marks the row here if favourites arrived first; otherwise FillFavoriteOpponentsList
+				// marks it when they arrive.
 				if (_favoriteOpponentsList != null && _favoriteOpponentsList.ContainsKey (ctrl.PublicId))
 				{
 					ctrl.UpdateFavoriteStatus (true);
