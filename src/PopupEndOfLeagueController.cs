@@ -103,9 +103,10 @@ public class PopupEndOfLeagueController : CanvasPopupController {
                     _nextLeague = _previousLeague;
                 }
                  
-                // The champion layout uses the champion level image, and the regular profile
-                // picture is not loaded.
+                // The champion layout uses the champion level image, and the champion picture is
+                // loaded instead of the regular profile picture.
                 _levelImageChampion.Init(levelPlayer);
+                SetProfilePictureChampion();
                 
                 SetUpText(coins, jokers, rank, pool, true);
                 break;
@@ -206,7 +207,7 @@ public class PopupEndOfLeagueController : CanvasPopupController {
     }
 	
 	/// <summary>
-	/// _onQuit also runs on destroy, so a popup quit with OnQuit and then destroyed calls it twice.
+	/// _onQuit also runs on destroy when the popup was not already quit with OnQuit.
 	/// </summary>
 	private void OnDestroy()
 	{
@@ -225,7 +226,9 @@ public class PopupEndOfLeagueController : CanvasPopupController {
 	{
 		if(_onQuit != null)
 		{
-			_onQuit();
+			UnityAction onQuit = _onQuit;
+			_onQuit = null;
+			onQuit();
 		}
 	}
 
