@@ -71,6 +71,7 @@ public class PopupGiftController : CanvasPopupController
 
 		if(data.Count > 0)
 		{
+			_selectAll.interactable = true;
 			foreach(IFriend friend in data)
 			{
 				GameObject feGameObject = GameObject.Instantiate(_friendSelectorPrefab.gameObject);
