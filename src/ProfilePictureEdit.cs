@@ -573,7 +573,7 @@ public class ProfilePictureEdit : WordoxViewManager
 				{
 					for ( int j = 0; j < fakeSize; j++ )
 					{
-						texResult[i * fakeSize + j] = texSource[( int )( scaleRatio * i ) * size + ( int )( j * scaleRatio )];
+						texResult[i * fakeSize + j] = texSource[( int )( scaleRatio * i ) * size + ( size - 1 - ( int )( j * scaleRatio ))];
 					}
 				}
 				break;
@@ -623,7 +623,7 @@ public class ProfilePictureEdit : WordoxViewManager
 				{
 					for ( int j = 0; j < fakeSize; j++ )
 					{
-						texResult[i * fakeSize + j] = texSource[( int )( scaleRatio * i ) * size + ( int )( j * scaleRatio )];
+						texResult[i * fakeSize + j] = texSource[( size - 1 - ( int )( scaleRatio * i )) * size + ( int )( j * scaleRatio )];
 					}
 				}
 				
@@ -651,8 +651,8 @@ public class ProfilePictureEdit : WordoxViewManager
 					for ( int j = 0; j < fakeSize; j++ )
 					{
 						// Rows and columns are swapped to undo the quarter turn; the source index
-						// reverses one axis depending on the direction of the turn.
-						texResult[i * fakeSize + j] = texSource[( size - 1 - ( int )( scaleRatio * j )) * size + ( int )( i * scaleRatio )];
+						// reverses axes depending on the direction of the turn and the mirroring.
+						texResult[i * fakeSize + j] = texSource[( size - 1 - ( int )( scaleRatio * j )) * size + ( size - 1 - ( int )( i * scaleRatio ))];
 					}
 				}
 				break;
@@ -704,7 +704,7 @@ public class ProfilePictureEdit : WordoxViewManager
 				{
 					for ( int j = 0; j < fakeSize; j++ )
 					{
-						texResult[i * fakeSize + j] = texSource[( int )( scaleRatio * j ) * size + ( size - 1 - ( int )( i * scaleRatio ))];
+						texResult[i * fakeSize + j] = texSource[( int )( scaleRatio * j ) * size + ( int )( i * scaleRatio )];
 					}
 				}
 				break;

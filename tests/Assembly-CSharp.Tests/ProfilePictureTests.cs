@@ -24,15 +24,7 @@ namespace Assembly_CSharp.Tests
 		[Fact]
 		public void PictureIsChangedFromTheGalleryThenRemoved()
 		{
-			File.WriteAllBytes(_file, RotatedJpeg(64, 48));
-			OpenPictureMenu();
-			Assert.False(Device.Find("ProfilePicturePopup/Menu/Remove") != null);
-			Assert.Null(Device.Photo(_file));
-			Assert.Null(Device.Click("ProfilePicturePopup/Menu/Gallery"));
-			if (FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("PermissionAskPopup") && !Device.Busy(), 2))
-				Assert.Null(Device.Click("PermissionAskPopup/Valid"));
-			AppFixture.Settle("ProfilePictureEdit");
-			Assert.True(FrameLoop.RunUntil(() => Device.Find("ProfilePictureEdit/Picture").GetComponent<RawImage>().texture != null && !Device.Busy(), 5));
+			PickFromGallery(RotatedJpeg(64, 48, 6));
 			// EXIF orientation 6: the picture is shown turned a quarter to the right
 			Assert.Equal(270f, Device.Find("ProfilePictureEdit/Picture").transform.localRotation.eulerAngles.z, 1);
 			Assert.Null(Device.Click("ProfilePictureEdit/Validate"));
@@ -61,6 +53,37 @@ namespace Assembly_CSharp.Tests
 			Assert.Null(Device.Click("ProfilePicturePopup/Menu/Cancel"));
 		}
 
+		/// <summary>A picture taken mirrored (EXIF orientation 2) is shown mirrored, and its crop is saved as shown.</summary>
+		[Fact]
+		public void MirroredPictureIsCroppedAsShown()
+		{
+			Texture2D picture = PickFromGallery(RotatedJpeg(64, 64, 2));
+			Assert.Equal(-1f, Device.Find("ProfilePictureEdit/Picture").transform.localScale.x);
+			for (int x = 0; x < picture.width; x++)
+				for (int y = 0; y < picture.height; y++) picture.SetPixel(x, y, x < picture.width / 2 ? Color.clear : Color.white);
+			Assert.Null(Device.Click("ProfilePictureEdit/Validate"));
+			AppFixture.Settle("Home");
+			Texture2D crop = Svc<SvcProfile>.Instance.tempPicture;
+			// the picture's right half is shown on the left
+			Assert.Equal(Color.white, crop.GetPixel(0, crop.height / 2));
+			Assert.Equal(Color.clear, crop.GetPixel(crop.width - 1, crop.height / 2));
+		}
+
+		/// <summary>The picture menu's gallery answering the JPEG, up to the crop view; the picture it shows.</summary>
+		private Texture2D PickFromGallery(byte[] jpeg)
+		{
+			File.WriteAllBytes(_file, jpeg);
+			OpenPictureMenu();
+			Assert.False(Device.Find("ProfilePicturePopup/Menu/Remove") != null);
+			Assert.Null(Device.Photo(_file));
+			Assert.Null(Device.Click("ProfilePicturePopup/Menu/Gallery"));
+			if (FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.ContainsPopup("PermissionAskPopup") && !Device.Busy(), 2))
+				Assert.Null(Device.Click("PermissionAskPopup/Valid"));
+			AppFixture.Settle("ProfilePictureEdit");
+			Assert.True(FrameLoop.RunUntil(() => Device.Find("ProfilePictureEdit/Picture").GetComponent<RawImage>().texture != null && !Device.Busy(), 5));
+			return (Texture2D)Device.Find("ProfilePictureEdit/Picture").GetComponent<RawImage>().texture;
+		}
+
 		/// <summary>The profile tab in edit mode, its picture button, then the picture menu.</summary>
 		private static void OpenPictureMenu()
 		{
@@ -75,12 +98,12 @@ namespace Assembly_CSharp.Tests
 			Assert.Null(Device.Click("ProfilePicturePopup/Picture"));
 		}
 
-		/// <summary>A JPEG whose EXIF block says it was taken turned a quarter (orientation 6).</summary>
-		private static byte[] RotatedJpeg(int width, int height)
+		/// <summary>A JPEG whose EXIF block gives its orientation (e.g. 6: taken turned a quarter).</summary>
+		private static byte[] RotatedJpeg(int width, int height, byte orientation)
 		{
 			byte[] jpeg = new Texture2D(width, height).EncodeToJPG();
 			byte[] app1 = { 0xFF, 0xE1, 0, 34, (byte)'E', (byte)'x', (byte)'i', (byte)'f', 0, 0,
-				(byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0, 1, 0, 0x12, 0x01, 3, 0, 1, 0, 0, 0, 6, 0, 0, 0, 0, 0, 0, 0 };
+				(byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0, 1, 0, 0x12, 0x01, 3, 0, 1, 0, 0, 0, orientation, 0, 0, 0, 0, 0, 0, 0 };
 			return jpeg.Take(2).Concat(app1).Concat(jpeg.Skip(2)).ToArray();
 		}
 
