@@ -99,7 +99,8 @@ public class ProfilePicturePopup : MonoBehaviour
 			{ 
 				// Subscribed just before the prompt; the handler unsubscribes itself, so each
 				// prompt delivers at most one callback. A cancelled chooser leaves the handler
-				// subscribed.
+				// subscribed until the next prompt or until this menu is destroyed.
+				EtceteraAndroidManager.photoChooserSucceededEvent -= OnPictureTaken;
 				EtceteraAndroidManager.photoChooserSucceededEvent += OnPictureTaken;
 				EtceteraAndroid.promptToTakePhoto( "photo" );
 			}
@@ -130,6 +131,7 @@ public class ProfilePicturePopup : MonoBehaviour
 		{
 			if ( cancontinue )
 			{
+				EtceteraAndroidManager.albumChooserSucceededEvent -= OnPicturePicked;
 				EtceteraAndroidManager.albumChooserSucceededEvent += OnPicturePicked;
 				EtceteraAndroid.promptForPictureFromAlbum( "ProfilePicture" );
 			} 
@@ -172,5 +174,11 @@ public class ProfilePicturePopup : MonoBehaviour
 		_profilePictureAnimator.SetTrigger( Animator.StringToHash( "Close" ));
 		_profilePictureAnimator.ResetTrigger( Animator.StringToHash( "Open" ));
 		Svc<SvcProfile>.Instance.HideEditPicture();
+	}
+
+	private void OnDestroy ()
+	{
+		EtceteraAndroidManager.photoChooserSucceededEvent -= OnPictureTaken;
+		EtceteraAndroidManager.albumChooserSucceededEvent -= OnPicturePicked;
 	}
 }
