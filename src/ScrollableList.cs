@@ -224,7 +224,7 @@ public class ScrollableList : MonoBehaviour {
 
 		if(newLast > lastItem)
 		{
-			for(int i = lastItem+1; i <= newLast; ++i)
+			for(int i = Mathf.Max(lastItem+1, newFirst); i <= newLast; ++i)
 			{
 				WarnItemBecomeVisible(i);
 			}
