@@ -366,6 +366,13 @@ public class SettingsView : WordoxViewManager
 		{
 			_notificationService.UnregisterForNotifications();
 		}
+		else
+		{
+			_isUserAction = false;
+			InitNotification();
+			_isUserAction = true;
+			return;
+		}
 
 		// The spinner is hidden by onNotificationsRegistrationStateChanged; if no state-change
 		// event follows, it stays visible.
