@@ -97,6 +97,9 @@ public class StatBarInScrollCorrection : MonoBehaviour {
 
 
 	void DeselectItemInGraph (StatBarBehaviour sbb){
+		if (sbb != _currentSbb) {
+			return;
+		}
 		_currentSbb = null;
 		this.enabled = false;
 	}
