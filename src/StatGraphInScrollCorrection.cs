@@ -66,7 +66,7 @@ public class StatGraphInScrollCorrection : MonoBehaviour {
 				float maxContentPos = scrollRect.content.sizeDelta.y - (scrollRect.transform as RectTransform).rect.height;
 				// Vertical normalized position is 1 at the top, so the target is measured from the
 				// top.
-				float maxContentPosFromTop = 1f - topRelativePosition / maxContentPos;
+				float maxContentPosFromTop = 1f - targetTopRelativePosition / maxContentPos;
 
 				var currentPos = scrollRect.verticalNormalizedPosition;
 				var restPosition = currentPos - maxContentPosFromTop;
