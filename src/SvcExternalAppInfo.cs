@@ -16,8 +16,8 @@ public class SvcExternalAppInfo : Svc<SvcExternalAppInfo> {
 	    AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
 
 	    try{
-	        packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleId);
-	        installed = true;
+	        AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleId);
+	        installed = launchIntent != null;
 	    }catch (System.Exception e){
 	        Debug.Log(e.Message);
 	        installed = false;
