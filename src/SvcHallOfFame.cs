@@ -50,7 +50,7 @@ public class SvcHallOfFame : SvcPlayerDataDtoBase<SvcHallOfFame, HallOfFameRespo
             } else {
                 // While data is available, expiry follows the server's remainingTime measured from
                 // the last good result.
-                return (double)DateTimeUtils.UnixTimeFromUtcNowSeconds() + data.remainingTime - _lastGoodResultTime;
+                return (double)data.remainingTime;
             }
 		}
 	}
