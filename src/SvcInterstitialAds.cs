@@ -243,8 +243,8 @@ public class SvcInterstitialAds : SvcCanvasContainer<SvcInterstitialAds>
 
 		public Config GetConfig(GameType gameType)
 		{
-			// The android branch is always taken, and ios is never read here.
-			PerGameTypeConfig os = android;
+			// The ios branch is taken on iOS devices, and android otherwise.
+			PerGameTypeConfig os = Application.platform == RuntimePlatform.IPhonePlayer ? ios : android;
 			PerNetworkConfig network = os.GetConfig(gameType);
 			PerLocaleConfig locale = network.GetConfig();
 			Config resolved = locale.GetConfig();
@@ -443,7 +443,7 @@ public class SvcInterstitialAds : SvcCanvasContainer<SvcInterstitialAds>
 		}
 		// The condition point is added before the check, so every call with addPoint true counts
 		// toward the threshold, even when no ad is ready.
-		return postRollAdDisplayedCondition.checkIfConditionIsVerified() && _interstitial != null;
+		return postRollAdDisplayedCondition.checkIfConditionIsVerified() && (_interstitial != null || _floorInterstitial != null);
 	}
 
 	private void TimedAdsEvent(string loaded)
