@@ -85,14 +85,14 @@ public class SvcInvitableFriends : SvcPlayerDataBase<SvcInvitableFriends>
         onPlayerDataUpdated.AddListener(received);
         onPlayerDataFailed.AddListener(failed);
 
-        // On refusal onFailed runs directly, but the handlers stay registered and will still fire
-        // on the next update or failure event.
+        // On refusal the failure handler runs directly and unregisters both handlers, so neither
+        // fires on a later update or failure event.
         Svc<SvcFacebook>.Instance.CheckPartyWithFacebookFriendPermission(delegate (SvcFacebook.FacebookPermissionState p)
         {
             if (p == SvcFacebook.FacebookPermissionState.GRANTED)
                 LoadData();
             else
-                onFailed();
+                failed();
         });
     }
 
