@@ -82,9 +82,13 @@ public class SvcLeagues : SvcPlayerDataDtoBase<SvcLeagues, LeagueClientPlayerSta
         // status load.
         if (historyData != null && data != null && data.remainingTime > historyData.remainingTime && historyData.leagueId == data.currentLeagueId)
         {
-            // Find returns null when the local player is not in the ranking list, and the next
-            // line then dereferences it.
+            // Find returns null when the local player is not in the ranking list, and the cached
+            // rank and zone are then kept.
             LeagueClientPlayerRankDto playerRank = historyData.ranking.Find(lcpr => lcpr.publicId == AppContext.instance.localPlayer.publicId);
+            if (playerRank == null)
+            {
+                return;
+            }
             data.rank = playerRank.rank;
 
             // The first nbRankPromoted ranks are in promotion, and the last nbRankRelegate slots
