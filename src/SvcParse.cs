@@ -89,9 +89,9 @@ public class SvcParse : SvcCanvasContainer<SvcParse>
 		}
 
 		_userInstallation[name] = value;
-		// A normal change marks the data sent, so it only goes out with the next forced save;
+		// A normal change leaves tokenSent as it is, so it only goes out with the next save;
 		// forceUpdate marks it pending so FixedUpdate saves it.
-		tokenSent = !forceUpdate;
+		tokenSent = tokenSent && !forceUpdate;
 	}
 
 	public void ListGamesLoaded(bool hasGameWithFriend, bool hasGamePassAndPlay, int nbCurrentGames)
