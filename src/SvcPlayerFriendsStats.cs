@@ -65,14 +65,13 @@ public class SvcPlayerFriendsStats : SvcPlayerDataDtoBase<SvcPlayerFriendsStats,
             }),
             new OnServiceError<ErrorResponseDto>(error =>
             {
-                // These two codes still count as added for the caller, but the local entry is then
-                // dropped again instead of reloading the list.
+                // These two codes still count as added for the caller, and the list is then
+                // reloaded.
                 if (error.code.Equals("FR0001") || error.code.Equals("FR0002"))
                 {
                     OnAdded();
-                    // Calls the private overload, which only edits the cached list and fires a
-                    // change event.
-                    RemoveFriend(publicId);
+                    // Reloads the list so the cached data matches the server.
+                    LoadData();
                 }
                 else if (error.code.Equals("FR0000"))
                 {
