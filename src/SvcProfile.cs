@@ -32,8 +32,8 @@ public class SvcProfile : Svc<SvcProfile> {
 	private SvcProfile.ProfilePictureEvent _profilePictureChanged = new SvcProfile.ProfilePictureEvent();
 
 	public bool IsProfileVisible {
-		// True when no profile view is held.
-		get { return _profileView == null;}
+		// True when a profile view is held.
+		get { return _profileView != null;}
 	}
 
 	public SvcProfile.ProfilePictureEvent profilePictureChanged {
@@ -146,10 +146,14 @@ public class SvcProfile : Svc<SvcProfile> {
 	}
 
 	/// <summary>
-	/// Reuses an open profile view rather than replacing it, but the view listener and back-button
-	/// action are added on every call.
+	/// Reuses an open own-profile view; an open opponent profile is destroyed and replaced. The view
+	/// listener and back-button action are added on every call.
 	/// </summary>
 	public void ShowMyProfile() {
+		if (_profileView != null && _profileView.GetComponent<PopupProfileMeController>() == null) {
+			Destroy(_profileView);
+			_profileView = null;
+		}
 		if (_profileView == null) {
 			_profileView = (GameObject)GameObject.Instantiate(Resources.Load("prefabs/Popups/PopupProfileMe"));
 		}
