@@ -39,7 +39,7 @@ public class SvcSpinner : SvcCanvasContainer<SvcSpinner> {
 	public bool showSpinner(string key, bool locked = false, bool showImmediatly = false)
 	{
 		// A repeated key adds no second count.
-		if(_spinnerList.Contains(key))
+		if(_spinnerList.Contains(string.IsNullOrEmpty(key) ? "spinner" : key))
 		{
 			return true;
 		}
@@ -51,8 +51,7 @@ public class SvcSpinner : SvcCanvasContainer<SvcSpinner> {
 			Svc<SvcBackButton>.Instance.SetActive(false);
 		}
 
-		// A null or empty key is stored as "spinner", but Contains above is checked with the raw
-		// key, so repeated empty keys each add an entry.
+		// A null or empty key is stored as "spinner".
 		if(string.IsNullOrEmpty(key))
 		{
 			key = "spinner";
@@ -66,6 +65,11 @@ public class SvcSpinner : SvcCanvasContainer<SvcSpinner> {
 	/// --------- Public Methods
 	public bool hideSpinner(string key, bool unlock = false, bool immediate = false)
 	{
+		if(string.IsNullOrEmpty(key))
+		{
+			key = "spinner";
+		}
+
 		if(_spinnerList.Contains(key))
 		{
 			_spinnerList.Remove(key);
@@ -86,7 +90,7 @@ public class SvcSpinner : SvcCanvasContainer<SvcSpinner> {
 	}
 
 	public bool hasSpinner(string key) {
-		return _spinnerList.Contains(key);
+		return _spinnerList.Contains(string.IsNullOrEmpty(key) ? "spinner" : key);
 	}
 
 	private float deactiveTimer;
