@@ -134,7 +134,7 @@ namespace UnityEngine.UI
 			Rect pixelAdjustedRect = GetPixelAdjustedRect ();
 			int spriteWidth = Mathf.RoundToInt (spriteSize.x);
 			int spriteHeight = Mathf.RoundToInt (spriteSize.y);
-			Vector4 dimensions = new Vector4 (padding.x / (float)spriteWidth, padding.y / (float)spriteHeight, ((float)spriteWidth - padding.z) / (float)spriteWidth, ((float)spriteHeight - padding.w) / (float)spriteHeight);
+			Vector4 dimensions = (spriteWidth == 0 || spriteHeight == 0) ? new Vector4 (0f, 0f, 1f, 1f) : new Vector4 (padding.x / (float)spriteWidth, padding.y / (float)spriteHeight, ((float)spriteWidth - padding.z) / (float)spriteWidth, ((float)spriteHeight - padding.w) / (float)spriteHeight);
 			if (shouldPreserveAspect && spriteSize.sqrMagnitude > 0f) {
 				float spriteRatio = spriteSize.x / spriteSize.y;
 				float rectRatio = pixelAdjustedRect.width / pixelAdjustedRect.height;
