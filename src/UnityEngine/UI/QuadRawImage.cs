@@ -83,10 +83,10 @@ namespace UnityEngine.UI
 			// Vertices go in the order top-left, top-right, bottom-right, bottom-left, and the two
 			// triangles below depend on that order. With a 100 x 100 rect at (-50, -50), topleft
 			// (0, 1) lands at (-50, 50).
-			vh.AddVert (new Vector3 (rect.width * topleft.x + rect.x, rect.height * topleft.y + rect.y), color32, new Vector2 (uvRect.xMin, uvRect.yMin));
-			vh.AddVert (new Vector3 (rect.width * topright.x + rect.x, rect.height * topright.y + rect.y), color32, new Vector2 (uvRect.xMin, uvRect.yMax));
-			vh.AddVert (new Vector3 (rect.width * bottomright.x + rect.x, rect.height * bottomright.y + rect.y), color32, new Vector2 (uvRect.xMax, uvRect.yMax));
-			vh.AddVert (new Vector3 (rect.width * bottomleft.x + rect.x, rect.height * bottomleft.y + rect.y), color32, new Vector2 (uvRect.xMax, uvRect.yMin));
+			vh.AddVert (new Vector3 (rect.width * topleft.x + rect.x, rect.height * topleft.y + rect.y), color32, new Vector2 (uvRect.xMin, uvRect.yMax));
+			vh.AddVert (new Vector3 (rect.width * topright.x + rect.x, rect.height * topright.y + rect.y), color32, new Vector2 (uvRect.xMax, uvRect.yMax));
+			vh.AddVert (new Vector3 (rect.width * bottomright.x + rect.x, rect.height * bottomright.y + rect.y), color32, new Vector2 (uvRect.xMax, uvRect.yMin));
+			vh.AddVert (new Vector3 (rect.width * bottomleft.x + rect.x, rect.height * bottomleft.y + rect.y), color32, new Vector2 (uvRect.xMin, uvRect.yMin));
 
 			// Triangles
 			vh.AddTriangle (0, 1, 2);
