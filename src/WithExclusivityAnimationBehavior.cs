@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Takes exclusivity on the layer when the state starts. It frees it once, either on exit when
-/// freeTiming is 1, or as soon as normalizedTime reaches freeTiming.
+/// Takes exclusivity on the layer when the state starts. It frees it once, either as soon as
+/// normalizedTime reaches freeTiming (below 1), or on exit at the latest.
 /// </summary>
 public class WithExclusivityAnimationBehavior : StateMachineBehaviour
 {
@@ -36,7 +36,7 @@ public class WithExclusivityAnimationBehavior : StateMachineBehaviour
 
 	override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		if (freeOnExit) {
+		if (freeOnExit || !freed) {
 			FreeExclisivity (animator, layerIndex);
 		}
 	}
