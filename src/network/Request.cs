@@ -325,6 +325,11 @@ namespace network
 
         private void RequestComplete(HTTPRequest req, HTTPResponse resp)
         {
+            // A callback from an attempt that has since been replaced is ignored.
+            if (req != _httpRequest)
+            {
+                return;
+            }
             // The spinner is hidden for every outcome before any callback runs, so a callback may
             // show a new one.
             Svc<SvcSpinner>.Instance.hideSpinner(_serviceUrl, false, _hideSpinnerImmediatly);
