@@ -19,6 +19,32 @@ namespace network
         /// </summary>
         private Dictionary<string, List<UnityAction<Texture2D>>> pendingRequestOnDoneCallbacks = new Dictionary<string, List<UnityAction<Texture2D>>>();
 
+        private Dictionary<string, List<UnityAction<string>>> pendingRequestOnFailedCallbacks = new Dictionary<string, List<UnityAction<string>>>();
+
+	    private bool AddPending(string url, UnityAction<Texture2D> onDone, UnityAction<string> onFailed)
+	    {
+		    if (!pendingRequestOnFailedCallbacks.ContainsKey(url))
+		    {
+			    pendingRequestOnFailedCallbacks[url] = new List<UnityAction<string>>();
+		    }
+		    pendingRequestOnFailedCallbacks[url].Add(onFailed);
+		    return AddOnDone(url, onDone);
+	    }
+
+	    private void CallOnFailed(string url, string error)
+	    {
+		    List<UnityAction<string>> failedCallbacks;
+		    pendingRequestOnFailedCallbacks.TryGetValue(url, out failedCallbacks);
+		    RemoveLoading(url);
+		    if (failedCallbacks != null)
+		    {
+			    foreach (var failedCallback in failedCallbacks)
+			    {
+				    failedCallback(error);
+			    }
+		    }
+	    }
+
         [NonSerialized]
         public TextureLoadedEvent onTextureLoaded = new TextureLoadedEvent();
         [NonSerialized]
@@ -84,6 +110,7 @@ namespace network
 			    // The entry is removed so the next LoadTexture for this URL starts a new download
 			    // or hits the cache.
 			    pendingRequestOnDoneCallbacks.Remove(url);
+			    pendingRequestOnFailedCallbacks.Remove(url);
 		    }
 		    else
 		    {
@@ -92,8 +119,7 @@ namespace network
 	    }
 
 		/// <summary>
-		/// On failure, only the caller whose onFailed is in the closure is told. Other waiters on
-		/// the URL are dropped without a callback.
+		/// Clears the pending done and failure callbacks registered for the URL.
 		/// </summary>
 		private void RemoveLoading(string url)
 		{
@@ -101,6 +127,7 @@ namespace network
 			{
 				pendingRequestOnDoneCallbacks.Remove(url);
 			}
+			pendingRequestOnFailedCallbacks.Remove(url);
 		}
 
 		public void LoadTexture(string url, UnityAction<Texture2D> onDone, UnityAction<string> onFailed)
@@ -112,7 +139,7 @@ namespace network
             {
                 onDone(tex);
             }
-		    else if (AddOnDone(url, onDone))
+		    else if (AddPending(url, onDone, onFailed))
 		    {
 			    try
 			    {
@@ -142,8 +169,7 @@ namespace network
 								    }
 							    }
 
-							    RemoveLoading(url);
-							    onFailed(response.DataAsText);
+							    CallOnFailed(url, response.DataAsText);
 							    return;
 						    // The request finished with an unexpected error. The request's Exception property may contain more info about the error.
 						    case HTTPRequestStates.Error:
@@ -165,9 +191,8 @@ namespace network
 
 					    if (error != null)
 					    {
-						    RemoveLoading(url);
 						    LogError("loaded failed : {0} {1}", url, error);
-						    onFailed(error);
+						    CallOnFailed(url, error);
 					    }
 				    }).Send();
 			    }
