@@ -58,7 +58,11 @@ namespace wordox.model {
       var userData = UserData.instance;
       // A stored playerId of 0 or below means there is no local player.
       if (userData == null || userData.playerId <= 0) {
+        var hadLocalPlayer = localPlayerId != 0;
         _localPlayer = null;
+        if (hadLocalPlayer) {
+          OnLocalPlayerChanged();
+        }
         return false;
       }
 
@@ -196,7 +200,7 @@ namespace wordox.model {
       Debug.LogWarningFormat("full reset");
       UserData.Reset();
       // After Reset, the UserData player id is expected to be 0 or below, which clears the player
-      // here. OnLocalPlayerChanged fires only if a player was loaded.
+      // here. OnLocalPlayerChanged fires only if a player with an id was loaded.
       loadLocalPlayer();
       loadUserSettings();
     }
