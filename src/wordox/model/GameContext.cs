@@ -169,6 +169,8 @@ namespace wordox.model
                 return false;
             }
             gameDto.info = dto.info ?? gameDto.info;
+            _player = gameDto.info == null ? null : (gameDto.info.playerIndex == 0 ? gameDto.info.player1 : gameDto.info.player2);
+            _opponent = gameDto.info == null ? null : (gameDto.info.playerIndex == 0 ? gameDto.info.player2 : gameDto.info.player1);
             gameDto.oldState = dto.oldState;
             gameDto.newState = dto.newState;
             gameDto.delta = dto.delta;
@@ -185,6 +187,8 @@ namespace wordox.model
         public void PushNewData(GameDataWithReplayResponseDto dto)
         {
             gameDto.info = dto.info;
+            _player = dto.info == null ? null : (dto.info.playerIndex == 0 ? dto.info.player1 : dto.info.player2);
+            _opponent = dto.info == null ? null : (dto.info.playerIndex == 0 ? dto.info.player2 : dto.info.player1);
             gameDto.oldState = dto.oldState;
             gameDto.newState = dto.newState;
             gameDto.delta = dto.delta;
