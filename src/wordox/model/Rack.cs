@@ -264,9 +264,8 @@ namespace wordox.model
 			// Moving onto an occupied slot swaps the two letters instead of failing.
 			swapPositions(src.index, dst.index);
 
-			// Reports whatever now sits at the source slot, which is the displaced letter or null,
-			// not the moved letter.
-			OnLetterMoved(this, _letters[src.index], new LetterRackPosition(src.index));
+			// Reports the moved letter and its destination slot.
+			OnLetterMoved(this, L, new LetterRackPosition(dst.index));
 		}
 	}
 }
