@@ -225,10 +225,12 @@ namespace wordox.model.chat
 				onNewMessage(this, message);
 			}
 
-			// Drops the ten oldest messages: a cap of 100 and 101 messages leaves 91.
+			// Drops the ten oldest sent messages: a cap of 100 and 101 messages leaves 91. Unsent
+			// messages (id -1) sort first and are kept.
 			if (_messages.Count > _maxMessageCount)
 			{
-				Purge();
+				var start = _messages.TakeWhile(it => it.id == ID_NONE).Count();
+				_messages.RemoveRange(start, Math.Min(10, _messages.Count - start));
 			}
 
 			return true;
