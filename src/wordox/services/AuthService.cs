@@ -338,7 +338,9 @@ namespace wordox.services {
                 Debug.LogFormat("connect via Facebook... localePlayerId: '{0}', accessToken set='{1}' {2}", currentPlayerId, _ctx.localPlayer.fbAccessToken != null, _isFacebookAssociation());
             } else {
                 // A guest connect drops any Facebook token before sending.
-                _ctx.localPlayer.fbAccessToken = null;
+                if (_ctx.localPlayer != null) {
+                    _ctx.localPlayer.fbAccessToken = null;
+                }
                 _pendingConnectRequest = Svc<SvcNetworkServices>.Instance.ConnectPlayer(
                     UserData.instance.guestPlayerId,
                     null, null,
@@ -358,7 +360,9 @@ namespace wordox.services {
                 // state.
                 if (!(_state == WorkingState.FB_CHECK_PENDING || _state == WorkingState.FB_LOGIN_PENDING)) {
                     // game was relaunched and profile was loaded
-                    _ctx.localPlayer.fbAccessToken = fbSvc.accessToken;
+                    if (_ctx.localPlayer != null) {
+                        _ctx.localPlayer.fbAccessToken = fbSvc.accessToken;
+                    }
                     Debug.LogFormat("FB (logged in) : unrequested login -> skip, update token");
                     return;
                 }
