@@ -111,13 +111,15 @@ namespace wordox.services.chat
 		}
 		public void RequestBlock()
 		{
-			Svc<SvcNetworkServices>.Instance.LockChatRoom(AppContext.instance.localPlayerId, _chatRoom.RoomId, true,
-				OnLockChatRoomSuccess, OnChatError);
+			var room = _chatRoom;
+			Svc<SvcNetworkServices>.Instance.LockChatRoom(AppContext.instance.localPlayerId, room.RoomId, true,
+				response => OnLockChatRoomSuccess(room, response), OnChatError);
 		}
 		public void RequestUnblock()
 		{	
-			Svc<SvcNetworkServices>.Instance.LockChatRoom(AppContext.instance.localPlayerId, _chatRoom.RoomId, false,
-				OnLockChatRoomSuccess, OnChatError);
+			var room = _chatRoom;
+			Svc<SvcNetworkServices>.Instance.LockChatRoom(AppContext.instance.localPlayerId, room.RoomId, false,
+				response => OnLockChatRoomSuccess(room, response), OnChatError);
 		}
                 
         public void RequestSendMsg( ChatMessage message )
@@ -147,11 +149,12 @@ namespace wordox.services.chat
 		
 		public void RequestTrashHistoric(UnityAction OnSuccess , UnityAction OnFail)
 		{	
-			Svc<SvcNetworkServices>.Instance.TrashChatHistoric(AppContext.instance.localPlayerId, _chatRoom.RoomId, _chatRoom.LastMessageId, dto => {
+			var room = _chatRoom;
+			Svc<SvcNetworkServices>.Instance.TrashChatHistoric(AppContext.instance.localPlayerId, room.RoomId, room.LastMessageId, dto => {
 				if(dto.success) {
 					// On success every message is purged locally; on any failure nothing local is
 					// touched.
-					_chatRoom.Purge(((ICollection<ChatMessage>)_chatRoom.Messages).Count);
+					room.Purge(((ICollection<ChatMessage>)room.Messages).Count);
 					OnSuccess();
 				}else{
 					OnFail();
@@ -169,20 +172,20 @@ namespace wordox.services.chat
 			}
 		}
 		
-		private void OnLockChatRoomSuccess(ChatLockResponseDto response)
+		private void OnLockChatRoomSuccess(ChatRoom room, ChatLockResponseDto response)
 		{
 			// Only the user blockers are replaced; null is passed for the admin blockers.
-			_chatRoom.SetBlockers(response.blockers.Select(it=>it.userId).ToList(), null);
+			room.SetBlockers(response.blockers.Select(it=>it.userId).ToList(), null);
 		}
 		
 		private void OnGetChatMsgListSuccess(ChatMessageListResponseDto response)
 		{
             List<ChatMessage> msgList = new List<ChatMessage>();
             Debug.LogFormat("onGetChatListSuccess");
-			// A reply for another room is still applied to the current room; the mismatch is only
-			// logged.
+			// A reply for another room is logged and ignored, so it never touches the current room.
 			if(response.roomId!=_chatRoom.RoomId) {
 				Debug.LogWarningFormat("WTF! roomId in response ({0}) not equals current room id ({1})", response.roomId, _chatRoom.RoomId);
+				return;
 			}
 			List<long> blockers = new List<long>();
 			List<long> adminBlockers = new List<long>();
