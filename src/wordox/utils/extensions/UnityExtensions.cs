@@ -151,8 +151,8 @@ namespace wordox.utils.extensions
 
             if (searchInChildren)
             {
-                // GetComponentsInChildren already includes the parent and all descendants, so the
-                // recursive branch revisits the same subtrees again.
+                // GetComponentsInChildren also returns the parent's own components; those are not
+                // recursed into, but each descendant's subtree is searched again.
                 Component[] childComponents = parent.GetComponentsInChildren<Component>();
                 foreach (Component childComponent in childComponents)
                 {
@@ -160,7 +160,7 @@ namespace wordox.utils.extensions
                     {
                         return childComponent as T;
                     }
-                    if (recursive)
+                    if (recursive && childComponent.gameObject != parent.gameObject)
                     {
                         T tmpComp = GetType<T>(childComponent, searchInChildren, recursive);
                         if (tmpComp != null)
@@ -189,7 +189,7 @@ namespace wordox.utils.extensions
                 {
                     typesInChildren.Add(childComponent as T);
                 }
-                if (recursive)
+                if (recursive && childComponent.gameObject != obj)
                 {
                     typesInChildren.AddRange(GetTypesInChildren<T>(childComponent, recursive));
                 }
@@ -213,7 +213,7 @@ namespace wordox.utils.extensions
                 {
                     typesInChildren.Add(childComponent as T);
                 }
-                if (recursive)
+                if (recursive && childComponent.gameObject != obj.gameObject)
                 {
                     typesInChildren.AddRange(GetTypesInChildren<T>(childComponent, recursive));
                 }
@@ -248,13 +248,14 @@ namespace wordox.utils.extensions
 
         public static void StopAllCoroutinesRecursive(this MonoBehaviour behaviour)
         {
-            // GetComponentsInChildren returns this behaviour too, so it recurses into itself; each
-            // nested call walks its own subtree again.
+            // GetComponentsInChildren returns this behaviour too, so scripts on this object are
+            // stopped directly; each nested call walks its own subtree again.
             behaviour.StopAllCoroutines();
             MonoBehaviour[] scripts = behaviour.GetComponentsInChildren<MonoBehaviour>();
             foreach ( MonoBehaviour script in scripts)
             {
-                StopAllCoroutinesRecursive(script);
+                if (script.gameObject == behaviour.gameObject) script.StopAllCoroutines();
+                else StopAllCoroutinesRecursive(script);
             }
         }
 
