@@ -45,12 +45,14 @@ public class PopupLeaguesPresentationController : CanvasPopupController
 
     void Start()
     {
-        // Kept hidden until the rules arrive. If loading fails, the quit callback runs without the
-        // popup ever appearing.
+        // Kept hidden until the rules arrive. If loading fails, the popup is turned on only so that
+        // the quit callback can close it.
         gameObject.SetActive(false);
         Svc<SvcSpinner>.Instance.showSpinner("LoadPresentatin", true);
         Svc<SvcLeagues>.Instance.GetCurrentLeagueRulesNowOrLater(OnLeagueRulesObtained, () =>
         {
+            Svc<SvcSpinner>.Instance.hideSpinner("LoadPresentatin", true, true);
+            gameObject.SetActive(true);
             HandleButtonContinue();
         });
 
