@@ -84,6 +84,7 @@ public class CtrlerGiftsPanelRight : MonoBehaviour, ISidePanel
 	private void Destroy()
 	{
 		_RemoveSvcListeners();
+		Svc<SvcIncentiveAds>.Instance.OnVideoAvailable.RemoveListener(_OnVideoAvailable);
 	}
 
 	private void Start()
