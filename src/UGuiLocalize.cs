@@ -49,29 +49,29 @@ public class UGuiLocalize : MonoBehaviour
     }
 
     // An empty key yields empty text, not a lookup.
-    string val = string.IsNullOrEmpty( key ) ? string.Empty : loc.Get( key );
-    string val2 = string.Empty;
+    string translation = string.IsNullOrEmpty( key ) ? string.Empty : loc.Get( key );
+    string formattedText = string.Empty;
     try
     {
       // A value with placeholders but too few args fails here and the element is cleared instead
       // of showing raw braces.
-      val2 = string.Format( val, args );
+      formattedText = string.Format( translation, args );
     }
     catch ( System.FormatException e )
     {
-      Debug.LogErrorFormat( "UguiLocalize value issue {0} {1}", val, args.Length );
+      Debug.LogErrorFormat( "UguiLocalize value issue {0} {1}", translation, args.Length );
       Debug.LogException( e );
-      val2 = string.Empty;
+      formattedText = string.Empty;
     }
 
 
     if ( uiText != null )
     {
-      uiText.text = val2;
+      uiText.text = formattedText;
     }
     else if ( uiInput != null )
     {
-      uiInput.text = val2;
+      uiInput.text = formattedText;
     }
     else if ( uiImage != null )
     {

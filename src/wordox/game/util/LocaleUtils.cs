@@ -62,29 +62,24 @@ namespace wordox.game.util
 			{
 				return GetErrorServerMaintenance();
 			}
-			bool flag = statusCode <= 0 && errDto == null;
-			if (flag)
+			if (statusCode <= 0 && errDto == null)
 			{
 				// Exact, case-sensitive comparisons. Any other message falls through to the
 				// generic "Unspecified" error.
-				bool flag2 = "network_unreachable".Equals(message);
-				if (flag2)
+				if ("network_unreachable".Equals(message))
 				{
 					return LocaleUtils.GetErrorWithPrefixAndCode(LocaleUtils.NETWORK_ERR_PREFIX, "UNREACHABLE");
 				}
-				bool flag3 = "Failed to read past end of stream.".Equals(message);
-				if (flag3)
+				if ("Failed to read past end of stream.".Equals(message))
 				{
 					return LocaleUtils.GetErrorWithPrefixAndCode(LocaleUtils.NETWORK_ERR_PREFIX, "Unspecified_2");
 				}
 			}
-			bool flag4 = errDto == null || errDto.code == null;
-			if (flag4)
+			if (errDto == null || errDto.code == null)
 			{
 				return LocaleUtils.GetErrorWithPrefixAndCode(LocaleUtils.NETWORK_ERR_PREFIX);
 			}
-			bool flag5 = errDto.code.Equals("HS0503");
-			if (flag5)
+			if (errDto.code.Equals("HS0503"))
 			{
 				return GetErrorServerMaintenance();
 			}
@@ -104,44 +99,40 @@ namespace wordox.game.util
 		/// </summary>
 		public static string GetErrorWithPrefixAndCode(string prefix, string code = "Unspecified")
 		{
-			bool flag = string.IsNullOrEmpty(code);
-			if (flag)
+			if (string.IsNullOrEmpty(code))
 			{
 				code = "Unspecified";
 			}
-			string text = prefix + code;
-			string text2 = Localization.instance.Get(text);
-			bool flag2 = string.IsNullOrEmpty(text) || text2.Equals(text);
-			if (flag2)
+			string key = prefix + code;
+			string translation = Localization.instance.Get(key);
+			if (string.IsNullOrEmpty(key) || translation.Equals(key))
 			{
-				text2 = Get("Txt.Error.UnknownCode", new object[]
+				translation = Get("Txt.Error.UnknownCode", new object[]
 				{
-					text
+					key
 				});
 			}
-			return text2;
+			return translation;
 		}
 
 		public static string GetPlayWordError(string code, string word)
 		{
-			bool flag = string.IsNullOrEmpty(code);
-			if (flag)
+			if (string.IsNullOrEmpty(code))
 			{
 				code = "Unspecified";
 			}
-			string text = LocaleUtils.PLAY_ERR_PREFIX + code;
-			string text2 = Localization.instance.Get(text);
-			bool flag2 = string.IsNullOrEmpty(text) || text2.Equals(text);
-			if (flag2)
+			string key = LocaleUtils.PLAY_ERR_PREFIX + code;
+			string translation = Localization.instance.Get(key);
+			if (string.IsNullOrEmpty(key) || translation.Equals(key))
 			{
-				text2 = Get("Txt.Error.UnknownCode", new object[]
+				translation = Get("Txt.Error.UnknownCode", new object[]
 				{
-					text
+					key
 				});
 			}
 			// The translation is the format string and the word fills {0}. A literal brace in the
 			// translation must be escaped, or string.Format throws.
-			return string.Format(text2, word);
+			return string.Format(translation, word);
 		}
 
 		/// <summary>
@@ -160,13 +151,11 @@ namespace wordox.game.util
 		public static string GetSupportedLocaleCode(string key)
 		{
 			string value = Array.Find<string>(AppGlobals.SUPPORTED_LOCALES, (string s) => s.Equals(key));
-			bool flag = value == null;
-			if (flag)
+			if (value == null)
 			{
 				value = Array.Find<string>(AppGlobals.SPECIAL_DEBUG_LOCALES, (string s) => s.Equals(key));
 			}
-			bool flag2 = value == null;
-			if (flag2)
+			if (value == null)
 			{
 				value = Array.Find<string>(AppGlobals.SUPPORTED_LOCALES, (string s) => s.StartsWith(key, StringComparison.OrdinalIgnoreCase));
 			}
@@ -184,14 +173,14 @@ namespace wordox.game.util
 		/// </summary>
 		public static string GetDeviceLocaleCode()
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string language = string.Empty;
+			string country = string.Empty;
 			try
 			{
 				AndroidJavaClass androidJavaClass = new AndroidJavaClass("java/util/Locale");
 				AndroidJavaObject androidJavaObject = androidJavaClass.CallStatic<AndroidJavaObject>("getDefault", new object[0]);
-				text = androidJavaObject.Call<string>("getLanguage", new object[0]);
-				text2 = androidJavaObject.Call<string>("getCountry", new object[0]);
+				language = androidJavaObject.Call<string>("getLanguage", new object[0]);
+				country = androidJavaObject.Call<string>("getCountry", new object[0]);
 			}
 			catch (Exception ex)
 			{
@@ -203,12 +192,12 @@ namespace wordox.game.util
 			}
 			Debug.LogFormat("[GetDeviceLocaleCode] - systemLang: {0}, systemCountry: {1}", new object[]
 			{
-				text,
-				text2
+				language,
+				country
 			});
 			// Only English goes on to the country check. Thai maps to "en_UK" and every other
 			// language maps to "en_US".
-			switch (text)
+			switch (language)
 			{
 			case ENGLISH_LANGUAGE_CODE:
 				break;
@@ -230,7 +219,7 @@ namespace wordox.game.util
 
 			// Only reached for "en". US and CA give "en_US"; GB, IE, NZ and AU give "en_UK"; any
 			// other country gives "en_US".
-			switch (text2)
+			switch (country)
 			{
 			case UNITED_STATES_COUNTRY_CODE:
 			case CANADA_COUNTRY_CODE:
@@ -279,13 +268,12 @@ namespace wordox.game.util
 		}
 
 		/// <summary>
-		/// An unsupported key leaves text null, so the lookup becomes "Txt.LangName." alone.
+		/// An unsupported key leaves localeCode null, so the lookup becomes "Txt.LangName." alone.
 		/// </summary>
 		public static string GetLocaleNameByKey(string key)
 		{
-			string text = null;
-			text = LocaleUtils.GetSupportedLocaleCode(key);
-			return LocaleUtils.Get("Txt.LangName." + text, new object[0]);
+			string localeCode = LocaleUtils.GetSupportedLocaleCode(key);
+			return LocaleUtils.Get("Txt.LangName." + localeCode, new object[0]);
 		}
 
 		/// <summary>
@@ -293,23 +281,20 @@ namespace wordox.game.util
 		/// </summary>
 		public static string getCurrencyLocale(string currency)
 		{
-			bool flag = currency.Equals("RUBY");
 			string result;
-			if (flag)
+			if (currency.Equals("RUBY"))
 			{
 				result = LocaleUtils.Get("labelRubis", new object[0]);
 			}
 			else
 			{
-				bool flag2 = currency.Equals("COINS");
-				if (flag2)
+				if (currency.Equals("COINS"))
 				{
 					result = LocaleUtils.Get("labelCoins", new object[0]);
 				}
 				else
 				{
-					bool flag3 = currency.Equals("JOKERS");
-					if (flag3)
+					if (currency.Equals("JOKERS"))
 					{
 						result = LocaleUtils.Get("labelJoker", new object[0]);
 					}
