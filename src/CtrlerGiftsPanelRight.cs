@@ -203,10 +203,10 @@ public class CtrlerGiftsPanelRight : MonoBehaviour, ISidePanel
 			// into the error popup.
 			if (dto.rewardedCoins > 0 ^ dto.rewardedJokers > 0)
 			{
-				bool flag = dto.rewardedCoins > 0;
-				string rewardType = (flag ? "Coins" : "Jokers");
-				int rewardAmount = (flag ? dto.rewardedCoins : dto.rewardedJokers);
-				if (flag)
+				bool isCoinReward = dto.rewardedCoins > 0;
+				string rewardType = (isCoinReward ? "Coins" : "Jokers");
+				int rewardAmount = (isCoinReward ? dto.rewardedCoins : dto.rewardedJokers);
+				if (isCoinReward)
 				{
 					// The local counter is lowered right away so the following rebuild hides the
 					// video row once its last view is used, e.g. 1 coin video left gives 0 and no
@@ -374,12 +374,12 @@ public class CtrlerGiftsPanelRight : MonoBehaviour, ISidePanel
 		// The response may arrive after this object was destroyed.
 		if (!(this == null) && resp != null)
 		{
-			bool flag = AddPromo(resp.jokers, ProductContentType.JOKERS);
+			bool hasPromo = AddPromo(resp.jokers, ProductContentType.JOKERS);
 			// |= rather than || so every AddPromo and SetNoAds call still runs after an earlier
 			// one returns true.
-			flag |= AddPromo(resp.coins, ProductContentType.COINS);
-			flag |= SetNoAds();
-			if (flag)
+			hasPromo |= AddPromo(resp.coins, ProductContentType.COINS);
+			hasPromo |= SetNoAds();
+			if (hasPromo)
 			{
 				_SetEntryParent(_promoRoot);
 				SetPromoActivation(isActive: true);

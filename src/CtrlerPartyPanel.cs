@@ -713,7 +713,7 @@ public class CtrlerPartyPanel : MonoBehaviour {
     {
         return _lstPartyListEntries.Find(it => it != null && it.DtoListGameItem != null && it.DtoListGameItem.roomId == roomId);
     }
-    protected void SetBadge(string roomId, int num = 1)
+    protected void SetBadge(string roomId, int count = 1)
     {
         if (string.IsNullOrEmpty(roomId))
         {
@@ -723,10 +723,10 @@ public class CtrlerPartyPanel : MonoBehaviour {
         if (entry != null)
         {
             // Replaces the count, while AddToBadge adds to it.
-            entry.ChatCount = num;
+            entry.ChatCount = count;
         }
     }
-    public void AddToBadge(string roomId, int num = 1)
+    public void AddToBadge(string roomId, int count = 1)
     {
         if (string.IsNullOrEmpty(roomId))
         {
@@ -735,7 +735,7 @@ public class CtrlerPartyPanel : MonoBehaviour {
         CtrlerPlayerEntryList entry = GetEntryByRoomId(roomId);
         if (entry != null)
         {
-            entry.ChatCount = entry.ChatCount + num;
+            entry.ChatCount = entry.ChatCount + count;
         }
     }
 
