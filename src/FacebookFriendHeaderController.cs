@@ -27,21 +27,21 @@ public class FacebookFriendHeaderController : MonoBehaviour
 	/// </summary>
 	public void SetAnimatedText(string t)
 	{
-		bool flag = _buff.Count == 0;
+		bool wasEmpty = _buff.Count == 0;
 		if (_buff.Contains(t))
 		{
-			int num = _buff.IndexOf(t);
-			int num2 = _buff.Count - 1;
-			if (num < num2)
+			int index = _buff.IndexOf(t);
+			int lastIndex = _buff.Count - 1;
+			if (index < lastIndex)
 			{
-				_buff.RemoveRange(num + 1, num2 - num);
+				_buff.RemoveRange(index + 1, lastIndex - index);
 			}
 		}
 		else
 		{
 			_buff.Add(t);
 		}
-		if (flag)
+		if (wasEmpty)
 		{
 			NextStep();
 		}
@@ -57,15 +57,15 @@ public class FacebookFriendHeaderController : MonoBehaviour
 		{
 			return;
 		}
-		string text = _buff[0];
-		if (_visibleText.text.Equals(text))
+		string nextText = _buff[0];
+		if (_visibleText.text.Equals(nextText))
 		{
 			_buff.RemoveAt(0);
 			NextStep();
 		}
 		else
 		{
-			_duplicateText.text = text;
+			_duplicateText.text = nextText;
 			_anim.SetTrigger(ANIM_KEY);
 		}
 	}

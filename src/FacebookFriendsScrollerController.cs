@@ -100,18 +100,18 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 	{
 		if (cellView.active && _scroller.LinearVelocity < 0f)
 		{
-			string text = _firstHeaderText;
-			bool flag = false;
-			for (int i = _filteredDatas.Count - 1 - cellView.dataIndex; i < _filteredDatas.Count && !flag; i++)
+			string headerText = _firstHeaderText;
+			bool headerFound = false;
+			for (int i = _filteredDatas.Count - 1 - cellView.dataIndex; i < _filteredDatas.Count && !headerFound; i++)
 			{
 				FacebookFriendsScrollData facebookFriendsScrollData = _filteredDatas[i];
 				if (facebookFriendsScrollData is FacebookFriendsHeaderData)
 				{
-					text = facebookFriendsScrollData.name;
-					flag = true;
+					headerText = facebookFriendsScrollData.name;
+					headerFound = true;
 				}
 			}
-			fixedHeader.SetAnimatedText(text);
+			fixedHeader.SetAnimatedText(headerText);
 		}
 	}
 
@@ -124,14 +124,14 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 		if (!(scrollPosition > 0f))
 		{
 			scrollPosition = scroller.ScrollRect.content.anchoredPosition.y;
-			float num = 1f;
+			float pivotY = 1f;
 			if (scrollPosition < 0f)
 			{
-				num = 1f - scrollPosition / headerFriendSize;
+				pivotY = 1f - scrollPosition / headerFriendSize;
 			}
 			RectTransform rectTransform = fixedHeader.gameObject.transform as RectTransform;
 			Vector2 pivot = rectTransform.pivot;
-			pivot.y = num;
+			pivot.y = pivotY;
 			rectTransform.pivot = pivot;
 		}
 	}
@@ -160,9 +160,9 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 		{
 			IList<FacebookFriendsScrollData> values = _datas.Values;
 			// Stops at 1: values[0] is the first header, shown only as the fixed header.
-			for (int num = values.Count - 1; num >= 1; num--)
+			for (int valueIndex = values.Count - 1; valueIndex >= 1; valueIndex--)
 			{
-				_filteredDatas.Add(values[num]);
+				_filteredDatas.Add(values[valueIndex]);
 			}
 			if (values.Count > 0)
 			{
@@ -172,31 +172,31 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 		else
 		{
 			// Walking backwards, a header is kept only if at least one friend under it matched.
-			bool flag = false;
-			for (int num2 = _datas.Count - 1; num2 >= 0; num2--)
+			bool sectionHasMatch = false;
+			for (int sourceIndex = _datas.Count - 1; sourceIndex >= 0; sourceIndex--)
 			{
-				FacebookFriendsScrollData facebookFriendsScrollData = _datas.Values[num2];
+				FacebookFriendsScrollData facebookFriendsScrollData = _datas.Values[sourceIndex];
 				if (facebookFriendsScrollData is FacebookFriendData)
 				{
 					if (correspondingToFilter(facebookFriendsScrollData.name))
 					{
-						flag = true;
+						sectionHasMatch = true;
 						_filteredDatas.Add(facebookFriendsScrollData);
 					}
 				}
-				else if (facebookFriendsScrollData is FacebookFriendsHeaderData && flag)
+				else if (facebookFriendsScrollData is FacebookFriendsHeaderData && sectionHasMatch)
 				{
 					_filteredDatas.Add(facebookFriendsScrollData);
-					flag = false;
+					sectionHasMatch = false;
 				}
 			}
 			// The last one added is the top header in display order; it moves to the fixed header.
-			int num3 = _filteredDatas.Count - 1;
-			if (num3 >= 0)
+			int lastIndex = _filteredDatas.Count - 1;
+			if (lastIndex >= 0)
 			{
-				FacebookFriendsScrollData facebookFriendsScrollData2 = _filteredDatas[num3];
-				_filteredDatas.RemoveAt(num3);
-				_firstHeaderText = facebookFriendsScrollData2.name;
+				FacebookFriendsScrollData firstHeaderData = _filteredDatas[lastIndex];
+				_filteredDatas.RemoveAt(lastIndex);
+				_firstHeaderText = firstHeaderData.name;
 			}
 			else
 			{
@@ -255,20 +255,20 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 	private IEnumerator ChooseHeaderTextFromStartIndexAtEndOfFrame()
 	{
 		yield return new WaitForEndOfFrame();
-		string text = _firstHeaderText;
-		int num = _filteredDatas.Count;
-		int num2 = _scroller.StartDataIndex - 1;
-		while (num2 >= 0)
+		string headerText = _firstHeaderText;
+		int count = _filteredDatas.Count;
+		int dataIndex = _scroller.StartDataIndex - 1;
+		while (dataIndex >= 0)
 		{
-			FacebookFriendsScrollData facebookFriendsScrollData = _filteredDatas[num - 1 - num2];
+			FacebookFriendsScrollData facebookFriendsScrollData = _filteredDatas[count - 1 - dataIndex];
 			if (facebookFriendsScrollData is FacebookFriendsHeaderData)
 			{
-				num2 = -1;
-				text = facebookFriendsScrollData.name;
+				dataIndex = -1;
+				headerText = facebookFriendsScrollData.name;
 			}
-			num2--;
+			dataIndex--;
 		}
-		fixedHeader.SetText(text);
+		fixedHeader.SetText(headerText);
 		SetScrollerDelegate();
 	}
 
@@ -279,83 +279,83 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 	/// </summary>
 	public void GotoLetter(char letter)
 	{
-		int num = 0;
-		string text = _firstHeaderText;
+		int dataIndex = 0;
+		string headerText = _firstHeaderText;
 		if (!fbPlayersCharacterInBar.Equals(letter.ToString()))
 		{
-			int num2 = _filteredDatas.Count;
+			int reverseIndex = _filteredDatas.Count;
 			if (letter == '#')
 			{
 				int count = _filteredDatas.Count;
-				text = "#";
+				headerText = "#";
 				for (int i = 0; i < count; i++)
 				{
 					FacebookFriendsScrollData facebookFriendsScrollData = _filteredDatas[i];
 					if (facebookFriendsScrollData is FacebookFriendsHeaderData)
 					{
-						num2 = i - 1;
+						reverseIndex = i - 1;
 						i = count;
 					}
 				}
 			}
 			else if (letter == '●')
 			{
-				num2 = 0;
+				reverseIndex = 0;
 			}
 			else
 			{
-				int num3 = int.MaxValue;
-				for (int num4 = _filteredDatas.Count - 1; num4 >= 0; num4--)
+				int bestDistance = int.MaxValue;
+				for (int index = _filteredDatas.Count - 1; index >= 0; index--)
 				{
-					FacebookFriendsScrollData facebookFriendsScrollData2 = _filteredDatas[num4];
-					if (facebookFriendsScrollData2 is FacebookFriendsHeaderData)
+					FacebookFriendsScrollData headerData = _filteredDatas[index];
+					if (headerData is FacebookFriendsHeaderData)
 					{
-						char c = facebookFriendsScrollData2.name[0];
-						int num5 = c - letter;
-						if (num5 == 0)
+						char headerLetter = headerData.name[0];
+						int letterDiff = headerLetter - letter;
+						if (letterDiff == 0)
 						{
-							num2 = num4 - 1;
-							text = facebookFriendsScrollData2.name;
-							num4 = -1;
+							reverseIndex = index - 1;
+							headerText = headerData.name;
+							index = -1;
 						}
-						else if (num5 > 0 && num3 == int.MaxValue)
+						else if (letterDiff > 0 && bestDistance == int.MaxValue)
 						{
-							num4 = -1;
+							index = -1;
 						}
 						else
 						{
-							int num6 = Mathf.Abs(num5);
-							if (num6 < num3)
+							int distance = Mathf.Abs(letterDiff);
+							if (distance < bestDistance)
 							{
-								num3 = num6;
-								text = facebookFriendsScrollData2.name;
-								num2 = num4 - 1;
+								bestDistance = distance;
+								headerText = headerData.name;
+								reverseIndex = index - 1;
 							}
 						}
 					}
 				}
 			}
-			// Converts the reverse index back to a data index; clamped below because num2 may be
+			// Converts the reverse index back to a data index; clamped below because reverseIndex may be
 			// -1 or Count.
-			num = _filteredDatas.Count - 1 - num2;
+			dataIndex = _filteredDatas.Count - 1 - reverseIndex;
 		}
-		int num7 = Mathf.Clamp(num, 0, _filteredDatas.Count - 1);
-		_scroller.JumpToDataIndex(num7, 0f, 0f);
+		int clampedIndex = Mathf.Clamp(dataIndex, 0, _filteredDatas.Count - 1);
+		_scroller.JumpToDataIndex(clampedIndex, 0f, 0f);
 		float scrollPositionForCellViewIndex = _scroller.GetScrollPositionForCellViewIndex(_filteredDatas.Count - 1, EnhancedScroller.CellViewPositionEnum.After);
 		// Keeps the scroll position from going past the last screenful, where the jump target
 		// cannot reach the top.
-		float num8 = Mathf.Clamp(_scroller.ScrollPosition, 0f, scrollPositionForCellViewIndex - _scroller.ScrollRectSize);
-		if (num8 != _scroller.ScrollPosition)
+		float clampedScrollPosition = Mathf.Clamp(_scroller.ScrollPosition, 0f, scrollPositionForCellViewIndex - _scroller.ScrollRectSize);
+		if (clampedScrollPosition != _scroller.ScrollPosition)
 		{
 			UnSetScrollerDelegate();
-			_scroller.ScrollPosition = num8;
+			_scroller.ScrollPosition = clampedScrollPosition;
 			// The header text is unknown after clamping, so it is picked from the visible start
 			// index next frame.
 			StartCoroutine(ChooseHeaderTextFromStartIndexAtEndOfFrame());
 		}
 		else
 		{
-			fixedHeader.SetText(text);
+			fixedHeader.SetText(headerText);
 		}
 	}
 
@@ -413,7 +413,7 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 		{
 			return;
 		}
-		List<string> list = new List<string>();
+		List<string> usedLetters = new List<string>();
 		foreach (FacebookFriendsScrollData filteredData in _filteredDatas)
 		{
 			if (filteredData is FacebookFriendsHeaderData)
@@ -426,23 +426,23 @@ public class FacebookFriendsScrollerController : MonoBehaviour, IEnhancedScrolle
 			}
 			if (!string.IsNullOrEmpty(filteredData.name))
 			{
-				string item = filteredData.name.Substring(0, 1).ToUpper();
-				if (!list.Contains(item))
+				string initial = filteredData.name.Substring(0, 1).ToUpper();
+				if (!usedLetters.Contains(initial))
 				{
-					list.Add(item);
+					usedLetters.Add(initial);
 				}
 			}
 		}
 		Text[] componentsInChildren = alphabeticalList.GetComponentsInChildren<Text>();
-		Text[] array = componentsInChildren;
-		foreach (Text text in array)
+		Text[] letterTexts = componentsInChildren;
+		foreach (Text text in letterTexts)
 		{
 			// "Dot" and "Sharp" entries stay active whatever the data.
 			if (!text.gameObject.name.Equals("Dot") && !text.gameObject.name.Equals("Sharp"))
 			{
-				bool flag = list.Contains(text.text);
-				text.color = ((!flag) ? COLOR_LETTER_UNUSED : COLOR_LETTER_USED);
-				text.raycastTarget = flag;
+				bool isUsed = usedLetters.Contains(text.text);
+				text.color = ((!isUsed) ? COLOR_LETTER_UNUSED : COLOR_LETTER_USED);
+				text.raycastTarget = isUsed;
 			}
 		}
 	}

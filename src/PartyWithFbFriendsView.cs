@@ -110,10 +110,10 @@ public class PartyWithFbFriendsView : WordoxViewManager
 			return;
 		}
 		_invitableLoaded = true;
-		int num = 0;
-		if (invitableFriends != null && (num = invitableFriends.Count) > 0)
+		int count = 0;
+		if (invitableFriends != null && (count = invitableFriends.Count) > 0)
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < count; i++)
 			{
 				SvcFacebook.InvitableFriend invitableFriend = invitableFriends[i];
 				FacebookFriendData facebookFriendData = new FacebookFriendData();
@@ -143,56 +143,56 @@ public class PartyWithFbFriendsView : WordoxViewManager
 		d.name = d.name.Trim();
 		if (d.name.Length >= 1)
 		{
-			string text = string.Empty;
+			string key = string.Empty;
 			if (d.friendCode == null)
 			{
-				string arg = "!";
-				string text2 = d.name.Substring(0, 1).ToUpper();
+				string invitablePrefix = "!";
+				string headerName = d.name.Substring(0, 1).ToUpper();
 				int result = 0;
 				// A leading digit puts the entry under "#"; other symbols get their own header.
-				if (int.TryParse(text2, out result))
+				if (int.TryParse(headerName, out result))
 				{
-					text2 = "#";
+					headerName = "#";
 				}
 				else
 				{
-					text2 = $"{d.name.Substring(0, 1).ToUpper()}";
+					headerName = $"{d.name.Substring(0, 1).ToUpper()}";
 				}
-				text = $"{arg}{text2}";
-				if (!_friendsList.ContainsKey(text))
+				key = $"{invitablePrefix}{headerName}";
+				if (!_friendsList.ContainsKey(key))
 				{
-					FacebookFriendsHeaderData value = new FacebookFriendsHeaderData
+					FacebookFriendsHeaderData letterHeader = new FacebookFriendsHeaderData
 					{
-						name = text2
+						name = headerName
 					};
-					_friendsList.Add(text, value);
+					_friendsList.Add(key, letterHeader);
 				}
 				// The Facebook id is appended so two friends with the same name still get distinct
 				// keys.
-				text = $"{arg}{d.name.ToUpper()}{d.fbId}";
+				key = $"{invitablePrefix}{d.name.ToUpper()}{d.fbId}";
 			}
 			else
 			{
-				string arg2 = " ";
-				string text3 = LocaleUtils.Get("Txt.PartyWithFbFriends.FriendsCategory");
-				text = $"{arg2}";
-				if (!_friendsList.ContainsKey(text))
+				string friendPrefix = " ";
+				string categoryName = LocaleUtils.Get("Txt.PartyWithFbFriends.FriendsCategory");
+				key = $"{friendPrefix}";
+				if (!_friendsList.ContainsKey(key))
 				{
-					FacebookFriendsHeaderData value2 = new FacebookFriendsHeaderData
+					FacebookFriendsHeaderData friendsHeader = new FacebookFriendsHeaderData
 					{
-						name = text3
+						name = categoryName
 					};
-					_friendsList.Add(text, value2);
+					_friendsList.Add(key, friendsHeader);
 				}
-				text = $"{arg2}{d.name.ToUpper()}{d.fbId}";
+				key = $"{friendPrefix}{d.name.ToUpper()}{d.fbId}";
 			}
-			if (!_friendsList.ContainsKey(text))
+			if (!_friendsList.ContainsKey(key))
 			{
-				_friendsList.Add(text, d);
+				_friendsList.Add(key, d);
 			}
 			else
 			{
-				Debug.LogErrorFormat("Duplicate entry {0}, why ??", text);
+				Debug.LogErrorFormat("Duplicate entry {0}, why ??", key);
 			}
 		}
 	}
