@@ -402,15 +402,15 @@ public class EndOfGameView : WordoxViewManager
     {
         if (fdto != null && fdto.nextGameId > 0)
         {
-            // Leaving forfeits the prepared rematch game. FinishGame runs straight away as well as
-            // in the callback, so it can run twice.
+            // Leaving forfeits the prepared rematch game; FinishGame runs once its resign is answered.
             Svc<SvcPlayerGames>.Instance.ResignGame(fdto.nextGameId, null, false,
             () =>
             {
                 FinishGame(false);
             } );
         }
-        FinishGame(false);
+        else
+            FinishGame(false);
     }
 
     #endregion

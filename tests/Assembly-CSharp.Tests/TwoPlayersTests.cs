@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -55,6 +56,44 @@ namespace Assembly_CSharp.Tests
 			Assert.Equal(LocaleUtils.Get("Txt.EndOfGame.HisAbandon"), Device.Find("EndOfGame/Information/HisAbandon").GetComponent<Text>().text);
 			Assert.Null(Device.Click("EndOfGame/Continue"));
 			AppFixture.Settle("Home");
+		}
+
+		/// <summary>The other player reaches the game's points: Menu on the end of game resigns the prepared rematch, then goes Home once.</summary>
+		[Fact]
+		public void MenuAfterALostGameResignsTheRematchAndGoesHomeOnce()
+		{
+			AppFixture.OnHome();
+			long other = AppFixture.Get<FacebookConnectResponseDto>("/facebook/connect", "").id;
+			long id = AppFixture.Get<GameDataResponseDto>("/game/new/wordox", "playerId=" + other + "&opponentPublicId=" + AppContext.instance.localPlayer.publicId + "&betId=b0").id;
+			int cell = 0;
+			for (int points = 0; points < 25; points += 6)
+			{
+				PlayRack(other, id, System.Math.Min(6, 25 - points), ref cell);
+				if (points + 6 < 25) PlayRack(AppContext.instance.localPlayerId, id, 1, ref cell);
+			}
+			WordoxAppRoot.root.gameLauncher.loadGameAndStart(id, GameTypeDto.FRIEND_CODE);
+			AppFixture.Settle("EndOfGame");
+			long next = AppContext.instance.gameContext.gameDto.delta.events.OfType<GameFinishedDto>().Single().nextGameId;
+			int homes = 0;
+			System.Action<WordoxViewManager, WordoxViewManager, bool> counted = (view, old, reload) => { if (view is HomeView) homes++; };
+			wordox.managers.ViewLoaderManager.Instance._onViewInited += counted;
+
+			Assert.Null(Device.Click("EndOfGame/Menu"));
+			Assert.True(FrameLoop.RunUntil(() => AppFixture.Get<GameDataWithReplayResponseDto>("/game/load2", "playerId=" + other + "&gameId=" + next).newState.state.isFinished, 10));
+			AppFixture.Settle("Home");
+			FrameLoop.Run(1);
+			wordox.managers.ViewLoaderManager.Instance._onViewInited -= counted;
+			Assert.Equal(1, homes);
+		}
+
+		/// <summary>Plays the first count letters of the shared rack, each on a cell that touches no other (so no word to judge).</summary>
+		private static void PlayRack(long player, long id, int count, ref int cell)
+		{
+			GameDataWithReplayResponseDto game = AppFixture.Get<GameDataWithReplayResponseDto>("/game/load2", "playerId=" + player + "&gameId=" + id);
+			List<CharacterDto> rack = game.oldState.rack.Concat(game.delta.newLetters ?? new List<CharacterDto>()).ToList();
+			var letters = new List<string>();
+			for (int i = 0; i < count; i++, cell += 2) letters.Add(cell % 9 + "." + cell / 9 + "." + rack[i].value);
+			Assert.True(AppFixture.Get<PlayWord2ResponseDto>("/play/word2", "playerId=" + player + "&gameId=" + id + "&gameVer=" + game.newState.version + "&word=" + string.Join(".", letters)).valid);
 		}
 
 		/// <summary>Blocking ends the game between the two players, lost by the blocker, and the blocked player leaves the last opponents.</summary>
