@@ -36,6 +36,25 @@ namespace Assembly_CSharp.Tests
 			AppFixture.Settle("Home");
 		}
 
+		/// <summary>The first game's tutorial is kept out of the history: Play goes on to the bet choice, and back returns to New game once, then Home.</summary>
+		[Fact]
+		public void TutorialBeforeTheFirstGameIsLeftOutOfTheHistory()
+		{
+			AppFixture.OnHome();
+			com.selrilio.core.services.ServiceRepository.GetService<com.selrilio.core.preferences.UserPreferenceService>(true).SaveValue("isMyFirstGame", "1");
+			Assert.Null(Device.Click("Home/Content/PartyPanel/Content/NewGame"));
+			AppFixture.Settle("NewGame");
+			Assert.Null(Device.Click("NewGame/PlayRandom"));
+			AppFixture.Settle("Tutorial");
+			Assert.Null(Device.Click("Tutorial/PlayButton"));
+			AppFixture.Settle("BetChoice");
+
+			Device.Back();
+			AppFixture.Settle("NewGame");
+			Device.Back();
+			AppFixture.Settle("Home");
+		}
+
 		private static string[] Shown()
 		{
 			return Device.Find("Tutorial/Pages").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();

@@ -38,6 +38,7 @@ namespace wordox.managers {
 
     private GameObject _currentViewObject;
     public LevelHistoryManager.LevelInfo CurrentLevel;
+    private bool _currentLevelNotInHistory;
     private GameObject _oldViewObject;
     private static ViewLoaderManager _instance;
     private SViewInfos _viewInfos;
@@ -137,6 +138,7 @@ namespace wordox.managers {
     public void clearLevelHistory() {
       _levelHistoryManager.Clear();
       CurrentLevel = LevelHistoryManager.DEFAULT_LEVEL;
+      _currentLevelNotInHistory = false;
     }
 
     private T getOpt<T>(IEnumerable<ViewConstants.LoadOption> options) where T : ViewConstants.LoadOption {
@@ -176,11 +178,12 @@ namespace wordox.managers {
       }
 
 
-      if(CurrentLevel != null && !name.Equals(oldLevelName)) {
+      if(CurrentLevel != null && !name.Equals(oldLevelName) && !_currentLevelNotInHistory) {
         _levelHistoryManager.Push(CurrentLevel);
       }
       // On failure the entry pushed above is popped again. When no push happened (same name under
-      // force reload, or no current level) this still pops one entry.
+      // force reload, no current level, or a current level kept out of the history) this still
+      // pops one entry.
       loadView(name, initParams, direction, dontPushToHistory, forceRecreate, (s) => {
         _levelHistoryManager.Pop();
         if(loadFailedHandler != null)
@@ -263,11 +266,10 @@ namespace wordox.managers {
           // Runs on the new manager so the coroutine outlives the old view it destroys.
           newManager.StartCoroutine( removeOldViews(isForceReload) );
 
-          // With dontPushToHistory set, CurrentLevel is left as it was, so the history does not
-          // record this view.
-          if (!dontPushToHistory) {
-            CurrentLevel = new LevelHistoryManager.LevelInfo(name, initParams);
-          }
+          // With dontPushToHistory set, this level is not pushed when it is left, so the history
+          // does not record this view.
+          CurrentLevel = new LevelHistoryManager.LevelInfo(name, initParams);
+          _currentLevelNotInHistory = dontPushToHistory;
         });
 
         var viewLoadFailed = new Action(() => { 
