@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Web;
 using com.selrilio.clos;
 using Example;
 using PhoneJava;
+using unity.uCommons.systemCommunication.dto;
 using UnityEngine;
 using UnityEngine.UI;
 using wordox.game.util;
@@ -66,6 +68,22 @@ namespace Assembly_CSharp.Tests
 
 			Assert.True(FrameLoop.RunUntil(() => Svc<SvcPopup>.Instance.IsPopupOpened() && Svc<SvcPlayerInventory>.Instance.coinsCount == coins + 1000 && !Device.Busy(), 10));
 			Assert.Equal(0, Svc<SvcPlayerInventory>.Instance.rubyCount);
+		}
+
+		/// <summary>A restore that returns a purchase of a product the shop did not list (it comes before the billing's own answer) still ends the restore.</summary>
+		[Fact]
+		public void RestoreWithAProductThatTheShopDidNotListEnds()
+		{
+			OpenShop();
+			var purchases = com.selrilio.core.services.ServiceRepository.GetService<wordox.services.inAppPurchase.InAppPurchaseService>(true);
+			Assert.True(purchases.restore());
+			var restored = new IAPRestoreResponse { success = true, items = new List<IAPPurchaseStatus> { new IAPPurchaseStatus { productId = "coins_retired", success = true, productToken = "t1" } } };
+			var stream = new MemoryStream();
+			new ClosContext().getSerializer().serialize(new SystemToUnityMessage { message = restored }, new BinaryWriter(stream));
+			GameObject.Find(ServicesRoot.ROOT_OBJECT_NAME).SendMessage("onMessageFromSystem", System.Convert.ToBase64String(stream.ToArray()));
+
+			Assert.False(purchases.isPendingRestore);
+			Assert.True(FrameLoop.RunUntil(() => !Device.Busy(), 5));
 		}
 
 		[Fact]

@@ -201,7 +201,7 @@ namespace unity.uCommons.store.android {
 		private void consumeProductsIfNeeded(IAPPurchaseStatus purchaseStatus) {
 			if(purchaseStatus.success) {
 				IStoreProduct product = findProduct(purchaseStatus.productId);
-				if(! product.isVirtual && product.productType == ProductType.Consumable) {
+				if(product != null && ! product.isVirtual && product.productType == ProductType.Consumable) {
 					consumeProduct(purchaseStatus.productToken);
 				}
 			}
