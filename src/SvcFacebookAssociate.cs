@@ -135,12 +135,12 @@ public class SvcFacebookAssociate : Svc<SvcFacebookAssociate>
                 authService.logout();
             };
 
-            // Subscribing before loginToFacebook keeps the handlers from missing a result that
-            // arrives synchronously.
+            // Subscribing and showing the spinner before loginToFacebook keeps a result that
+            // arrives synchronously from being missed or leaving the spinner up.
             authService.onLoginSuccess += logOk;
             authService.onLoginFailed += logFailed;
-            authService.loginToFacebook();
             Svc<SvcSpinner>.Instance.showSpinner("WaitForLog", false, true);
+            authService.loginToFacebook();
         },null,
         ()  =>
         {
