@@ -41,10 +41,10 @@ public class RectTransformBorderFiller : UIBehaviour
     delta.x = _center.rect.width;
     // Top and bottom fillers take the centre's width and the vertical margins; left and right take
     // the horizontal margins and stretch with their anchors.
-    delta.y = targetMin.y;
+    delta.y = targetMax.y;
     _top.sizeDelta = delta;
     delta.x = _center.rect.width;
-    delta.y = targetMax.y;
+    delta.y = targetMin.y;
     _bottom.sizeDelta = delta;
     delta.x = targetMin.x;
     delta.y = 0;
