@@ -114,9 +114,9 @@ namespace UnityEngine.UI
             Vector3 toprightPadded = new Vector3(Ptopright.x - padding.x, Ptopright.y
                 - padding.w);
             Vector3 bottomleftPadded = new Vector3(Pbottomleft.x + padding.z, Pbottomleft.y
-                + padding.w);
-            Vector3 bottomrightPadded = new Vector3(Pbottomright.x - padding.z, Pbottomright.y
                 + padding.y);
+            Vector3 bottomrightPadded = new Vector3(Pbottomright.x - padding.z, Pbottomright.y
+                + padding.w);
             // 5 quads sans les coins : bords gauche, droit, haut, bas et centre
             vh.AddTriangle(vh.currentVertCount, vh.currentVertCount + 1, vh.currentVertCount + 2);
             vh.AddTriangle(vh.currentVertCount + 1, vh.currentVertCount + 3, vh.currentVertCount + 2);
