@@ -15,13 +15,13 @@ namespace com.selrilio.core.collections {
 		}
 
 		public void Enqueue(K key, V value) {
-			if (_overwriteKeys) {
-				if (_dict.ContainsKey(key)) {
-					this.Remove(key);
-				}
-			}
-
 			lock (_lock) {
+				if (_overwriteKeys) {
+					if (_dict.ContainsKey(key)) {
+						this.Remove(key);
+					}
+				}
+
 				_queue.Add(key);
 				_dict.Add(key, value);
 			}
